@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Passage.Assets.Scripts.Castle
+{
+    public class AwardBehavior : MonoBehaviour
+    {
+        public string AwardName;
+    }
+}

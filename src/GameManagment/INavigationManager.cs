@@ -1,0 +1,29 @@
+using Passage.Assets.Scripts.UI.Base;
+
+namespace Passage.Assets.Scripts.GameManagment
+{
+    public interface INavigationManager
+    {
+
+        /// <summary>
+        /// The window passed in is the UI object that is current when navigation starts.
+        /// </summary>
+        void LoadCastle(IUiObject window);
+
+        void LoadEditor(IUiObject window);
+
+        void LoadExecutor(IUiObject window);
+
+        void LoadLevelBoard(IUiObject window);
+
+        void LoadPreloader();
+
+        void LoadSceneAfterPreloaderScene();
+
+        /// <summary>
+        /// Uses the level set by SetCurrentLevelIdToPlay, so set that first.
+        /// </summary>
+        void LoadExecutorWithCurrentLevel();
+
+    }
+}

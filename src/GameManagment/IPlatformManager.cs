@@ -1,0 +1,10 @@
+namespace Passage.Assets.Scripts.GameManagment
+{
+    public interface IPlatformManager
+    {
+        /// <summary>
+        /// Returns the platform name as a string.
+        /// </summary>
+        string GetPlatform();
+    }
+}

@@ -1,0 +1,36 @@
+namespace Passage.Assets.Scripts.GameManagment.Server
+{
+    /// <summary>
+    /// Complete fake online level response.
+    /// </summary>
+    public class CompleteFakeOnlineLevelResponse
+    {
+        /// <summary>
+        /// Do not use this constructor.
+        /// </summary>
+        /// <remarks>
+        /// This constructor is needed for correct deserialization.
+        /// </remarks>
+        public CompleteFakeOnlineLevelResponse()
+        {
+        }
+
+        /// <summary>
+        /// Economy summary.
+        /// </summary>
+        [FullSerializer.fsProperty("economySummary")]
+        public EconomySummary EconomySummary { get; set; }
+
+        /// <summary>
+        /// Player statistics.
+        /// </summary>
+        [FullSerializer.fsProperty("playerStatistics")]
+        public PlayerStatisticsData PlayerStatistics { get; set; }
+
+        /// <summary>
+        /// Leaderboards scores.
+        /// </summary>
+        [FullSerializer.fsProperty("leaderboardsScores")]
+        public int[][] LeaderboardsScores { get; set; }
+    }
+}

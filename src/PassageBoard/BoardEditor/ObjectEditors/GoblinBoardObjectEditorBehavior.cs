@@ -1,0 +1,11 @@
+using Passage.Assets.Scripts.PassageBoard.BoardObjects;
+
+namespace Passage.Assets.Scripts.PassageBoard.BoardEditor.ObjectEditors
+{
+    /// <summary>
+    /// Goblin editor gets only the shared enemy speed slider.
+    /// </summary>
+    public class GoblinBoardObjectEditorBehavior : EnemyBoardObjectEditorBehavior<GoblinBoardObjectBehavior>
+    {
+    }
+}

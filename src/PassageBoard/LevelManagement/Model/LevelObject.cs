@@ -1,0 +1,37 @@
+namespace Passage.Assets.Scripts.PassageBoard.LevelManagement.Model
+{
+    [System.Serializable]
+    public class LevelObject
+    {
+        #region properties
+        public bool IsApproved { get; set; }
+        public bool IsFree { get; set; }
+        public Int32Vector2 Position { get; set; }
+        public Int32Vector2 FacingDirection { get; set; }
+        #endregion
+
+        /// <summary>
+        /// Equality compares IsApproved and Position only. FacingDirection is also compared unless
+        /// obj is a RoutedEnemyLevelObject.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            if (obj == null || !(obj is LevelObject))
+                return false;
+
+            LevelObject otherLevelObject = (LevelObject)obj;
+
+            // The FacingDirection exemption checks only the argument's type. So a.Equals(b) can
+            // differ from b.Equals(a) when just one of the two is routed.
+            return IsApproved == otherLevelObject.IsApproved && Position == otherLevelObject.Position && (obj is RoutedEnemyLevelObject || FacingDirection == otherLevelObject.FacingDirection);
+        }
+
+        public override int GetHashCode()
+        {
+            // The hash includes FacingDirection even though routed enemies may be equal with
+            // different facings. Such equal objects can hash differently and fail to match in
+            // hash-based collections.
+            return new { IsApproved, Position, FacingDirection }.GetHashCode();
+        }
+    }
+}

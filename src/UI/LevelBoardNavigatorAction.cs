@@ -1,0 +1,19 @@
+using Assets.Scripts.UI;
+using Passage.Assets.Scripts.GameManagment;
+using Passage.Assets.Scripts.UI.Base;
+
+namespace Passage.Assets.Scripts.UI
+{
+    /// <summary>
+    /// Navigation action that ignores the ui it is given and only loads the level board screen.
+    /// </summary>
+    public class LevelBoardNavigatorAction : IUiAction
+    {
+        public IGameManager Game { get { return GameManager.Instance; } }
+
+        public void Execute(IUiObject ui)
+        {
+            Game.Navigation.LoadLevelBoard();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Passage.Assets.Scripts.UI
+{
+    /// <summary>
+    /// Attack or revenge online screen.
+    /// </summary>
+    public enum PlayOnlineUiType
+    {
+        Attack,
+        Revenge
+    }
+}

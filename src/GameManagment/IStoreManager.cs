@@ -1,5 +1,4 @@
 using System;
-using Passage.Assets.Scripts.GameManagment.EventArgs;
 
 namespace Passage.Assets.Scripts.GameManagment
 {

@@ -1,6 +1,5 @@
 using System;
 using Passage.Assets.Scripts.GameManagment.Enums;
-using Passage.Assets.Scripts.GameManagment.EventArgs;
 using UnityEngine;
 
 namespace Passage.Assets.Scripts.GameManagment

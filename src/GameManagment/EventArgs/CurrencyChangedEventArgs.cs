@@ -1,6 +1,6 @@
 using System;
 using Passage.Assets.Scripts.GameManagment.Model;
-namespace Passage.Assets.Scripts.GameManagment.EventArgs
+namespace Passage.Assets.Scripts.GameManagment
 {
     /// <summary>
     /// Balance type is generic so one event class can carry any currency balance.

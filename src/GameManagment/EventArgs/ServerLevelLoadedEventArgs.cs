@@ -1,6 +1,6 @@
 using System;
 using Passage.Assets.Scripts.GameManagment.Model;
-namespace Passage.Assets.Scripts.GameManagment.EventArgs
+namespace Passage.Assets.Scripts.GameManagment
 {
     /// <summary>
     /// Carries a server level's id and its raw XML data.

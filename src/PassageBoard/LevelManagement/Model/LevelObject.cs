@@ -1,9 +1,14 @@
 namespace Passage.Assets.Scripts.PassageBoard.LevelManagement.Model
 {
+    /// <summary>
+    /// Base of all saved level objects. Subclasses chain to this check, so type and position
+    /// always take part in equality.
+    /// </summary>
     [System.Serializable]
     public class LevelObject
     {
         #region properties
+        public BoardObjectTypeId BoardObjectType { get; set; }
         public bool IsApproved { get; set; }
         public bool IsFree { get; set; }
         public Int32Vector2 Position { get; set; }
@@ -11,8 +16,8 @@ namespace Passage.Assets.Scripts.PassageBoard.LevelManagement.Model
         #endregion
 
         /// <summary>
-        /// Equality compares IsApproved and Position only. FacingDirection is also compared unless
-        /// obj is a RoutedEnemyLevelObject.
+        /// Equality compares BoardObjectType, IsApproved and Position. FacingDirection is also
+        /// compared unless obj is a RoutedEnemyLevelObject.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -23,7 +28,7 @@ namespace Passage.Assets.Scripts.PassageBoard.LevelManagement.Model
 
             // The FacingDirection exemption checks only the argument's type. So a.Equals(b) can
             // differ from b.Equals(a) when just one of the two is routed.
-            return IsApproved == otherLevelObject.IsApproved && Position == otherLevelObject.Position && (obj is RoutedEnemyLevelObject || FacingDirection == otherLevelObject.FacingDirection);
+            return BoardObjectType == otherLevelObject.BoardObjectType && IsApproved == otherLevelObject.IsApproved && Position == otherLevelObject.Position && (obj is RoutedEnemyLevelObject || FacingDirection == otherLevelObject.FacingDirection);
         }
 
         public override int GetHashCode()
@@ -31,7 +36,7 @@ namespace Passage.Assets.Scripts.PassageBoard.LevelManagement.Model
             // The hash includes FacingDirection even though routed enemies may be equal with
             // different facings. Such equal objects can hash differently and fail to match in
             // hash-based collections.
-            return new { IsApproved, Position, FacingDirection }.GetHashCode();
+            return new { BoardObjectType, IsApproved, Position, FacingDirection }.GetHashCode();
         }
     }
 }

@@ -98,7 +98,7 @@ namespace Passage.Assets.Scripts.Castle
                 // is open can upgrade without reopening it.
                 if (_nextPropertyUpgrade.RequiredPlayerLevel > Game.Player.GetPlayerData().PlayerSummary.ExperienceLevel)
                 {
-                    Ui.ShowObjectUnavailablePopup(null, _nextPropertyUpgrade.RequiredPlayerLevel.ToString(), TextKeys.UI_Info_CastleUpgradeUnavailable);
+                    Ui.ShowObjectUnavailablePopup(null, _nextPropertyUpgrade.RequiredPlayerLevel.ToString(), Common.LocalizationKeys.UiInfoCastleUpgradeUnavailable);
                 }
                 else
                 {

@@ -3,12 +3,9 @@ using Passage.Assets.Scripts.GameManagment.Enums;
 using Passage.Assets.Scripts.GameManagment.Model;
 using UnityEngine;
 using System;
-using Passage.Assets.Scripts.PassageBoard.BoardObjects.Princess;
-using Passage.Assets.Scripts.Ftux.Tutorial.SimpleTutorial;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects.Players;
 using System.Linq;
 using Passage.Assets.Scripts.Ftux.MainStory;
-using Passage.Assets.Scripts.Ftux.MainStory.Updaters.Castle;
 using Passage.Assets.Scripts.Ftux.MainStory.Data.V3;
 
 namespace Passage.Assets.Scripts.Castle

@@ -55,7 +55,7 @@ namespace Passage.Assets.Scripts.Castle
         public void ShowLeaderboard()
         {
             GameManager.Instance.Analytics.CastleLeaderboardOpenedEvent();
-            Ui.ShowLeaderboardsUi();
+            Ui.ShowLeaderboardsUi(null);
         }
 
         private void RefreshScoreTexts()

@@ -44,6 +44,7 @@ namespace Passage.Assets.Scripts.Common
         public const string UiInfoObjectsNotEnough = "UI.Info.ObjectsNotEnough";
         public const string UiInfoFreeSpaceNotEnough = "UI.Info.FreeSpaceNotEnough";
         public const string UiInfoObjectUnavailable = "UI.Info.ObjectUnavailable";
+        public const string UiInfoCastleUpgradeUnavailable = "UI.Info.CastleUpgradeUnavailable";
         public const string UiInfoNotEnoughCoins = "UI.Info.NotEnoughCoins";
         public const string UiInfoNotEnoughGems = "UI.Info.NotEnoughGems";
         public const string UiInfoNotEnoughCoinsQuestion = "UI.Info.NotEnoughCoinsQuestion";

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Passage.Assets.Scripts.Ftux.MainStory;
-using Passage.Assets.Scripts.GameManagment.EventArgs;
 using Passage.Assets.Scripts.GameManagment.Server;
 namespace Passage.Assets.Scripts.GameManagment
 {
@@ -73,7 +72,7 @@ namespace Passage.Assets.Scripts.GameManagment
             _streamsForShow = new Dictionary<PlaybackStreamItem, PlaybackStreamState>();
             foreach (var stream in _streams)
             {
-                if (stream.Value == PlaybackStreamState.Unwatched)
+                if (stream.Value == PlaybackStreamState.New)
                 {
                     _streamsForShow.Add(stream.Key, stream.Value);
                 }

@@ -165,7 +165,7 @@ namespace Passage.Assets.Scripts.GameManagment
         private void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
         {
             // Every load of the executor scene counts as one play toward the interstitial gap.
-            if (arg0.name == nameof(PassageBoardExecutorScene))
+            if (arg0.name == nameof(ScenesUiSortings.PassageBoardExecutorScene))
             {
                 IncrementGameplayWithoutInterstitial();
             }

@@ -1,7 +1,6 @@
 namespace Passage.Assets.Scripts.GameManagment
 {
 	using GameAnalyticsSDK;
-	using Passage.Assets.Scripts.GameManagment.Monetization;
 
 	/// <summary>
 	/// Forwards game events to GameAnalytics; most calls are skipped on a dev version so test
@@ -32,11 +31,11 @@ namespace Passage.Assets.Scripts.GameManagment
 		}
 
 		/// <summary>
-		/// Only Generate maps to Source; every other flow type is reported as Sink.
+		/// Only Add maps to Source; every other flow type is reported as Sink.
 		/// </summary>
 		private GAResourceFlowType ConvertFlowType(ResourceFlowType flowType)
 		{
-			if (flowType == ResourceFlowType.Generate)
+			if (flowType == ResourceFlowType.Add)
 			{
 				return GAResourceFlowType.Source;
 			}

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Passage.Assets.Scripts.GameManagment.Model;
 using Passage.Assets.Scripts.PassageBoard.LevelManagement.Model;
-using Passage.Assets.Scripts.PassageBoard.LevelManagement.Model.LevelObjects;
 
 namespace Passage.Assets.Scripts.GameManagment
 {

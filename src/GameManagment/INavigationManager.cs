@@ -8,13 +8,13 @@ namespace Passage.Assets.Scripts.GameManagment
         /// <summary>
         /// The window passed in is the UI object that is current when navigation starts.
         /// </summary>
-        void LoadCastle(IUiObject window);
+        void LoadCastle(IUiObject window = null);
 
-        void LoadEditor(IUiObject window);
+        void LoadEditor(IUiObject window = null);
 
-        void LoadExecutor(IUiObject window);
+        void LoadExecutor(IUiObject window = null);
 
-        void LoadLevelBoard(IUiObject window);
+        void LoadLevelBoard(IUiObject window = null);
 
         void LoadPreloader();
 

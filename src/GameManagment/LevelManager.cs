@@ -3,7 +3,6 @@ namespace Passage.Assets.Scripts.GameManagment
     using Passage.Assets.Scripts.GameManagment.Model;
     using Passage.Assets.Scripts.GameManagment.Server;
     using Passage.Assets.Scripts.PassageBoard;
-    using Passage.Assets.Scripts.PassageBoard.BoardTileElements;
     using Passage.Assets.Scripts.PassageBoard.LevelManagement;
     using Passage.Assets.Scripts.PassageBoard.LevelManagement.Model;
     using System;

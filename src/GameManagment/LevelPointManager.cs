@@ -1,5 +1,4 @@
 using System;
-using Passage.Assets.Scripts.Game.LevelManagement;
 using Passage.Assets.Scripts.GameManagment.Enums;
 using Passage.Assets.Scripts.GameManagment.Model;
 using UnityEngine;

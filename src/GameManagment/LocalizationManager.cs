@@ -1,4 +1,4 @@
-using Passage.Assets.Scripts.Foundation;
+using Foundation;
 
 namespace Passage.Assets.Scripts.GameManagment
 {

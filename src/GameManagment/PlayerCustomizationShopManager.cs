@@ -3,7 +3,6 @@ using System.Linq;
 using Passage.Assets.Scripts.Castle.UI;
 using Passage.Assets.Scripts.GameManagment.PlayerCustomization;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects.Players;
-using Passage.Assets.Scripts.PassageBoardGame.ObjectsPooling;
 using Passage.Assets.Scripts.PlayerCustomization;
 using UnityEngine;
 

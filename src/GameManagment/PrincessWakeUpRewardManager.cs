@@ -6,7 +6,6 @@ using Passage.Assets.Scripts.Ftux.MainStory;
 using Passage.Assets.Scripts.GameManagment.Enums;
 using Passage.Assets.Scripts.GameManagment.Model;
 using Passage.Assets.Scripts.GameManagment.PlayerCustomization;
-using Passage.Assets.Scripts.Infrastructure;
 using Passage.Assets.Scripts.Mathematics;
 using Passage.Assets.Scripts.PlayerCustomization;
 using Passage.Assets.Scripts.UI.Base;

@@ -1,4 +1,3 @@
-using Passage.Assets.Scripts.Infrastructure;
 
 namespace Passage.Assets.Scripts.GameManagment
 {

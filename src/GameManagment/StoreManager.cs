@@ -2,7 +2,6 @@ namespace Passage.Assets.Scripts.GameManagment
 {
     using System;
 
-    using Passage.Assets.Scripts.GameManagment.EventArgs;
 
     /// <summary>
     /// Keeps coin, gem, life and experience balances as integers in storage. Every change is sent

@@ -7,7 +7,6 @@ using UnityEngine.Purchasing.Security;
 using Passage.Assets.Scripts;
 using Passage.Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.GameManagment.Server;
-using Passage.Assets.Scripts.IocContainer;
 
 
 namespace Passage.Assets.Scripts.GameManagment

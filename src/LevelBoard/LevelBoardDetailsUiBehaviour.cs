@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using Assets.Scripts.Boosters;
 using Foundation;
 using Passage.Assets.Scripts;
 using Passage.Assets.Scripts.GameManagment;
@@ -12,7 +11,6 @@ using Passage.Assets.Scripts.PassageBoard;
 using Passage.Assets.Scripts.PassageBoard.LevelManagement;
 using Passage.Assets.Scripts.UI;
 using Passage.Assets.Scripts.UI.Base;
-using Passage.Assets.Scripts.UI.Popups;
 using UnityEngine;
 using UnityEngine.UI;
 using GoogleMobileAds.Api;
@@ -105,8 +103,10 @@ namespace Passage.Assets.Scripts.LevelBoard
 
             debugPanel.SetActive(Game.Version.DevVersion);
 
-            // These handlers are added on every fill and only removed in Hide. If the window is
-            // filled twice without being hidden, PlayLevel runs once for each subscription.
+            // These handlers are added on every fill and removed in Hide; removing them first keeps
+            // one subscription when the window is filled twice without being hidden.
+            XBoxControllerManager.Instance.ButtonAPressed -= OnConfirmRequested;
+            XBoxControllerManager.Instance.ButtonYPressed -= OnButtonYPressed;
             XBoxControllerManager.Instance.ButtonAPressed += OnConfirmRequested;
             XBoxControllerManager.Instance.ButtonYPressed += OnButtonYPressed;
 

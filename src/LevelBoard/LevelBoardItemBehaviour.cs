@@ -2,11 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.LevelBoard;
 using GameAnalyticsSDK;
-using Helpers;
 using Passage.Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.GameManagment.Model;
 using Passage.Assets.Scripts.GameManagment.Server;
 using Passage.Assets.Scripts.PassageBoard;
+using Passage.Assets.Scripts.UI;
 using Passage.Assets.Scripts.UI.Base;
 using UnityEngine;
 using UnityEngine.UI;
@@ -146,8 +146,8 @@ namespace Passage.Assets.Scripts.LevelBoard
 
         public void Start()
         {
-            // Every item subscribes to button A, but OnShowLevelDatails only opens details for an
-            // active level while no modal is up.
+            // Every item subscribes to button A, but OnShowLevelDatails only opens details for the
+            // selected level, when it is active and no modal is up.
             XBoxControllerManager.Instance.ButtonAPressed += OnShowLevelDatails;
         }
 
@@ -301,7 +301,7 @@ namespace Passage.Assets.Scripts.LevelBoard
 
         void OnShowLevelDatails(object sender, System.EventArgs args)
         {
-            if (IsActive && !UiManager.Instance.IsActive(UiObjectType.Modal))
+            if (IsSelected && IsActive && !UiManager.Instance.IsActive(UiObjectType.Modal))
             {
                 ShowLevelItemDetalis();
             }
@@ -343,9 +343,9 @@ namespace Passage.Assets.Scripts.LevelBoard
             {
                 Texture2D texture = www.texture;
                 SetProfileImageTexture(texture);
-                // Two nodes fetching the same URL at once would both reach Add, and Dictionary.Add
-                // throws on a duplicate key.
-                GameManager.ProfileTextures.Add(url, texture);
+                // Two nodes may fetch the same URL at once, so the cache entry is overwritten
+                // rather than added.
+                GameManager.ProfileTextures[url] = texture;
             }
         }
 

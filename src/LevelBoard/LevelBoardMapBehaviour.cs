@@ -57,7 +57,7 @@ namespace Passage.Assets.Scripts.LevelBoard
         public void Start()
         {
             Initialize();
-            EventRaiser.Instance.RaiseEvent(Initialized, null);
+            EventRaiser.Instance.RaiseEvent(Initialized, EventArgs.Empty);
         }
 
         public void OnDestroy()

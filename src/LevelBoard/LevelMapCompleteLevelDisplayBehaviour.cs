@@ -76,8 +76,8 @@ namespace Passage.Assets.Scripts.LevelBoard
         }
 
         /// <summary>
-        /// The callback runs only when both items exist, and only after the next item reports its
-        /// animation finished, checked every 0.2 s.
+        /// The callback runs only when both items exist, and only after the completed item reports
+        /// its star animation finished, checked every 0.2 s.
         /// </summary>
         private IEnumerator AnimateCompleteLevel(LevelBoardItemBehaviour completed, LevelBoardItemBehaviour next, Action<LevelBoardItemBehaviour, LevelBoardItemBehaviour> onShowCompleted)
         {
@@ -86,7 +86,7 @@ namespace Passage.Assets.Scripts.LevelBoard
                 completed.StartAnimateStars();
                 if (next != null)
                 {
-                    while (next.CompleteAnimationInProgress)
+                    while (completed.CompleteAnimationInProgress)
                     {
                         yield return _waitFor200ms;
                     }

@@ -44,7 +44,7 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         public const int WallShadowSortingOrder = -4000;
 
-        public static Vector2 BoardPositionToWorldPosition(Int32Vector2 boardPosition)
+        public static Vector2 BoardPositionToWorldPosition(this Int32Vector2 boardPosition)
         {
             // 128 / 100 is the same 1.28 as BoardObjectWorldSize, so cell (3, -2) maps to (3.84,
             // -2.56); changing one without the other splits the two conversions apart.
@@ -59,7 +59,7 @@ namespace Passage.Assets.Scripts.PassageBoard
             return boardPosition * BoardObjectWorldSize;
         }
 
-        public static Quaternion FacingDirectionToWorldRotation(IFacingDirection facingDirection)
+        public static Quaternion FacingDirectionToWorldRotation(this IFacingDirection facingDirection)
         {
             // An undefined direction gets no rotation rather than an angle computed from a zero
             // vector.
@@ -79,7 +79,7 @@ namespace Passage.Assets.Scripts.PassageBoard
             return Quaternion.AngleAxis(finalAngle, Vector3.forward);
         }
 
-        public static Int32Vector2 WorldPositionToBoardPosition(Vector3 worldPosition)
+        public static Int32Vector2 WorldPositionToBoardPosition(this Vector3 worldPosition)
         {
             // Rounding picks the nearest cell centre, so any point within half a cell (0.64) of a
             // centre maps to that cell; for example x = 1.9 gives 1.9 / 1.28 ≈ 1.48, which rounds

@@ -12,9 +12,7 @@ using Passage.Assets.Scripts.PassageBoard.CameraWork;
 using Passage.Assets.Scripts.PassageBoard.LevelManagement;
 using Passage.Assets.Scripts.PassageBoard.LevelManagement.Model;
 using Passage.Assets.Scripts.GameManagment;
-using Passage.Assets.Scripts.UI.Core.General;
 using Passage.Assets.Scripts.UI.Base;
-using Passage.Assets.Scripts.Utils;
 using Passage.Assets.Scripts.Ftux.MainStory;
 using UnityEngine;
 using Passage.Assets.Scripts.UI;
@@ -169,7 +167,7 @@ namespace Passage.Assets.Scripts.PassageBoard
 
             _boardEditorMenuUiBehavior = Ui.EditorMenuUi;
             _boardEditorMenuUiBehavior.Initialize(Matrix, this);
-            Ui.ShowUiObject(_boardEditorMenuUiBehavior);
+            Ui.ShowUiObject(_boardEditorMenuUiBehavior, null);
 
             BoardEditorManagementEventAggregator.Instance.ApproveEditedLevelRequested += BoardEditorManagementEventAggregator_ApproveEditedLevelRequested;
             BoardEditorManagementEventAggregator.Instance.PreviewEditedLevelRequested += BoardEditorManagementEventAggregator_PreviewEditedLevelRequested;
@@ -328,6 +326,8 @@ namespace Passage.Assets.Scripts.PassageBoard
 					MainStoryEventAggregator.RaiseFreeSpikesBuild();
 				}
 				ObjectEditorMode = BoardObjectEditorMode.Normal;
+				// The object is built after the previous selection was closed above.
+				_boardEditorCreateObjectBehavior.BuildBoardObject(e.Data);
             }
         }
 
@@ -343,7 +343,7 @@ namespace Passage.Assets.Scripts.PassageBoard
                 // placed, 10 < 11 refuses the new field.
                 if (GameManager.Instance.Attribute.GetMaxFieldCapacity() < BoardEditorInfo.Instance.FieldsCount + 1)
                 {
-                    Ui.ShowFieldsNotEnoughGoToCastleQuestionPopup();
+                    Ui.ShowFieldsNotEnoughGoToCastleQuestionPopup(null);
                     return false;
                 }
 
@@ -444,7 +444,7 @@ namespace Passage.Assets.Scripts.PassageBoard
         protected virtual void LoadLevelAtStart()
         {
             _boardEditorLevelManagerBehavior.LevelComplexInfo = LevelLoader.Instance.GetLevelToEdit();
-            boardBuilderBehavior.Build(_boardEditorLevelManagerBehavior.LevelComplexInfo.Level, BoardOperationMode.Edit);
+            boardBuilderBehavior.Build(_boardEditorLevelManagerBehavior.LevelComplexInfo.Level, BoardOperationMode.Edit, false);
         }
 
         /// <summary>
@@ -508,7 +508,7 @@ namespace Passage.Assets.Scripts.PassageBoard
                 _boardEditorLevelManagerBehavior.SaveOfflineEditLevelSync(Matrix.Elements));
             // The EditApproval rebuild is the run whose moves, turns, shots and stops are recorded
             // by the handlers below.
-            boardBuilderBehavior.Rebuild(_boardEditorLevelManagerBehavior.LevelComplexInfo.Level, BoardOperationMode.EditApproval, isCoinRestoreEnabled: true);
+            boardBuilderBehavior.Rebuild(_boardEditorLevelManagerBehavior.LevelComplexInfo.Level, BoardOperationMode.EditApproval, cameraFollowsPlayer: true);
             boardBuilderBehavior.RaiseBoardBuildDone();
         }
 
@@ -526,7 +526,7 @@ namespace Passage.Assets.Scripts.PassageBoard
             CloseRouteEditorIfOpen();
             DisableAndRevertIfErrorEditMode();
 
-            boardBuilderBehavior.Rebuild(_boardEditorLevelManagerBehavior.LevelComplexInfo.Level, BoardOperationMode.EditPreview);
+            boardBuilderBehavior.Rebuild(_boardEditorLevelManagerBehavior.LevelComplexInfo.Level, BoardOperationMode.EditPreview, false);
             SetEditMode();
             boardBuilderBehavior.RaiseBoardBuildDone();
         }
@@ -535,12 +535,12 @@ namespace Passage.Assets.Scripts.PassageBoard
         {
             // Restart keeps the current operation mode, so an approval run restarts as an approval
             // run.
-            boardBuilderBehavior.Rebuild(_boardEditorLevelManagerBehavior.LevelComplexInfo.Level, BoardOperationInfo.Instance.BoardOperationMode, isCoinRestoreEnabled: true);
+            boardBuilderBehavior.Rebuild(_boardEditorLevelManagerBehavior.LevelComplexInfo.Level, BoardOperationInfo.Instance.BoardOperationMode, cameraFollowsPlayer: true);
         }
 
         private void BoardEditorManagementEventAggregator_StopAndLeaveAliveLevelRequested(object sender, System.EventArgs e)
         {
-            boardBuilderBehavior.Rebuild(_boardEditorLevelManagerBehavior.LevelComplexInfo.Level, BoardOperationMode.Edit);
+            boardBuilderBehavior.Rebuild(_boardEditorLevelManagerBehavior.LevelComplexInfo.Level, BoardOperationMode.Edit, false);
             SetEditMode();
         }
 

@@ -324,7 +324,7 @@ namespace Passage.Assets.Scripts.PassageBoard
         /// </summary>
         public void SaveApprovedLevelOnServer()
         {
-            _loading = Ui.ShowLoadingUi();
+            _loading = Ui.ShowLoadingUi(null);
             LevelLoader.Instance.SetLevelEditToPlay(LevelComplexInfo);
         }
 
@@ -362,7 +362,7 @@ namespace Passage.Assets.Scripts.PassageBoard
         {
             _tapToContinueUi = Ui.TapToContinueUi;
             _tapToContinueUi.Setup(message, callback);
-            Ui.ShowUiObject(_tapToContinueUi);
+            Ui.ShowUiObject(_tapToContinueUi, null);
         }
 
         private LevelPointInput CreateLevelPointInput(float startTime)

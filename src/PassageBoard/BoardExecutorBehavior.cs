@@ -88,7 +88,7 @@ namespace Passage.Assets.Scripts.PassageBoard
             SoundController.Instance.UnmuteMusicGameplayMixer();
             SoundController.Instance.UnmuteSoundGameplayMixer();
 
-            _loadingUiBehavior = Ui.ShowLoadingUi();
+            _loadingUiBehavior = Ui.ShowLoadingUi(null);
 
             SetBoardOperationModeByLevelType();
 
@@ -215,11 +215,11 @@ namespace Passage.Assets.Scripts.PassageBoard
 
             if (shouldRebuildBoard == false)
             {
-                boardBuilderBehavior.Build(_levelInfo.LevelComplex.Level, BoardOperationInfo.Instance.BoardOperationMode);
+                boardBuilderBehavior.Build(_levelInfo.LevelComplex.Level, BoardOperationInfo.Instance.BoardOperationMode, true);
             }
             else
             {
-                boardBuilderBehavior.Rebuild(_levelInfo.LevelComplex.Level, BoardOperationInfo.Instance.BoardOperationMode);
+                boardBuilderBehavior.Rebuild(_levelInfo.LevelComplex.Level, BoardOperationInfo.Instance.BoardOperationMode, true);
             }
 
             StartLevel();
@@ -297,7 +297,7 @@ namespace Passage.Assets.Scripts.PassageBoard
 
             var ui = Ui.PlayOnlineUi;
             ui.InitializeAttack(rival.OnlinePlayer, PlayOnlineLevel, SkipOnlineLevel);
-            Ui.ShowUiObject(ui);
+            Ui.ShowUiObject(ui, null);
         }
 
         private void ShowRevengeUi(RivalInfo rival)
@@ -306,7 +306,7 @@ namespace Passage.Assets.Scripts.PassageBoard
 
             var ui = Ui.PlayOnlineUi;
             ui.InitializeRevenge(rival.OnlinePlayer, PlayOnlineLevel);
-            Ui.ShowUiObject(ui);
+            Ui.ShowUiObject(ui, null);
         }
 
         private void LevelLoader_LevelLoadingFailed(object sender, EventArgs e)
@@ -391,7 +391,7 @@ namespace Passage.Assets.Scripts.PassageBoard
             {
                 var ui = Ui.LevelPassRewardUi;
                 ui.Configure(isOnline, levelPointResult, _levelInfo.LevelPoint.AuthorScore, bestDoorsCount, levelNumber, OnRewardFinish);
-                Ui.ShowUiObject(ui);
+                Ui.ShowUiObject(ui, null);
             }
             else
             {
@@ -431,8 +431,8 @@ namespace Passage.Assets.Scripts.PassageBoard
             // case.
             if (e.Data)
             {
-                // Offline levels cost a heart. Every other type costs a star.
-                var resourceItemType = _levelInfo.LevelType == LevelType.Offline ? ResourceItemType.LifeHeart : ResourceItemType.LifeStar;
+                // Offline levels book the life as a level loss. Every other type books it as a challenge loss.
+                var resourceItemType = _levelInfo.LevelType == LevelType.Offline ? ResourceItemType.Level : ResourceItemType.Challange;
                 Game.Store.TakeLives(1, resourceItemType, "lost");
             }
             FailLevel();
@@ -493,7 +493,7 @@ namespace Passage.Assets.Scripts.PassageBoard
             GameAnalyticsEvent(o => Game.Analytics.LevelTryAgainEvent(o.Level.Number), o => Game.Analytics.ChallengeTryAgainEvent());
 
             // A restart always rebuilds in Play mode, whatever mode the board was in before.
-            boardBuilderBehavior.Rebuild(_levelInfo.LevelComplex.Level, BoardOperationMode.Play);
+            boardBuilderBehavior.Rebuild(_levelInfo.LevelComplex.Level, BoardOperationMode.Play, true);
             _levelInfo.RestartLevel();
         }
 
@@ -531,7 +531,7 @@ namespace Passage.Assets.Scripts.PassageBoard
                         // switches back to real online play when the ghost run ends.
                         SetOnlineGhostMode();
                     }
-                    boardBuilderBehavior.Rebuild(_levelInfo.LevelComplex.Level, BoardOperationMode.GhostMode);
+                    boardBuilderBehavior.Rebuild(_levelInfo.LevelComplex.Level, BoardOperationMode.GhostMode, true);
                     _levelInfo.RestartLevel();
                 }
                 else
@@ -583,7 +583,7 @@ namespace Passage.Assets.Scripts.PassageBoard
 
             var ui = EndLevelAndGetSummaryUi(lastReward);
 
-            Ui.ShowUiObject(ui);
+            Ui.ShowUiObject(ui, null);
         }
 
         public UiBehaviour EndLevelAndGetSummaryUi(ILevelPassReward reward)
@@ -700,7 +700,7 @@ namespace Passage.Assets.Scripts.PassageBoard
             // Boosters are spent before the rebuild, both for a normal start and for the start
             // after a ghost run.
             BoardSelectedBoosterManager.Instance.SubtractBoosters();
-            boardBuilderBehavior.Rebuild(_levelInfo.LevelComplex.Level, boardOperationMode);
+            boardBuilderBehavior.Rebuild(_levelInfo.LevelComplex.Level, boardOperationMode, true);
         }
 
         public UiBehaviour EndOnlineLevel(ILevelPassReward reward)
@@ -748,7 +748,7 @@ namespace Passage.Assets.Scripts.PassageBoard
         {
             // Online and fake attack types start in the attack preview, and revenge types in the
             // revenge preview. Any unlisted type throws.
-            BoardOperationMode boardOperationMode = BoardOperationMode.Unspecified;
+            BoardOperationMode boardOperationMode = BoardOperationMode.None;
             switch (LevelLoader.Instance.LevelType)
             {
                 case LevelType.Offline:

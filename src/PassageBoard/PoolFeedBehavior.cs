@@ -153,14 +153,14 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         private void SetupFireballPool()
         {
-            int counter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.CannonTower];
+            int counter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerCannon];
             // Two fireballs per cannon tower up front, with a max of 0. Example: 3 towers give 6.
             SetupPool(FireballPrefab, counter * 2, 0);
         }
 
         private void SetupShurikenPool()
         {
-            int counter = _boardObjectCounterByTypeId[(int) Return.BoardObjectType.NinjaStar];
+            int counter = _boardObjectCounterByTypeId[(int) BoardObjectTypeId.MagicPotion];
             // Two ready shurikens, with a max of at least 2. Example: 5 stars give a max of 5.
             SetupPool(ShurikenPrefab, 2, Mathf.Max(2, counter));
         }
@@ -172,8 +172,8 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         private void SetupProjectileHitPool()
         {
-            int cannonTowerTypeNumber = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.CannonTower];
-            int ninjaStarTypeCounter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.NinjaStar];
+            int cannonTowerTypeNumber = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerCannon];
+            int ninjaStarTypeCounter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.MagicPotion];
             
             // One hit effect per cannon tower or ninja star, all made up front, with a max of 0.
             SetupPool(ProjectileHitPrefab, cannonTowerTypeNumber + ninjaStarTypeCounter, 0);
@@ -181,7 +181,7 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         private void SetupBarrelExplosionFxPool()
         {
-            int counter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Barrel];
+            int counter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Barrel];
 
             // Starts with about 40% of the barrels and may grow to one per barrel. Example: 6
             // barrels give 3 and 6.
@@ -190,14 +190,14 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         private void SetupBarrelUpwardExplosionFxPool()
         {
-            int counter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Barrel];
+            int counter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Barrel];
 
             SetupPool(BarrelUpwardExplosionFxPrefab, Mathf.CeilToInt(counter / 2.5f), counter);
         }
       
         private void SetupCollectMoneyFxPool()
         {
-            int counter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Loot];
+            int counter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Coins];
 
             // Starts with a tenth of the loot, rounded up. Example: 25 loot give 3 and a max of
             // 25.
@@ -206,8 +206,8 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         private void SetupCollectKeyFxPool()
         {
-            int keyCounter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Key];
-            int secretPortalKeyCounter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.SecretPortalKey];
+            int keyCounter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Key];
+            int secretPortalKeyCounter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.PortalKey];
 
             // One key effect up front, with a max covering both key kinds.
             SetupPool(CollectKeyFxPrefab, 1, keyCounter + secretPortalKeyCounter);
@@ -215,7 +215,7 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         private void SetupCollectShurikenFxPool()
         {
-            int counter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.NinjaStar];
+            int counter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.MagicPotion];
 
             SetupPool(CollectShurikenFxPrefab, Mathf.CeilToInt(counter / 10f), counter);
         }
@@ -227,9 +227,9 @@ namespace Passage.Assets.Scripts.PassageBoard
         
         private void SetupWoodCrushFxPool()
         {
-            int crateNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Crate];
-            int barrelNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Barrel];
-            int chainTower2Num = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.ChainTower2];
+            int crateNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Crate];
+            int barrelNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Barrel];
+            int chainTower2Num = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerHarmonic];
             int sum = crateNum + barrelNum + chainTower2Num;
 
             // Crates, barrels and chain towers all share wood debris. Example: 11 give 2 and 11.
@@ -238,15 +238,15 @@ namespace Passage.Assets.Scripts.PassageBoard
         
         private void SetupDebrisPool()
         {
-            int cannonTowerNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.CannonTower];
-            int chainTower2Num = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.ChainTower2];
-            int doorNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.LightningTower];
-            int watchmanNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Watchman];
-            int goblinNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Goblin];
-            int wallmanNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Wallman];
-            int barrelNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Barrel];
-            int crateNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Crate];
-            int emptyFireNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.EmptyFire];
+            int cannonTowerNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerCannon];
+            int chainTower2Num = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerHarmonic];
+            int doorNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerLaser];
+            int watchmanNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Watchman];
+            int goblinNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Goblin];
+            int wallmanNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Wallman];
+            int barrelNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Barrel];
+            int crateNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Crate];
+            int emptyFireNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Player];
             int sum = cannonTowerNum
                       + chainTower2Num
                       + doorNum
@@ -268,16 +268,16 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         private void SetupUpgradeAuraFxPool()
         {
-            int cannonTowerNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.CannonTower];
-            int chainTower2Num = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.ChainTower2];
-            int doorNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.LightningTower];
-            int watchmanNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Watchman];
-            int goblinNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Goblin];
-            int wallmanNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Wallman];
-            int barrelNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Barrel];
-            int trapNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Trap];
-            int rotatingTowerNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.RotatingTower];
-            int spikesNum = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Spikes];
+            int cannonTowerNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerCannon];
+            int chainTower2Num = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerHarmonic];
+            int doorNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerLaser];
+            int watchmanNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Watchman];
+            int goblinNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Goblin];
+            int wallmanNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Wallman];
+            int barrelNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Barrel];
+            int trapNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Trap];
+            int rotatingTowerNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerRotating];
+            int spikesNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Spikes];
 
             int sum = cannonTowerNum
                       + chainTower2Num
@@ -296,7 +296,7 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         private void SetupCannonTowerInFireFxPool()
         {
-            int counter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.CannonTower];
+            int counter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerCannon];
 
             SetupPool(
                 CannonTowerInFireFxPrefab,
@@ -306,7 +306,7 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         private void SetupLightningTowerInFireFxPool()
         {
-            int counter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.LightningTower];
+            int counter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerLaser];
 
             SetupPool(
                 LightningTowerInFireFxPrefab,
@@ -316,7 +316,7 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         private void SetupChainTowerInFireFxPool()
         {
-            int counter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.ChainTower2];
+            int counter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerHarmonic];
 
             SetupPool(
                 ChainTowerInFireFxPrefab,
@@ -326,7 +326,7 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         private void SetupBarrelInFireFxPool()
         {
-            int counter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Barrel];
+            int counter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Barrel];
 
             SetupPool(
                 BarrelInFireFxPrefab,
@@ -336,7 +336,7 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         private void SetupCrateInFireFxPool()
         {
-            int counter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Crate];
+            int counter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Crate];
 
             SetupPool(
                 CrateInFireFxPrefab,
@@ -346,9 +346,9 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         private void SetupTowerCollapseFxPool()
         {
-            int cannonTowerCounter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.CannonTower];
-            int chainTower2 = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.ChainTower2];
-            int lightningTower = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.LightningTower];
+            int cannonTowerCounter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerCannon];
+            int chainTower2 = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerHarmonic];
+            int lightningTower = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerLaser];
             int counter = cannonTowerCounter + chainTower2 + lightningTower;
 
             // Collapse effects are shared by the three tower kinds. Example: 7 towers give 3 and
@@ -366,7 +366,7 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         private void SetupWatchmanTrailFxPool()
         {
-            int counter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Watchman];
+            int counter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Watchman];
 
             // One trail per enemy, so each can hold its own for life.
             SetupPool(WatchmanTrailFxPrefab, counter, counter);
@@ -374,21 +374,21 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         private void SetupGoblinTrailFxPool()
         {
-            int counter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Goblin];
+            int counter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Goblin];
 
             SetupPool(GoblinTrailFxPrefab, counter, counter);
         }
 
         private void SetupGhostTrailFxPool()
         {
-            int counter = _boardObjectCounterByTypeId[(int)Return.BoardObjectType.Ghost];
+            int counter = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Ghost];
 
             SetupPool(GhostTrailFxPrefab, counter, counter);
         }
 
         private void SetupWallmanTrailFxPool()
         {
-            int counter = _boardObjectCounterByTypeId[(int) Return.BoardObjectType.Wallman];
+            int counter = _boardObjectCounterByTypeId[(int) BoardObjectTypeId.Wallman];
 
             SetupPool(WallmanTrailFxPrefab, counter, counter);
         }

@@ -7,5 +7,6 @@ namespace Passage.Assets.Scripts.PassageBoard
     {
         Explosion,
         Earthquake,
+        Hit,
     }
 }

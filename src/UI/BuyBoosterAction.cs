@@ -1,6 +1,5 @@
 using Assets.Scripts.UI;
 using Passage.Assets.Scripts.GameManagment;
-using Passage.Assets.Scripts.GameManagment.Mocks;
 using Passage.Assets.Scripts.LevelBoard;
 using Passage.Assets.Scripts.UI.Base;
 using System;
@@ -38,7 +37,7 @@ namespace Passage.Assets.Scripts.UI
                 switch (_boosterType)
                 {
                     case BoosterTypes.Ghost:
-                        Game.LevelBooster.AddGhostBooster();
+                        Game.LevelBooster.AddGhostBooster(1);
                         break;
                     case BoosterTypes.DoubleEnergy:
                         Game.LevelBooster.AddDoubleEnergyBooster();

@@ -75,9 +75,9 @@ namespace Passage.Assets.Scripts.UI
             summary.IsPrincessCollected = ftuxOutput.Data.PrincessTaken;
             summary.Customization = PlayerCustomizationConverter.Convert(ftuxOutput.Data.Customization);
 
-            // Uploaded keeps both buttons enabled so the tutorial can require a tap on Watch.
-            // Deleted is neither Revanged nor Removed, so it also leaves both buttons enabled.
-            var state = ftuxOutput.Data.ForceToTapOnWatch ? PlaybackStreamState.Uploaded : PlaybackStreamState.Deleted;
+            // New keeps both buttons enabled so the tutorial can require a tap on Watch.
+            // Watched is neither Revanged nor Removed, so it also leaves both buttons enabled.
+            var state = ftuxOutput.Data.ForceToTapOnWatch ? PlaybackStreamState.New : PlaybackStreamState.Watched;
 
             Initialize(parent, stream, state);
         }

@@ -86,7 +86,7 @@ namespace Passage.Assets.Scripts.UI
             { 
                 SoundController.Instance.PlayWorldEntrancePlayerChallange();
                 Game.Analytics.ChallengeOpenedEvent();
-                LevelLoader.Instance.PlayOnlineLevel();
+                LevelLoader.Instance.PlayOnlineLevel(null);
             }
             else
             {

@@ -23,7 +23,7 @@ namespace Passage.Assets.Scripts.UI
             // The editor menu is shown before the stop request, so it is already up when handlers
             // run.
             var editorMenuUI = Ui.EditorMenuUi;
-            Ui.ShowUiObject(editorMenuUI);
+            Ui.ShowUiObject(editorMenuUI, null);
 
             BoardEditorManagementEventAggregator.Instance.RaiseStopAndLeaveAliveLevelRequested();
         }

@@ -3,9 +3,10 @@ using Passage.Assets.Scripts.UI.Base;
 namespace Passage.Assets.Scripts.UI
 {
     /// <summary>
-    /// UI content placed inside a host UI object, which Host and SetHost refer to.
+    /// UI content placed inside a host UI object, which Host and SetHost refer to. It is shown and
+    /// hidden as a UI object of its own, through its host.
     /// </summary>
-    public interface IUiContent
+    public interface IUiContent : IUiObject
     {
         IUiObject Host { get; }
 

@@ -38,6 +38,8 @@ namespace Passage.Assets.Scripts.UI
         private void Awake()
         {
             InitializeIndexableSprites();
+            // The button runs the configured action when clicked.
+            Button.onClick.AddListener(OnClick);
         }
 
         public void OnClick()

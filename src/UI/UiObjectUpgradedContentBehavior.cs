@@ -1,6 +1,7 @@
 using Passage.Assets.Scripts.Common;
 using Passage.Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.PassageBoard;
+using Passage.Assets.Scripts.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -119,7 +119,7 @@ namespace Passage.Assets.Scripts.UI
 				Game.Analytics.LifeRewardingVideoShowedEvent();
 				// The reward grows each time: with a base of 1 and a bonus of 2, this gives 3
 				// lives, and the next video gives 4.
-				Game.Store.GiveLives(Game.Config.NumberOfLifesForRewardedVideo + Game.Store.BonusLivesForRewardedVideo, ResourceItemType.RewardedVideo);
+				Game.Store.GiveLives(Game.Config.NumberOfLifesForRewardedVideo + Game.Store.BonusLivesForRewardedVideo, ResourceItemType.RewardedVideo, "rewardedVideo");
 				Game.Store.BonusLivesForRewardedVideo += 1;
 				Close();
 			}

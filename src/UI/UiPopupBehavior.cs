@@ -40,6 +40,8 @@ namespace Passage.Assets.Scripts.UI
             DisableCloseButtonOversizedImageIfStandalone();
             ConfigureSize(UiPopupSize.Large);
             TabList = new List<IUiPopupTab>();
+            // The close button closes the popup through Close.
+            CloseButton.GetComponent<Button>().onClick.AddListener(Close);
         }
 
         private void OnEnable()

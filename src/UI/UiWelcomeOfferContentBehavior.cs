@@ -37,7 +37,7 @@ namespace Passage.Assets.Scripts.UI
 
 		private void Start()
 		{
-			Pagination.Configure(PagesCount, ElemWidth, ContentRectTransform, ScrollRectPanel, initialPage: -1);
+			Pagination.Configure(PagesCount, ElemWidth, ContentRectTransform, ScrollRectPanel, true, offsetPage: -1);
 			Pagination.HidePagesButtons();
 			Pagination.PageChanged += OnPageChanged;
 			SetOfferInfo();

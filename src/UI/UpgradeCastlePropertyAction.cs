@@ -1,7 +1,6 @@
 using Assets.Scripts.UI;
 using Passage.Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.GameManagment.Enums;
-using Passage.Assets.Scripts.GameManagment.Mocks;
 using Passage.Assets.Scripts.GameManagment.Server;
 using Passage.Assets.Scripts.UI.Base;
 using System;

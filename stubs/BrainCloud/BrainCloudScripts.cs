@@ -81,16 +81,47 @@ namespace BrainCloud
             var config = new JsonObject();
             foreach (KeyValuePair<string, JsonNode> entry in LoadData("config.json").AsObject())
             {
-                config[entry.Key] = new JsonObject { ["name"] = entry.Key, ["value"] = entry.Value == null ? null : Str(new JsonObject { ["v"] = Copy(entry.Value) }, "v") };
+                config[entry.Key] = new JsonObject { ["name"] = entry.Key, ["value"] = entry.Value == null ? null : Strings(new JsonArray(Copy(entry.Value))).First() };
             }
             return config;
         }
 
         // ---- offline levels --------------------------------------------------------------------
 
+        /// <summary>
+        /// The campaign: the levels shipped in Resources/Levels (named by file), replaced or joined
+        /// by those saved from the editor through SaveOfflineLevel.
+        /// </summary>
         private JsonArray OfflineLevels()
         {
-            return new JsonArray(_state["offlineLevels"].AsObject().Select(e => Copy(e.Value)).ToArray());
+            var levels = new SortedDictionary<string, JsonNode>(StringComparer.Ordinal);
+            foreach (TextAsset file in Resources.LoadAll<TextAsset>("Levels"))
+            {
+                levels[file.name] = JsonNode.Parse(file.text);
+            }
+            foreach (KeyValuePair<string, JsonNode> saved in _state["offlineLevels"].AsObject())
+            {
+                levels[saved.Key] = Copy(saved.Value);
+            }
+            return new JsonArray(levels.Values.ToArray());
+        }
+
+        /// <summary>
+        /// The level's number in the campaign (1 for the first), counting levels in the order of
+        /// the numbers in their ids ("World_1_Level_2" after "World_1_Level_1"); 0 when unknown.
+        /// </summary>
+        private int CampaignNumber(string levelId)
+        {
+            if (string.IsNullOrEmpty(levelId)) return 0;
+            List<string> ids = OfflineLevels().Select(l => Str(l as JsonObject, "LevelId")).Where(id => id != null)
+                .OrderBy(id => NaturalKey(id), StringComparer.Ordinal).ToList();
+            return ids.IndexOf(levelId) + 1;
+        }
+
+        /// <summary>Pads every run of digits so that ordinal order is numeric order.</summary>
+        private static string NaturalKey(string id)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(id, @"\d+", m => m.Value.PadLeft(10, '0'));
         }
 
         private JsonNode SaveOfflineLevel(JsonObject profile, JsonObject request)
@@ -132,8 +163,8 @@ namespace BrainCloud
                     best["updatedAt"] = now;
                 }
             }
-            int nextLevel;
-            if (int.TryParse(Str(request, "nextLevelId"), NumberStyles.Integer, CultureInfo.InvariantCulture, out nextLevel))
+            int nextLevel = CampaignNumber(Str(request, "nextLevelId"));
+            if (nextLevel > 0)
             {
                 statistics["CURRENT_OFFLINE_LEVEL"] = Math.Max(Int(statistics, "CURRENT_OFFLINE_LEVEL"), nextLevel);
             }
@@ -612,7 +643,7 @@ namespace BrainCloud
                 JsonArray wanted = loadInfo != null && category < loadInfo.Count ? loadInfo[category] as JsonArray : null;
                 for (int rotation = 0; rotation < BoardRotations.Length; rotation++)
                 {
-                    bool load = wanted != null && rotation < wanted.Count && wanted[rotation] != null && wanted[rotation].GetValue<bool>();
+                    bool load = wanted != null && rotation < wanted.Count && wanted[rotation] is JsonValue flag && flag.GetValueKind() == System.Text.Json.JsonValueKind.True;
                     if (!load || BoardRotations[rotation] == null)
                     {
                         line.Add(null);
@@ -767,7 +798,7 @@ namespace BrainCloud
         private static IEnumerable<string> Strings(JsonArray array)
         {
             if (array == null) return Enumerable.Empty<string>();
-            return array.Where(n => n != null).Select(n => n is JsonValue v && v.TryGetValue(out string s) ? s : n.ToJsonString());
+            return array.Where(n => n != null).Select(n => n.GetValueKind() == System.Text.Json.JsonValueKind.String ? n.GetValue<string>() : n.ToJsonString());
         }
     }
 }

@@ -427,21 +427,12 @@ namespace BrainCloud
         {
             JsonValue v = Get(o, key) as JsonValue;
             if (v == null) return null;
-            string s;
-            return v.TryGetValue(out s) ? s : v.ToJsonString();
+            return v.GetValueKind() == JsonValueKind.String ? v.GetValue<string>() : v.ToJsonString();
         }
 
         private static long Long(JsonObject o, string key)
         {
-            JsonValue v = Get(o, key) as JsonValue;
-            if (v == null) return 0;
-            long l;
-            double d;
-            string s;
-            if (v.TryGetValue(out l)) return l;
-            if (v.TryGetValue(out d)) return (long)d;
-            if (v.TryGetValue(out s) && long.TryParse(s, out l)) return l;
-            return 0;
+            return (long)Double(o, key);
         }
 
         private static int Int(JsonObject o, string key)
@@ -449,22 +440,20 @@ namespace BrainCloud
             return (int)Long(o, key);
         }
 
+        /// <summary>A number, or a string holding one; 0 otherwise.</summary>
         private static double Double(JsonObject o, string key)
         {
             JsonValue v = Get(o, key) as JsonValue;
-            double d;
-            string s;
             if (v == null) return 0;
-            if (v.TryGetValue(out d)) return d;
-            if (v.TryGetValue(out s) && double.TryParse(s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d)) return d;
-            return 0;
+            string text = v.GetValueKind() == JsonValueKind.String ? v.GetValue<string>() : v.ToJsonString();
+            double d;
+            return double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d) ? d : 0;
         }
 
         private static bool Bool(JsonObject o, string key)
         {
             JsonValue v = Get(o, key) as JsonValue;
-            bool b;
-            return v != null && v.TryGetValue(out b) && b;
+            return v != null && v.GetValueKind() == JsonValueKind.True;
         }
 
         private static JsonNode Copy(JsonNode node)

@@ -12,7 +12,10 @@ namespace UnityEngine
         UpArrow = 273,
         DownArrow = 274,
         RightArrow = 275,
-        LeftArrow = 276
+        LeftArrow = 276,
+        JoystickButton0 = 330,
+        JoystickButton1 = 331,
+        JoystickButton3 = 333
     }
 
     /// <summary>
@@ -25,6 +28,19 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> Down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> Up = new HashSet<KeyCode>();
         private static readonly List<KeyValuePair<KeyCode, bool>> Pending = new List<KeyValuePair<KeyCode, bool>>();
+
+        /// <summary>
+        /// No game controller is attached here, so every axis rests at 0.
+        /// </summary>
+        public static float GetAxis(string axisName)
+        {
+            return 0f;
+        }
+
+        public static float GetAxisRaw(string axisName)
+        {
+            return 0f;
+        }
 
         public static bool GetKey(KeyCode key)
         {

@@ -25,7 +25,7 @@ namespace UnityEngine.UI
 
         private string _text = "";
 
-        public string text
+        public virtual string text
         {
             get { return _text; }
             set { _text = value ?? ""; }
@@ -182,6 +182,32 @@ namespace UnityEngine.UI
         {
             get { return _size; }
             set { _size = Mathf.Clamp01(value); }
+        }
+
+        private float _value;
+
+        /// <summary>The handle's position from 0 to 1; a change is reported to onValueChanged.</summary>
+        public float value
+        {
+            get { return _value; }
+            set
+            {
+                var clamped = Mathf.Clamp01(value);
+                if (clamped == _value)
+                {
+                    return;
+                }
+                _value = clamped;
+                onValueChanged.Invoke(_value);
+            }
+        }
+
+        public int numberOfSteps { get; set; }
+
+        public ScrollEvent onValueChanged = new ScrollEvent();
+
+        public class ScrollEvent : UnityEngine.Events.UnityEvent<float>
+        {
         }
     }
 

@@ -265,7 +265,7 @@ namespace Passage.Assets.Scripts.Castle.UI
         {
             RefreshInfo();
             ShowWardrobeGroup(MainStoryForceToWearRedHeadband ? PlayerCustomizationShopInventoryGroupType.Cap 
-                : PlayerCustomizationShopInventoryGroupType.UpperBodyCloth);
+                : PlayerCustomizationShopInventoryGroupType.Shirt);
         }
         
         public void ChangeGroupSelected(PlayerCustomizationShopInventoryGroupType type)

@@ -1,4 +1,3 @@
-using Passage.Assets.Scripts.Court.ChangeRoom;
 using Passage.Assets.Scripts.Ftux.MainStory;
 using Passage.Assets.Scripts.Ftux.MainStory.Data.V3;
 using Passage.Assets.Scripts.GameManagment.Model;
@@ -6,7 +5,6 @@ using Passage.Assets.Scripts.Localization;
 using Passage.Assets.Scripts.PlayerCustomization;
 using Passage.Assets.Scripts.ResourcesLoading;
 using Passage.Assets.Scripts.UI;
-using Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.GameManagment.PlayerCustomization;
 using System;
 using UnityEngine;

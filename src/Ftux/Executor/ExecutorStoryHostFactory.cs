@@ -51,7 +51,7 @@ namespace Passage.Assets.Scripts.Ftux.Executor
         /// </summary>
         public IStoryHost Create(string levelId)
         {
-            var levelNumber = GameManager.Instance.Level.GetLevelNumberById(id: levelId);
+            var levelNumber = GameManager.Instance.Level.GetLevelNumberById(levelId: levelId);
             var index = levelNumber - 1;
             return this.Create(levelIndex: index);
         }

@@ -16,7 +16,7 @@ namespace Passage.Assets.Scripts.Ftux.Executor
             this.BoardPosition = new Int32Vector2(x: x, y: y);
             // World position is fixed at construction; it is not recomputed if the board mapping
             // changes afterwards.
-            this.WorldPosition = BW.BoardPositionToWorldPosition(position: this.BoardPosition);
+            this.WorldPosition = BW.BoardPositionToWorldPosition(boardPosition: this.BoardPosition);
         }
     }
 }

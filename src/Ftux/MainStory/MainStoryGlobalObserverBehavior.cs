@@ -1,7 +1,7 @@
 using Passage.Assets.Scripts.Ftux.MainStory.Components;
 using Passage.Assets.Scripts.Ftux.MainStory.Components.Castle;
+using Passage.Assets.Scripts.Ftux.Executor;
 using Passage.Assets.Scripts.GameManagment;
-using Passage.Assets.Scripts.Saves;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -44,6 +44,7 @@ namespace Passage.Assets.Scripts.Ftux.MainStory
             {
                 case "PassageBoardExecutorScene":
                     InstantiatePrincessesChamberObserver();
+                    InstantiateExecutorFtuxWhenMissing();
                     break;
                 case "CastleScene":
                     InstantiatePrincessesChamberObserver();
@@ -59,6 +60,22 @@ namespace Passage.Assets.Scripts.Ftux.MainStory
                 name = "FtuxMainStoryPrincessesChamberObserver"
             }
             .AddComponent<MainStoryPrincessesChamberObserverBehavior>();
+        }
+
+        /// <summary>
+        /// The level stories run through ExecutorFtuxBehavior; one is made when the scene does not
+        /// hold it. Made here, before the scene's Start, it still catches the level loaded then.
+        /// </summary>
+        private void InstantiateExecutorFtuxWhenMissing()
+        {
+            if (ExecutorFtuxBehavior.Current == null)
+            {
+                new GameObject
+                {
+                    name = "FtuxExecutor"
+                }
+                .AddComponent<ExecutorFtuxBehavior>();
+            }
         }
 
         private void InstantiateWardrobeObserver()

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using static Passage.Assets.Scripts.ScenesUiSortings;
 
 namespace Passage.Assets.Scripts.Ftux.Pointing
 {

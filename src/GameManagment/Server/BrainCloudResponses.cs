@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using FullSerializer;
-using Passage.Assets.Scripts.GameManagment.Rotation;
 
 namespace Passage.Assets.Scripts.GameManagment.Server
 {

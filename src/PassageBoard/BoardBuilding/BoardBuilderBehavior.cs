@@ -6,7 +6,6 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardBuilding
     using Passage.Assets.Scripts.PassageBoard.CameraWork;
     using Passage.Assets.Scripts.PassageBoard.LevelManagement.Model;
     using Passage.Assets.Scripts.PassageBoard.Readiness;
-    using Passage.Assets.Scripts.PassageBoard.Status;
     using Passage.Assets.Scripts.PassageBoard.Wall.TileModel;
 
     using System.Collections.Generic;

@@ -32,7 +32,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor
         /// </summary>
         internal void Show(IBoardObject boardObjectInEditMode)
         {
-            Ui.ShowUiObject(ActualBoardObjectEditor);
+            Ui.ShowUiObject(ActualBoardObjectEditor, null);
 
             ActualBoardObjectEditor.SetBoardObjectEdit(boardObjectInEditMode);
             ActualBoardObjectEditor.ReloadInfo();

@@ -136,6 +136,8 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor
             this.RemoveTouchPadEvent();
             if (this._editorCameraManipulator != null) this._editorCameraManipulator.Release();
             if (this._executorCameraManipulator != null) this._executorCameraManipulator.Release();
+            TouchKit.removeGestureRecognizer(this._touchPadRecognizer);
+            TouchKit.removeGestureRecognizer(this._pinchRecognizer);
         }
 
         /// <summary>
@@ -247,19 +249,19 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor
         {
             var builder = new StateMachineBuilder(new TransitionFactory());
 
-            State waitingState = builder.CreateState(EditorTouchDispatcherState.Waiting, this.WaitingStateBegin);
+            State waitingState = builder.CreateState(EditorTouchDispatcherState.Waiting, this.WaitingStateBegin, null, null);
             State detectingState = builder.CreateState(EditorTouchDispatcherState.Detecting);
 
             State holdingBoardObjectState = builder.CreateState(EditorTouchDispatcherState.HoldingBoardObject, 
-                this.HoldingBoardObjectStateBegin, this.HoldingBoardObjectStateUpdate);
+                this.HoldingBoardObjectStateBegin, this.HoldingBoardObjectStateUpdate, null);
             
             State holdingCameraState = builder.CreateState(EditorTouchDispatcherState.HoldingCamera, this.HoldingCameraStateBegin, null, this.HoldingCameraStateEnd);
             
-            State movingBoardObjectState = builder.CreateState(EditorTouchDispatcherState.MovingBoardObject, null, this.MovingBoardObjectStateUpdate);
-            State jumpMovingBoardObjectState = builder.CreateState(EditorTouchDispatcherState.JumpMovingBoardObject, null, this.MovingBoardObjectStateUpdate);
+            State movingBoardObjectState = builder.CreateState(EditorTouchDispatcherState.MovingBoardObject, null, this.MovingBoardObjectStateUpdate, null);
+            State jumpMovingBoardObjectState = builder.CreateState(EditorTouchDispatcherState.JumpMovingBoardObject, null, this.MovingBoardObjectStateUpdate, null);
             
             State movingCameraState = builder.CreateState(EditorTouchDispatcherState.MovingCamera, this.MovingCameraStateBegin, null, this.MovingCameraStateEnd);
-            State drawingRouteState = builder.CreateState(EditorTouchDispatcherState.DrawingRoute, null, this.DrawingRouteStateUpdate);
+            State drawingRouteState = builder.CreateState(EditorTouchDispatcherState.DrawingRoute, null, this.DrawingRouteStateUpdate, null);
             // Painting runs the same handler on begin and on update, so the first tile is painted
             // on the frame the state is entered.
             State creatingFieldsState = builder.CreateState(EditorTouchDispatcherState.CreatingFields, this.CreatingFieldsStateUpdate, this.CreatingFieldsStateUpdate, 

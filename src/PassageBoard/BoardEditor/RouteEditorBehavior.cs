@@ -391,7 +391,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor
 
             // A trail needs at least two points, and the object's cell has to be on the route;
             // IndexOf returns -1 when it is not.
-            if (Route.Count > 1 && Route.Count > currentStep)
+            if (Route.Count > 1 && currentStep >= 0 && Route.Count > currentStep)
             {
                 var firstPosition = Route[currentStep];
                 var defaultRotation = Quaternion.identity;
@@ -684,9 +684,10 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor
         public UnityEngine.Vector2 GetFirstDirection()
         {
             var currentPositionIndex = GetCurrentPositionInRoute();
-            if (Route == null || Route.Count < 2 || Route.Count <= currentPositionIndex)
+            if (Route == null || Route.Count < 2 || currentPositionIndex < 0 || Route.Count <= currentPositionIndex)
             {
-                // With no usable step the direction defaults to down.
+                // With no usable step, or with the object's cell off the route, the direction
+                // defaults to down.
                 return UnityEngine.Vector2.down;
             }
 
@@ -767,9 +768,9 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor
 
         public void Destroy()
         {
-            // Route becomes null, so any method that reads Route.Count without a null check will
-            // throw until InitializeRoute runs again.
-            Route = null;
+            // Route becomes empty rather than null, so methods that read Route.Count keep working
+            // until InitializeRoute runs again.
+            Route = new List<UnityEngine.Vector2>();
             ActiveNode = ObjectPosition;
             _meshInfo.Clear();
 

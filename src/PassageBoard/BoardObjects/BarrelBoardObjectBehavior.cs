@@ -5,7 +5,6 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
     using UnityEngine;
 
     using Passage.Assets.Scripts.ObjectPooling;
-    using Passage.Assets.Scripts.PassageBoard.Animation;
     using Passage.Assets.Scripts.PassageBoard.BoardObjects.Barrel;
     using Passage.Assets.Scripts.PassageBoard.CollisionHandling;
     using Passage.Assets.Scripts.PassageBoard.Fx;

@@ -1,7 +1,6 @@
 namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
 {
     using Passage.Assets.Scripts.PassageBoard.LevelManagement.Model;
-    using Passage.Assets.Scripts.PassageBoard.PredefinedBoards;
 
     /// <summary>
     /// This is the base class for board object descriptors.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers;
 
 namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
 {

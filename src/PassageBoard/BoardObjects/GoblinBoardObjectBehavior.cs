@@ -201,7 +201,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
             const Action<State, Transition> act = null;
             var sb = new StateMachineBuilder(new TransitionFactory());
             var idle = sb.CreateState(WatchmanBoardObjectBehaviorState.Idle);
-            var patrol = sb.CreateState(WatchmanBoardObjectBehaviorState.Patrol, PatrolStateBegin, PatrolStateUpdate);
+            var patrol = sb.CreateState(WatchmanBoardObjectBehaviorState.Patrol, PatrolStateBegin, PatrolStateUpdate, null);
             var pursuit = sb.CreateState(WatchmanBoardObjectBehaviorState.Pursuit, PursuitStateBegin, PursuitStateUpdate, PursuitStateEnd);
             var lookAround = sb.CreateState(WatchmanBoardObjectBehaviorState.LookAround, LookAroundStateBegin, LookAroundStateUpdate, LookAroundStateEnd);
             // Without a route the goblin stands and looks around. There is no transition back to
@@ -433,6 +433,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
             var triggeredGameObjectHandler = EnemyTriggeredGameObjectHandlerFactory.Create();
             triggeredGameObjectHandler.GameObjectAdded += _triggeredGameObjectHandler_GameObjectAddedOrUpdated;
             triggeredGameObjectHandler.GameObjectUpdated += _triggeredGameObjectHandler_GameObjectAddedOrUpdated;
+            triggeredGameObjectHandler.GameObjectRemoved += _triggeredGameObjectHandler_GameObjectAddedOrUpdated;
             _triggeredGameObjectHandlerBehavior = gameObject.AddComponent<TriggeredGameObjectHandlerBehavior>();
             _triggeredGameObjectHandlerBehavior.Setup(triggeredGameObjectHandler, InternalUpdateDeltaTime);
         }

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Passage.Assets.Scripts.DataTracking;
-using Passage.Assets.Scripts.Diagnostics;
 using Passage.Assets.Scripts.Logging;
 using Passage.Assets.Scripts.Mathematics;
 using Passage.Assets.Scripts.ObjectPooling;
@@ -11,7 +9,6 @@ using Passage.Assets.Scripts.PassageBoard.BoardObjects.Players.Controlling;
 using Passage.Assets.Scripts.PassageBoard.CameraWork;
 using Passage.Assets.Scripts.PassageBoard.CameraWork.Modules;
 using Passage.Assets.Scripts.PassageBoard.CollisionHandling;
-using Passage.Assets.Scripts.PassageBoard.FX;
 using Passage.Assets.Scripts.PassageBoard.SyncUpdating;
 using Passage.Assets.Scripts.StateMachine;
 
@@ -148,8 +145,8 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
         }
 
         /// <summary>
-        /// Reacts to anything the trigger handler lets through, both on first contact and on
-        /// updates. Dying takes priority over collecting, and the death check only runs while the
+        /// Reacts to anything the trigger handler lets through, on first contact, on updates and
+        /// on removal (a projectile or creature leaving can kill). Dying takes priority over collecting, and the death check only runs while the
         /// player is alive.
         /// </summary>
         private void _triggeredGameObjectHandler_GameObjectAddedOrUpdated(object sender, EventArgs<ITriggeredGameObject> e)
@@ -401,9 +398,9 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
             var deadState = smb.CreateState(PlayerStateMachineState.Dead, DeadStateBegin, DeadStateUpdate, null);
             var walkingState = smb.CreateState(PlayerStateMachineState.Walking, WalkingStateBegin, WalkingStateUdpate,
                 WalkingStateEnd);
-            var pushingState = smb.CreateState(PlayerStateMachineState.Pushing, PushingStateBegin, PushingStateUpadte);
+            var pushingState = smb.CreateState(PlayerStateMachineState.Pushing, PushingStateBegin, PushingStateUpadte, null);
             var pushingTryState = smb.CreateState(PlayerStateMachineState.PushingTry, PushingTryStateBegin,
-                PushingTryStateUpadte);
+                PushingTryStateUpadte, null);
             var enterTeleportationState = smb.CreateState(PlayerStateMachineState.EnterTeleportation,
                 EnterTeleportationStateBegin, EnterTeleportationStateUpdate, EnterTeleportationStateEnd);
             var moveTeleportationState = smb.CreateState(PlayerStateMachineState.MoveTeleportation,
@@ -414,9 +411,9 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
                 EnterExitStateUpdate, EnterExitStateEnd);
             var stopState = smb.CreateState(PlayerStateMachineState.Stop);
             var enterClosedDoorTryState = smb.CreateState(PlayerStateMachineState.EnterClosedDoorTry,
-                EnterClosedDoorTryBegin, EnterClosedDoorTryUpdate);
+                EnterClosedDoorTryBegin, EnterClosedDoorTryUpdate, null);
             var shootingState = smb.CreateState(PlayerStateMachineState.Shooting,
-                ShootingStateBegin, ShootingStateUpdate);
+                ShootingStateBegin, ShootingStateUpdate, null);
 
             var transitions = new PlayerStateTransitions(_internalStateData);
 
@@ -524,7 +521,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
             if (_shieldEnabled)
             {
                 InitializeGroupingPropertiesAsPlayer();
-                _respawnAuraFxBehavior.DisableAura();
+                if (_respawnAuraFxBehavior != null) _respawnAuraFxBehavior.DisableAura();
                 _shieldEnabled = false;
             }
             HandleShootLoading();
@@ -1140,6 +1137,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
                 tgo => tgo.AsTypedBoardObject() != null && tgo.AsTypedBoardObject().TypeId != BoardObjectTypeId.Wall);
             handler.GameObjectAdded += _triggeredGameObjectHandler_GameObjectAddedOrUpdated;
             handler.GameObjectUpdated += _triggeredGameObjectHandler_GameObjectAddedOrUpdated;
+            handler.GameObjectRemoved += _triggeredGameObjectHandler_GameObjectAddedOrUpdated;
 
             _triggeredGameObjectHandlerBehavior = gameObject.AddComponent<TriggeredGameObjectHandlerBehavior>();
             _triggeredGameObjectHandlerBehavior.Setup(handler);

@@ -349,7 +349,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
 					}
 					else if (NeedsDropIntoHole(groupingPropertiesOfTriggered, triggeredGameObject.GameObject) &&
 					         BW.SnapWorldPosition(_movingBoardObjectBehavior.Position) == BW.SnapWorldPosition(boardObject.Position) &&
-					         MovementVerifier.ProximityReached(_movingBoardObjectBehavior.Position, boardObject.Position, _movingBoardObjectBehavior.MovingDirection))
+					         MovementVerifier.ProximityReached(_movingBoardObjectBehavior.Position, boardObject.Position, _movingBoardObjectBehavior.MovingDirection, 0f))
 					{
 						DropIntoHole();
 						needStopAt = BW.SnapWorldPosition(transform.position);

@@ -1,4 +1,3 @@
-using Assets.Scripts.CollisionHandling;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects.Descriptors.Modifiers;
 using Passage.Assets.Scripts.PassageBoard.LevelManagement.Model;
 

@@ -1,7 +1,6 @@
 using System;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects.BoardObjectsGroupingProperties;
-using Passage.Assets.Scripts.PassageBoard.BoardObjects.GroupingProperties;
 using Passage.Assets.Scripts.PassageBoard.SyncUpdating;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using Passage.Assets.Scripts.ObjectPooling;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects.BoardObjectsGroupingProperties;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects.Enemies;
 using Passage.Assets.Scripts.PassageBoard.CollisionHandling;
-using Passage.Assets.Scripts.PassageBoard.PersistedObjects;
 using Passage.Assets.Scripts.PassageBoard.SyncUpdating;
 using UnityEngine;
 
@@ -140,7 +139,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
             // Only live objects block. Blocking ones are solids, except pushables sitting in a
             // hole; non-ghost creatures; walls; and striped projectiles that block at this board
             // cell.
-            return triggeredGameObjectLifeState == TriggeredGameObjectLifeState.Alive
+            return triggeredGameObjectLifeState == TriggeredGameObjectLifeState.Updated
                    && ((groupingProperties.Has<SolidGroupingProperty>()
                         && !groupingProperties.Has<PushableGroupingProperty>(
                             pgp => pgp.InHole))
@@ -253,6 +252,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
             var triggeredGameObjectHandler = EnemyTriggeredGameObjectHandlerFactory.Create();
             triggeredGameObjectHandler.GameObjectAdded += _triggeredGameObjectHandler_GameObjectAddedOrUpdated;
             triggeredGameObjectHandler.GameObjectUpdated += _triggeredGameObjectHandler_GameObjectAddedOrUpdated;
+            triggeredGameObjectHandler.GameObjectRemoved += _triggeredGameObjectHandler_GameObjectAddedOrUpdated;
 
             _triggeredGameObjectHandlerBehavior =
                 gameObject.AddComponent<TriggeredGameObjectHandlerBehavior>();

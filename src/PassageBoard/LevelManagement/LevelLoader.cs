@@ -3,7 +3,6 @@ using Passage.Assets.Scripts.Common;
 using Passage.Assets.Scripts.Ftux.MainStory;
 using Passage.Assets.Scripts.Ftux.MainStory.Data.V1;
 using Passage.Assets.Scripts.Ftux.MainStory.Data.V3;
-using Passage.Assets.Scripts.Ftux.MainStory.Model;
 using Passage.Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.GameManagment.Model;
 using Passage.Assets.Scripts.GameManagment.Server;
@@ -156,7 +155,7 @@ namespace Passage.Assets.Scripts.PassageBoard.LevelManagement
 		private
 		void PlayLevel(UiBehaviour parent, string levelId, LevelType levelType)
 		{
-			MainStoryPersistentContextV3 mainStoryPersistentContext = MainStoryProvider.PersistentContext;
+			PersistentDataV3 mainStoryPersistentContext = MainStoryProvider.PersistentContext;
 			PersistentOutputDataV3 persistentOutputData = mainStoryPersistentContext.Output;
 
 			bool isForceToTapOnAttackLevel = persistentOutputData.AttackExplanation.ForceToTapOnAttackAndPerformAttack;
@@ -333,9 +332,9 @@ namespace Passage.Assets.Scripts.PassageBoard.LevelManagement
 			// overwritten with the scripted defense-log values.
 			OnlinePlayerData onlinePlayerData = CreateFakeOnlinePlayerData();
 
-			MainStoryPersistentContextV3 mainStoryPersistentContext = MainStoryProvider.PersistentContext;
+			PersistentDataV3 mainStoryPersistentContext = MainStoryProvider.PersistentContext;
 			PersistentOutputDataV3 persistentOutputData = mainStoryPersistentContext.Output;
-			FakeDefenseLogExplanationDataV3 fakeDefenseLogExplanationData = persistentOutputData.DefenseLogExplanation;
+			Ftux.MainStory.Data.V2.DefenseLogExplanationDataV2 fakeDefenseLogExplanationData = persistentOutputData.DefenseLogExplanation;
 			if (fakeDefenseLogExplanationData.ForceToShowFakeDefenseLog)
 			{
 				FakeDefenseLogDataV1 fakeDefenseLogData = fakeDefenseLogExplanationData.Data;

@@ -7,7 +7,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Foundation;
 using Assets.Scripts.UI;
-using Passage.Assets.Scripts.UI.Broadcast;
 using System;
 
 namespace Passage.Assets.Scripts.UI.Base
@@ -120,8 +119,8 @@ namespace Passage.Assets.Scripts.UI.Base
                 // Modals always go to the end, so they draw over every other screen.
                 gameObject.transform.SetAsLastSibling();
             }
-            // Subscribed on every show; Hide unsubscribes once, so a repeated show without a hide
-            // leaves two handlers.
+            // Removed before it is added, so a repeated show without a hide keeps one handler.
+            XBoxControllerManager.Instance.ButtonBPressed -= OnHide;
             XBoxControllerManager.Instance.ButtonBPressed += OnHide;
         }
 
@@ -327,7 +326,7 @@ namespace Passage.Assets.Scripts.UI.Base
 
             foreach (var scrollbar in scrollbars)
             {
-                scrollbar.OnScrollbarValueChanged += (x, e) => SoundController.Instance.PlaySwitchToggle();
+                scrollbar.OnBindingUpdate += x => SoundController.Instance.PlaySwitchToggle();
             }
         }
 

@@ -557,10 +557,10 @@ namespace Passage.Assets.Scripts.UI.Base
         {
             var popupConfiguration = UiPopupConfigurationCreator.Create().AsLarge
                 .WithTitle(Texts.UI_Options)
-                .WithTitleKey(TextKeys.UI_Options)
-                .WithTab(Texts.UI_Options, TextKeys.UI_Options,
+                .WithTitleKey(LocalizationKeys.UiOptions)
+                .WithTab(Texts.UI_Options, LocalizationKeys.UiOptions,
                     go => go.GetComponent<UiOptionsContentBehaviour>().ShowOptions, true)
-                .WithTab(Texts.UI_About, TextKeys.UI_About,
+                .WithTab(Texts.UI_About, LocalizationKeys.UiAbout,
                     go => go.GetComponent<UiOptionsContentBehaviour>().ShowAbout, false).Configuration;
             var ui = GetUiOptionsContent(popupConfiguration);
             ShowUiObject(ui, parent);
@@ -928,11 +928,14 @@ namespace Passage.Assets.Scripts.UI.Base
 
             if (!_uiObjectRegister.TryGetValue(type, out UiObjectRegistration ui))
             {
-                // A matching component already in the scene is reused, but its registration stays
-                // null, so this lookup reruns... no: the null registration is stored, so later
-                // calls return null for this type rather than the scene object.
+                // A matching component already in the scene is reused and registered with its
+                // GameObject, so later calls return the same scene object.
                 element = FindObjectOfType(typeof(T)) as T;
-                if (element == null)
+                if (element != null)
+                {
+                    ui = new UiObjectRegistration(((Component)(object)element).gameObject);
+                }
+                else
                 {
                     // The instance is parented to the canvas with worldPositionStays false so it
                     // keeps its prefab layout, and starts inactive until ShowUiObject shows it.
@@ -1081,10 +1084,13 @@ namespace Passage.Assets.Scripts.UI.Base
             if (uiObject.Parent != null)
             {
                 uiObject.HideImmediate();
+                // The closed child's own entry is removed first (when it still points at it), so
+                // a child of another type than its parent does not stay recorded as open.
+                if (_open.TryGetValue(uoType, out IUiObject openObject) && openObject == uiObject)
+                {
+                    _open.Remove(uoType);
+                }
                 uiObject.Parent.Show(uiObject.Parent.Parent);
-                // The closed child's own entry is not removed here; when the parent shares its
-                // type this assignment replaces it, otherwise the child stays recorded under its
-                // type.
                 _open[uiObject.Parent.ObjectType] = uiObject.Parent;
             }
             else

@@ -167,7 +167,7 @@ namespace Passage.Assets.Scripts.UI.EditorMenu
         public void SwitchToTest()
         {
             var action = new TestPlayerMazeAction(Ui.EditorMenuUi);
-            action.Execute();
+            action.Execute(null);
             MainStoryEventAggregator.RaiseApproveEditedLevelRequested();
         }
 

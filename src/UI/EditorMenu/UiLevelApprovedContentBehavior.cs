@@ -41,7 +41,7 @@ namespace Passage.Assets.Scripts.UI.EditorMenu
         {
             if (_exitAction != null)
             {
-                _exitAction.Execute();
+                _exitAction.Execute(null);
             }
             base.Close();
         }

@@ -8,7 +8,6 @@ using Foundation;
 
 using Passage.Assets.Scripts.Ftux.MainStory;
 using Passage.Assets.Scripts.Ftux.MainStory.Data.V3;
-using Passage.Assets.Scripts.Game.LevelDataProviders;
 using Passage.Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.GameManagment.Server;
 using Passage.Assets.Scripts.PassageBoard;
@@ -16,7 +15,6 @@ using Passage.Assets.Scripts.PassageBoard.BoardObjects;
 using Passage.Assets.Scripts.PassageBoard.LevelManagement;
 using Passage.Assets.Scripts.PassageBoard.LevelManagement.Model;
 using Passage.Assets.Scripts.UI.Base;
-using SmartLocalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -313,7 +311,7 @@ namespace Passage.Assets.Scripts.UI.Hud
 
         public void ShowOptionsUi()
         {
-            Ui.ShowOptionsUi();
+            Ui.ShowOptionsUi(null);
         }
 
         public void ShowShopUi()
@@ -326,7 +324,7 @@ namespace Passage.Assets.Scripts.UI.Hud
             // The out-of-life popup opens only at zero lives.
             if (Content.LifeBalance == 0)
             {
-                Ui.ShowOutOfLifePopup();
+                Ui.ShowOutOfLifePopup(null);
             }
         }
 
@@ -345,7 +343,7 @@ namespace Passage.Assets.Scripts.UI.Hud
             else if (BoardOperationInfo.Instance.BoardOperationMode == BoardOperationMode.EditApproval || BoardOperationInfo.Instance.BoardOperationMode == BoardOperationMode.EditPreview)
             {
                 UiManager.Instance.HideUiTapOnScreenToExitFreeCameraMode();
-                new GoBackToEditorAction().Execute();
+                new GoBackToEditorAction().Execute(null);
             }
             else if (activeSceneName == "PassageBoardExecutorScene")
             {
@@ -390,12 +388,12 @@ namespace Passage.Assets.Scripts.UI.Hud
         public void DefenseLog()
         {
             var streams = Game.DefenseLog.GetAllStreams();
-            Ui.ShowDefenseLogUi(streams);
+            Ui.ShowDefenseLogUi(streams, null);
         }
 
         public void Leaderboard()
         {
-            Ui.ShowLeaderboardsUi();
+            Ui.ShowLeaderboardsUi(null);
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace Passage.Assets.Scripts.UI.Hud
 			Current.HealthValueText.text = GameManager.Instance.Store.GetLivesBalance().ToString();
 		}
 
-		private void Destroy()
+		private void OnDestroy()
 		{
 			BoardStateEventAggregator.Instance.HealthChanged -= OnHealthChanged;
 		}

@@ -8,8 +8,6 @@ using Passage.Assets.Scripts.GameManagment.Model;
 using Passage.Assets.Scripts.Localization;
 using Passage.Assets.Scripts.PassageBoard;
 using Passage.Assets.Scripts.UI.Base;
-using Passage.Assets.Scripts.UI.Drawers;
-using Passage.Assets.Scripts.UI.Helpers;
 using Passage.Assets.Scripts.UI.Hud;
 using UnityEngine;
 using UnityEngine.UI;
@@ -120,7 +118,7 @@ namespace Passage.Assets.Scripts.UI.LevelCompleted
                 NarratorBehavior.Current.Show("FtuxLevelPassRewardShowDoors", Passage.Assets.Scripts.Localization.Texts.Ftux_MS_OnlyOneDoorHidesThePrincess, null, NarratorCharacterType.NeutralSorcerer);
             }
             if (Showed != null)
-                EventRaiser.Instance.RaiseEvent(Showed, null);
+                EventRaiser.Instance.RaiseEvent(Showed, EventArgs.Empty);
             Game.Analytics.DoorsOpenEvent();
         }
 

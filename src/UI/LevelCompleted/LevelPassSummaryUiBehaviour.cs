@@ -7,7 +7,6 @@ using Passage.Assets.Scripts.GameManagment.Model;
 using Passage.Assets.Scripts.LevelBoard;
 using Passage.Assets.Scripts.PassageBoard;
 using Passage.Assets.Scripts.PassageBoard.LevelManagement;
-using Passage.Assets.Scripts.Store;
 using Passage.Assets.Scripts.UI.Base;
 using UnityEngine;
 using UnityEngine.UI;

@@ -88,7 +88,7 @@ namespace Passage.Assets.Scripts.UI.LevelCompleted
 			ShowOpenedDoor();
 
 			IsOpened = true;
-			EventRaiser.Instance.RaiseEvent(Opened, null);
+			EventRaiser.Instance.RaiseEvent(Opened, EventArgs.Empty);
 		}
 
 		private void ShowOpenedDoor()

@@ -88,7 +88,7 @@ namespace Passage.Assets.Scripts.UI.Options
 				// game service.
 				if (value)
 				{
-					if (Game.GameService.SocialProvider == SocialProvider.GooglePlay)
+					if (Game.GameService.SocialProvider == SocialProvider.Google)
 					{
 						// The handler matching the platform is subscribed before Authenticate, so
 						// a result that comes back at once is still received.

@@ -1,4 +1,3 @@
-using Passage.Assets.Scripts.Common.Managers;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,7 +4,6 @@ namespace Passage.Assets.Scripts.Ftux.Executor.Level1
 
     using Scripts.Ftux.Executor.NonBlockingCue;
     using Scripts.Ftux.Executor.NonBlockingCue.AnimationCue;
-    using Scripts.Ftux.Executor.NonBlockingCue.PointerCue;
     using Scripts.Ftux.StorySystem;
     using Scripts.Localization;
     using Scripts.PassageBoard;
@@ -102,9 +101,9 @@ namespace Passage.Assets.Scripts.Ftux.Executor.Level1
             {
                 Narrator.Show
                 (
-                    id: "Level1NeverFindPrincess",
+                    narratorName: "Level1NeverFindPrincess",
                     text: Texts.Ftux_Executor_Level1_A_YouWillNeverFindYourPrincess,
-                    onFinished: () =>
+                    hideCallback: () =>
                     {
                         // Only the narrator's finish callback unlocks the next item, so walking
                         // hints wait until the intro is dismissed.
@@ -211,15 +210,15 @@ namespace Passage.Assets.Scripts.Ftux.Executor.Level1
                 this.NonBlockingCue.ShowMessagePointerCue
                 (
                     message: message,
-                    position: KeyPosition.WorldPosition
+                    pointedPosition: KeyPosition.WorldPosition
                 );
                 
                 Narrator.Show
                 (
-                    id: "Level1TeachFindingKeys",
+                    narratorName: "Level1TeachFindingKeys",
                     text: Texts.Ftux_Executor_Level1_A_YouHaveNoKey,
-                    controls: ExecutorFtuxBehavior.Current.CollectKeyNarratorContentUiRt,
-                    onFinished: null,
+                    content: ExecutorFtuxBehavior.Current.CollectKeyNarratorContentUiRt,
+                    hideCallback: null,
                     characterType: NarratorCharacterType.NeutralSorcerer
                 );
             }
@@ -242,7 +241,7 @@ namespace Passage.Assets.Scripts.Ftux.Executor.Level1
                 this.NonBlockingCue.ShowMessagePointerCue
                 (
                     message: Texts.Ftux_Executor_Level1_C_YouHaveKey,
-                    position: DoorsPosition.WorldPosition
+                    pointedPosition: DoorsPosition.WorldPosition
                 );
             }
         }

@@ -84,10 +84,10 @@ namespace Passage.Assets.Scripts.Ftux.Executor.Level15
             {
                 Narrator.Show
                 (
-                    id: "Level15Zoom",
+                    narratorName: "Level15Zoom",
                     text: Texts.Ftux_Executor_Level2_A_YouDontKnowWhereToGo,
-                    controls: ExecutorFtuxBehavior.Current.ZoomOutUsingTwoFingersNarratorContentUiRt,
-                    onFinished: () =>
+                    content: ExecutorFtuxBehavior.Current.ZoomOutUsingTwoFingersNarratorContentUiRt,
+                    hideCallback: () =>
                     {
                         Context.BadSorcererIntroTapped = true;
                     },

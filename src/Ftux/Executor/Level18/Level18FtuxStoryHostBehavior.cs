@@ -93,10 +93,10 @@ namespace Passage.Assets.Scripts.Ftux.Executor.Level18
 
                 Narrator.Show
                 (
-                    id: "Level18Shuriken",
+                    narratorName: "Level18Shuriken",
                     text: Texts.Ftux_Executor_Level18_A_YouDontKnowHowToUseShuriken,
-                    controls: ExecutorFtuxBehavior.Current.ShurikenNarratorContentUiRt,
-                    onFinished: () =>
+                    content: ExecutorFtuxBehavior.Current.ShurikenNarratorContentUiRt,
+                    hideCallback: () =>
                     {
                         Context.IntroTapped = true;
                     },

@@ -1,5 +1,4 @@
 using Passage.Assets.Scripts.Ftux.StorySystem;
-using Passage.Assets.Scripts.Ftux.StorySystem.Repository;
 using Passage.Assets.Scripts.Localization;
 using Passage.Assets.Scripts.PassageBoard;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects;

@@ -176,7 +176,9 @@ namespace Passage.Assets.Scripts.Ftux.Executor.NonBlockingCue
                 return;
             }
 
-            Pointer.Show(configuration.PointingPositionGetter, configuration.PointedPositionGetter);
+            // Distance 0 and the default scales of FtuxPointerSetup: the hand sits on the pointed
+            // position.
+            Pointer.Show(configuration.PointingPositionGetter, configuration.PointedPositionGetter, 0, 1f, 1f);
         }
 
         private void SetPushCue(NonBlockingPushCueConfiguration configuration)

@@ -1,6 +1,4 @@
 using Assets.Scripts.Databinding;
-using Assets.Scripts.Modals;
-using Assets.Scripts.Modals.Common;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects;
 using Assets.Scripts.UI;
 using Foundation.Databinding;

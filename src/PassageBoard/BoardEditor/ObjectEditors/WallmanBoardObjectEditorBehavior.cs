@@ -26,8 +26,9 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor.ObjectEditors
             TurnTypeScrollbar.HandlerColor = HandlerColors.Yellow;
 
 
-            // This runs on every InstantiateScrollbars call. Calling it again adds another
-            // subscription to the same prefab-assigned slider.
+            // This runs on every InstantiateScrollbars call, so the handler is removed first and
+            // the prefab-assigned slider keeps a single subscription.
+            TurnTypeScrollbar.OnBindingUpdate -= RotationDirectionOnOnBindingUpdate;
             TurnTypeScrollbar.OnBindingUpdate += RotationDirectionOnOnBindingUpdate;
         }
 

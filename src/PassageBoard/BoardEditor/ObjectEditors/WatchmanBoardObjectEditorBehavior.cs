@@ -1,5 +1,4 @@
 using Passage.Assets.Scripts.PassageBoard.BoardObjects;
-using UI.PassageEditorTool.BoardEditor.ObjectEditors;
 
 namespace Passage.Assets.Scripts.PassageBoard.BoardEditor.ObjectEditors
 {

@@ -78,7 +78,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor.UI
             UpgradeTimePanel.SpeedUp += OnUpgradeSpeedUp;
         }
 
-        private void OnDestory()
+        private void OnDestroy()
         {
             UpgradeTimePanel.SpeedUp -= OnUpgradeSpeedUp;
         }
@@ -177,7 +177,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor.UI
             // The cost shown is price plus DelayPayment, the same sum the bounce check uses.
             ObjectSoarValueBehavior.Initiate(next.Price + DelayPayment, BoardObjectInEditMode.Position,
                 ObjectSoarType.Negative);
-            ObjectSoarValueBehavior.StartAnimation(onAnimationFinished: ObjectUpgradeAction);
+            ObjectSoarValueBehavior.StartAnimation(null, ObjectUpgradeAction);
             _editedObjectAnimator.SetBool(_bounceParameterId, false);
             EventRaiser.Instance.RaiseEvent(OnUpgradingObject,new EventArgs<IBoardObject>(BoardObjectInEditMode));
             SetUpgradeInfo();

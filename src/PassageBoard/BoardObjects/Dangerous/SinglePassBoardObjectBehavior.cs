@@ -1,6 +1,5 @@
 using System;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects.BoardObjectsGroupingProperties;
-using Passage.Assets.Scripts.PassageBoard.BoardObjects.GroupingProperties;
 using Passage.Assets.Scripts.PassageBoard.CollisionHandling;
 using UnityEngine;
 

@@ -2,9 +2,7 @@ using System;
 using Passage.Assets.Scripts.PassageBoard;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects.BoardObjectsGroupingProperties;
-using Passage.Assets.Scripts.PassageBoard.BoardObjects.GroupingProperties;
 using Passage.Assets.Scripts.PassageBoard.CollisionHandling;
-using Passage.Assets.Scripts.PassageBoard.Levels;
 using UnityEngine;
 
 namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Dangerous

@@ -1,4 +1,3 @@
-using Assets.Scripts.CollisionHandling;
 using UnityEngine;
 
 namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Enemies

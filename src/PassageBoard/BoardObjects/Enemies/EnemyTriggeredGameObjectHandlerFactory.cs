@@ -8,8 +8,8 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Enemies
         {
             return new TriggeredGameObjectHandler
                 (
-                     hasPrecedenceOverPlayer: false,
-                     isReachableFunc: tgo => tgo.AsTypedBoardObject() != null
+                     updateOnPositionChangeOnly: false,
+                     filter: tgo => tgo.AsTypedBoardObject() != null
                 );
         }
     }

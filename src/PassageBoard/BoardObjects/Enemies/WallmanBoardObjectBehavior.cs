@@ -5,7 +5,6 @@ using Passage.Assets.Scripts.PassageBoard.BoardObjects.BoardObjectsGroupingPrope
 using Passage.Assets.Scripts.PassageBoard.BoardObjects.Descriptors;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects.ReactionDetectors;
 using Passage.Assets.Scripts.PassageBoard.CollisionHandling;
-using Passage.Assets.Scripts.PassageBoard.Debris;
 using Passage.Assets.Scripts.PassageBoard.Readiness;
 using Passage.Assets.Scripts.PassageBoard.SyncUpdating;
 using Passage.Assets.Scripts.ResourcesLoading;
@@ -581,7 +580,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Enemies
         private bool NeedsToRevert(IGroupingProperties groupingProperties, TriggeredGameObjectLifeState triggeredGameObjectLifeState, GameObject triggeredGameObject) {
             // Reverses only on first contact with something ahead of it: a non-ghost creature, a
             // striped projectile blocking this cell, or a solid other than a pushable in a hole.
-            return (triggeredGameObjectLifeState == TriggeredGameObjectLifeState.WasAdded)
+            return (triggeredGameObjectLifeState == TriggeredGameObjectLifeState.Added)
                    && BW.IsInFront(Transform.position, FacingDirection.Value, triggeredGameObject.transform.position)
                    && (groupingProperties.Has<CreatureGroupingProperty>(cgp => { return !cgp.IsGhost; } ) ||
                         groupingProperties.Has<StripedProjectileGroupingProperty>(
@@ -645,6 +644,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Enemies
             TriggeredGameObjectHandler visibleGameObjectHandler = EnemyTriggeredGameObjectHandlerFactory.Create();
             visibleGameObjectHandler.GameObjectAdded += _triggeredGameObjectHandler_GameObjectAddedOrUpdated;
             visibleGameObjectHandler.GameObjectUpdated += _triggeredGameObjectHandler_GameObjectAddedOrUpdated;
+            visibleGameObjectHandler.GameObjectRemoved += _triggeredGameObjectHandler_GameObjectAddedOrUpdated;
             _triggeredGameObjectHandlerBehavior = gameObject.AddComponent<TriggeredGameObjectHandlerBehavior>();
             _triggeredGameObjectHandlerBehavior.Setup(visibleGameObjectHandler);
         }

@@ -38,7 +38,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Players
         public bool NeedsToCollect(IGroupingProperties groupingProperties, TriggeredGameObjectLifeState triggeredGameObjectLifeState)
         {
             // Only living collectables count.
-            return triggeredGameObjectLifeState == TriggeredGameObjectLifeState.Alive && 
+            return triggeredGameObjectLifeState == TriggeredGameObjectLifeState.Updated && 
                 groupingProperties.Has<CollectableGroupingProperty>();
         }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Passage.Assets.Scripts.PassageBoard.BoardObjects.Players.MovementOnComplexSections;
 
 namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Players
 {

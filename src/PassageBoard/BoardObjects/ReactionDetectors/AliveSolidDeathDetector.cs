@@ -74,14 +74,14 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.ReactionDetectors
             // cell.
             var globalNeedsToDie =
                 (
-                    triggeredGameObjectLifeState == TriggeredGameObjectLifeState.Disappearing
+                    triggeredGameObjectLifeState == TriggeredGameObjectLifeState.Removed
                     && groupingProperties.Has<ClassicProjectileGroupingProperty>((cpgp) => (cpgp.ProjectileProducer != gameObject))
                 )
                 || 
                 !(
                     (
                         !isPlayer
-                        || triggeredGameObjectLifeState != TriggeredGameObjectLifeState.Disappearing
+                        || triggeredGameObjectLifeState != TriggeredGameObjectLifeState.Removed
                         || !groupingProperties.Has<CreatureGroupingProperty>()
                     )
                     && (
@@ -98,8 +98,8 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.ReactionDetectors
             // or damage for a survivor.
             if (globalNeedsToDie)
             {
-                groupingProperties.Has<DeathTypeProviderGroupingProperty>(consumer: deathTypeConsumer);
-                groupingProperties.Has<DeathDamageProviderGroupingProperty>(consumer: deathDamageConsumer);
+                groupingProperties.Has<DeathTypeProviderGroupingProperty>(qualifier: null, consumer: deathTypeConsumer);
+                groupingProperties.Has<DeathDamageProviderGroupingProperty>(qualifier: null, consumer: deathDamageConsumer);
             }
 
             return globalNeedsToDie;

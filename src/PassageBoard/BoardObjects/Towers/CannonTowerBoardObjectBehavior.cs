@@ -10,7 +10,7 @@ using UnityEngine;
 
 namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
 {
-    public class CannonTowerBoardObjectBehavior : BoardObjectBehavior<CannonTowerBoardObjectDescriptor>, IUpgradableObject, ISyncUpdatable, ITowerLifeManagable, ICollapsibleTower
+    public class CannonTowerBoardObjectBehavior : BoardObjectBehavior<CannonTowerBoardObjectDescriptor>, IUpgradableObject, ISyncUpdatable, ITowerLifeManagable, ICollapsibleTower, ICommonTowerObject
     {
         #region Constants
         /// <summary>
@@ -195,11 +195,11 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
             // Fireballs always spawn unrotated; their travel comes from FacingDirection, not the
             // transform rotation.
             var fireballGoOrientation = Quaternion.identity;
-            for (int fireDirectionIx = 0; fireDirectionIx < FacingDirection.BaseDirections.Length; fireDirectionIx++)
+            for (int fireDirectionIx = 0; fireDirectionIx < PassageBoard.FacingDirection.BaseDirections.Length; fireDirectionIx++)
             {
                 if (FireDirectionIsActive(fireDirectionIx))
                 {
-                    Vector3 fireFacingDirection = FacingDirection.BaseDirections[fireDirectionIx];
+                    Vector3 fireFacingDirection = PassageBoard.FacingDirection.BaseDirections[fireDirectionIx];
                     // Uses localPosition for the spawn but world position on the fireball, so
                     // these agree only while the tower's parent sits at the origin.
                     var fireBallPosition = transform.localPosition + fireFacingDirection * FireballDisplacement;
@@ -283,9 +283,9 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
 
         private void InitializeTriggeredGameObjectHandlerBehavior()
         {
-            // hitsPlayers is false; only objects with explosion grouping properties pass the
+            // Contacts are reported on every tick; only objects with explosion grouping properties pass the
             // filter.
-            var triggeredGameObjectHandler = TriggeredGameObjectHandlerFactory.Create(hitsPlayers: false, filter: (tgo) =>
+            var triggeredGameObjectHandler = TriggeredGameObjectHandlerFactory.Create(updateOnPositionChangeOnly: false, filter: (tgo) =>
             {
                 var tgoGroupingPropertiesOwner = tgo.AsGroupingPropertiesOwner();
                 return 

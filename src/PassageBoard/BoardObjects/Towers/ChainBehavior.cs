@@ -116,7 +116,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
 
     private void OnDestroy()
     {
-      GameObjectsLifeCycleEventAggregator.NotifyLifeEnded(gameObject, LifeEndedReason.Destroyed);
+      GameObjectsLifeCycleEventAggregator.NotifyLifeEnded(gameObject, LifeEndedReason.Destroyed, null);
     }
 
     public BoardObjectTypeId TypeId
@@ -293,8 +293,8 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
     {
       TriggeredGameObjectHandler triggeredGameObjectHandler =
         TriggeredGameObjectHandlerFactory.Create(
-          addActiveObjectsOnStart: false,
-          acceptTriggeredGameObject:
+          updateOnPositionChangeOnly: false,
+          filter:
             tgo => tgo.AsBoardObject() != null && !(tgo.AsBoardObject().TypeId == BoardObjectTypeId.Wall));
       triggeredGameObjectHandler.GameObjectAdded += _triggeredGameObjectHandler_GameObjectAddedOrUpdatedOrRemoved;
       triggeredGameObjectHandler.GameObjectUpdated += _triggeredGameObjectHandler_GameObjectAddedOrUpdatedOrRemoved;

@@ -2,7 +2,6 @@ using System;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects.BoardObjectsGroupingProperties;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers.StripedProjectiles;
 using Passage.Assets.Scripts.PassageBoard.CollisionHandling;
-using Passage.Assets.Scripts.PassageBoard.DoorKeysAndLocks;
 using Passage.Assets.Scripts.PassageBoard.SyncUpdating;
 using Passage.Assets.Scripts.StateMachine;
 using UnityEngine;
@@ -14,7 +13,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
   /// all have retracted, turns, then waits out the inactivity time before firing again.
   /// </summary>
   public class HarmonicTowerBoardObjectBehavior
-    : BoardObjectBehavior<HarmonicTowerBoardObjectDescriptor>, ISyncUpdatable, IUpgradableObject, ICommonTowerObject
+    : BoardObjectBehavior<HarmonicTowerBoardObjectDescriptor>, ISyncUpdatable, IUpgradableObject, ICommonTowerObject, ITowerLifeManagable
   {
     private const float CollisionDetectionDeltaTime = 0.06f;
     private const float InternalUpdateDeltaTime = 0.1234567f;
@@ -177,7 +176,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
       var stateMachineBuilder = new StateMachineBuilder(new TransitionFactory());
       var stateEntry = stateMachineBuilder.CreateState("Entry");
       var stateFiring = stateMachineBuilder.CreateState("Firing", FiringStateBegin, FiringStateUpdate, FiringStateEnd);
-      var stateTurning = stateMachineBuilder.CreateState("Turnig", TurningStateBegin, TurningStateUpdate);
+      var stateTurning = stateMachineBuilder.CreateState("Turnig", TurningStateBegin, TurningStateUpdate, null);
       stateMachineBuilder.AddTransition(stateEntry, stateFiring, CanSwitchFromAnyToFiring);
       stateMachineBuilder.AddTransition(stateFiring, stateTurning, CanSwtichFromFiringToTurning);
       stateMachineBuilder.AddTransition(stateTurning, stateFiring, CanSwitchFromAnyToFiring);
@@ -285,8 +284,8 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
     {
       TriggeredGameObjectHandler triggeredGameObjectHandler =
         TriggeredGameObjectHandlerFactory.Create(
-          addActiveObjectsOnStart: false,
-          acceptTriggeredGameObject:
+          updateOnPositionChangeOnly: false,
+          filter:
             delegate(ITriggeredGameObject tgo)
             {
               IGroupingPropertiesOwner gpo = tgo.AsGroupingPropertiesOwner();

@@ -11,7 +11,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
     /// Rotating laser tower: every period it charges, fires along its active directions for
     /// ShootActivityTime, then turns by RotationDirection.
     /// </summary>
-    public class LaserTowerBoardObjectBehavior : BoardObjectBehavior<LaserTowerBoardObjectDescriptor>, IUpgradableObject
+    public class LaserTowerBoardObjectBehavior : BoardObjectBehavior<LaserTowerBoardObjectDescriptor>, IUpgradableObject, ICommonTowerObject, ITowerLifeManagable
     {
         /// <summary>
         /// Interval in seconds at which nearby triggered objects are checked for explosions.
@@ -130,10 +130,10 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
 
         private void SetupWork()
         {
-            _fireAnimationBeginUpdatable = new SyncUpdatable(FireAnimationBeginUpdatable);
-            _fireBeginUpdatable = new SyncUpdatable(FireBeginAction);
-            _fireEndUpdatable = new SyncUpdatable(FireEndAction);
-            _turnBeginUpdatable = new SyncUpdatable(TurnBeginAction);
+            _fireAnimationBeginUpdatable = new SyncUpdatable(FireAnimationBeginUpdatable, 0);
+            _fireBeginUpdatable = new SyncUpdatable(FireBeginAction, 0);
+            _fireEndUpdatable = new SyncUpdatable(FireEndAction, 0);
+            _turnBeginUpdatable = new SyncUpdatable(TurnBeginAction, 0);
 
             // One cycle is fire time plus pause; all four steps repeat on this period and differ
             // only by their start offsets.
@@ -155,7 +155,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
             // straight away, jumped ahead by the offset.
             if (_fireAnimationTimeOffset > 0)
             {
-                var oneTimeSyncUpdatable = new OneTimeSyncUpdatable(string.Empty, FireAnimationBeginUpdatable);
+                var oneTimeSyncUpdatable = new OneTimeSyncUpdatable(string.Empty, FireAnimationBeginUpdatable, null);
                 SyncUpdater.Register(oneTimeSyncUpdatable, 1, 0);
             }
         }

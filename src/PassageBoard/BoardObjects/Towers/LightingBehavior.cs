@@ -93,7 +93,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
             InitializeGroupingProperties();
             InitializeAudio();
 
-            _projectileLengthDetector = new StripedProjectileLengthDetector(_position, _bPosition, _facingDirection, _triggeredGameObjectHandlerBehavior.TriggeredGameObjectHandler);
+            _projectileLengthDetector = new StripedProjectileLengthDetector(_position, _bPosition, _facingDirection, _triggeredGameObjectHandlerBehavior.TriggeredGameObjectHandler, null);
             var length = _projectileLengthDetector.GetInitialLength();
             length = AdaptLength(length);
             
@@ -130,7 +130,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
 
         private void OnDestroy()
         {
-            GameObjectsLifeCycleEventAggregator.NotifyLifeEnded(gameObject, LifeEndedReason.Destroyed);
+            GameObjectsLifeCycleEventAggregator.NotifyLifeEnded(gameObject, LifeEndedReason.Destroyed, null);
         }
 
         public virtual BoardObjectTypeId TypeId
@@ -240,7 +240,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
         {
             GroupingProperties = new GroupingProperties();
 
-            GroupingProperties.Add(new StripedProjectileGroupingProperty(KillsAt));
+            GroupingProperties.Add(new StripedProjectileGroupingProperty(KillsAt, null));
             // Wood ignites when its own board cell is on the killing line.
             GroupingProperties.Add(new WoodIgniterGroupingProperty(go => KillsAt(go.transform.position.WorldPositionToBoardPosition())));
             // The death damage takes the producer's Level as it is when Start runs.

@@ -71,13 +71,13 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
             SyncUpdater = tower.SyncUpdater;
             FireFxPrefab = fireFxPrefab;
 
-            // Make sure this is the last registered event
-            var syncUpdatable = new SyncUpdatable(CheckForCanCollapse, SyncUpdater.Priority.Lowest);
+            // Checked on every interval for good; a repetition count of 0 sets no limit.
+            var syncUpdatable = new SyncUpdatable(CheckForCanCollapse, 0);
             SyncUpdater.Register(syncUpdatable, CheckForCanCollapseInterval);
 
-            _collapseShakeUpdatable = new OneTimeSyncUpdatable("TowerCollapseShake", CollapseShake);
-            _collapseFxUpdatable = new OneTimeSyncUpdatable("TowerCollapseFx", CollapseFx);
-            _collapseUpdatable = new OneTimeSyncUpdatable("TowerCollapse", Collapse);
+            _collapseShakeUpdatable = new OneTimeSyncUpdatable("TowerCollapseShake", CollapseShake, null);
+            _collapseFxUpdatable = new OneTimeSyncUpdatable("TowerCollapseFx", CollapseFx, null);
+            _collapseUpdatable = new OneTimeSyncUpdatable("TowerCollapse", Collapse, null);
         }
 
         private ITowerLifeManagable Tower { get; set; }

@@ -1,7 +1,5 @@
 using Passage.Assets.Scripts.Logging;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects;
-using Passage.Assets.Scripts.PassageBoard.General;
-using Passage.Assets.Scripts.PassageBoard.Input;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -105,6 +105,24 @@ namespace Passage.Assets.Scripts.PassageBoard.LevelManagement.Model
 	public class FieldLevelObject : LevelObject
 	{
 		public FieldBoardObjectSurfaceType FieldSurfaceType { get; set; }
+
+		/// <summary>
+		/// The surface takes part in equality, so a floor colour change counts as a change of the
+		/// level.
+		/// </summary>
+		public override bool Equals(object obj)
+		{
+			if (obj == null || !(obj is FieldLevelObject))
+				return false;
+
+			return base.Equals(obj) && FieldSurfaceType == ((FieldLevelObject)obj).FieldSurfaceType;
+		}
+
+		public override int GetHashCode()
+		{
+			return
+				new { BaseHashCode = base.GetHashCode(), FieldSurfaceType }.GetHashCode();
+		}
 	}
 
 	[Serializable]

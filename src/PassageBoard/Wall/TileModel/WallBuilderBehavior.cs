@@ -1,7 +1,5 @@
 using Passage.Assets.Scripts.Mathematics;
 using Passage.Assets.Scripts.PassageBoard.Wall.DebrisModel;
-using Passage.Assets.Scripts.PassageBoard.Wall.GeneratationData;
-using Passage.Assets.Scripts.PassageBoard.Wall.TileModel.ChangeData;
 using Passage.Assets.Scripts.PassageBoard.Wall.TileModel.GeometryData;
 using Passage.Assets.Scripts.PassageBoard.Wall.TileModel.MeshData;
 using Passage.Assets.Scripts.PassageBoard.LevelManagement.Model;

@@ -80,7 +80,7 @@ namespace Passage.Assets.Scripts.Ftux.MainStory.Components.LevelEditor
 					"FtuxEditorBuildYourMaze",
 					Texts.Ftux_MS_LevelMap_N_BuildYourOwnMaze,
 					OutputContext.EditorExplanation.ForceToGiveMoneyForEditor ? GiveMoneyForEditorNarratorContentUiRt : null,
-					okHandler: () => {
+					hideCallback: () => {
 						if (OutputContext.EditorExplanation.ForceToGiveMoneyForEditor)
 						{
 							// Coins are given only inside the OK handler, so closing the message
@@ -110,7 +110,7 @@ namespace Passage.Assets.Scripts.Ftux.MainStory.Components.LevelEditor
 					"FtuxEditorBuildFloorAndWalls",
 					Texts.Ftux_MS_Editor_N_BuildFloorAndWalls,
 					BuildFloorAndWallsNarratorContentUiRt,
-					okHandler: () => {
+					hideCallback: () => {
 						// The pointer appears only after the message is confirmed, so it never
 						// covers the narrator popup.
 						ShowFtuxPointerManager(FieldsListPanelBehavior.Current.FloorToolRectTransform, FieldsListPanelBehavior.Current.FloorToolCanvas, new Vector2(1, -1), new Vector2(3, 3), new Vector2(0.7f, -0.7f));
@@ -129,7 +129,7 @@ namespace Passage.Assets.Scripts.Ftux.MainStory.Components.LevelEditor
 					"FtuxEditorBuildSpikes",
 					Texts.Ftux_MS_Editor_N_BuildTraps,
 					BuildSpikesNarratorContentUiRt,
-					okHandler: () => {
+					hideCallback: () => {
 						ShowFtuxPointerManager(ObjectListPanelBehavior.Current.SpikesToolRectTransform, ObjectListPanelBehavior.Current.SpikesToolCanvas, new Vector2(1, -1), new Vector2(3, 3), new Vector2(0.7f, -0.9f));
 					},
 					characterType: NarratorCharacterType.NeutralPrincess
@@ -146,7 +146,7 @@ namespace Passage.Assets.Scripts.Ftux.MainStory.Components.LevelEditor
 					"FtuxEditorFinishAndSaveMaze",
 					Texts.Ftux_MS_Editor_N_FinishYourMaze,
 					FinishAndSaveNarratorContentUiRt,
-					okHandler: null,
+					hideCallback: null,
 					characterType: NarratorCharacterType.NeutralPrincess
 				);
 			}
@@ -161,7 +161,7 @@ namespace Passage.Assets.Scripts.Ftux.MainStory.Components.LevelEditor
 					"FtuxEditorExplainDoubleApproval",
 					Texts.Ftux_MS_Editor_N_DoubleApprovalExplanation,
 					DoubleApprovalNarratorContentUiRt,
-					okHandler: null,
+					hideCallback: null,
 					characterType: NarratorCharacterType.NeutralPrincess
 				);
 			}

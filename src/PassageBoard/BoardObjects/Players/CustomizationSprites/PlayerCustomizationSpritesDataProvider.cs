@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Passage.Assets.Scripts.PlayerCustomization;
-using Passage.Assets.Scripts.GameConfiguration;
 using Passage.Assets.Scripts.ResourcesLoading;
 
 using UnityEngine;

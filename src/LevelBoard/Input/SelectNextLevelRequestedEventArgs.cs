@@ -1,0 +1,8 @@
+using System;
+
+namespace Passage.Assets.Scripts.LevelBoard.Input
+{
+    public class SelectNextLevelRequestedEventArgs : EventArgs
+    {
+    }
+}

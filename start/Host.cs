@@ -91,13 +91,13 @@ namespace Passage.Start
             var soundObject = new GameObject("SoundController");
             soundObject.AddComponent<AudioSource>();
             var sound = soundObject.AddComponent<SoundController>();
-            var mixer = new AudioMixer();
-            sound.musicEditorMixer = new AudioMixerGroup(mixer);
-            sound.musicGameplayMixer = new AudioMixerGroup(mixer);
-            sound.musicLevelMapMixer = new AudioMixerGroup(mixer);
-            sound.soundLevelMapMixer = new AudioMixerGroup(mixer);
-            sound.soundGameplayMixer = new AudioMixerGroup(mixer);
-            sound.musicCastleMixer = new AudioMixerGroup(mixer);
+            // Each group has its own mixer: SoundController sets "Volume" on several of them.
+            sound.musicEditorMixer = new AudioMixerGroup(new AudioMixer());
+            sound.musicGameplayMixer = new AudioMixerGroup(new AudioMixer());
+            sound.musicLevelMapMixer = new AudioMixerGroup(new AudioMixer());
+            sound.soundLevelMapMixer = new AudioMixerGroup(new AudioMixer());
+            sound.soundGameplayMixer = new AudioMixerGroup(new AudioMixer());
+            sound.musicCastleMixer = new AudioMixerGroup(new AudioMixer());
         }
 
         private void Print(string line)

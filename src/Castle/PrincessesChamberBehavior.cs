@@ -42,6 +42,7 @@ namespace Passage.Assets.Scripts.Castle
         {
             Passage.Assets.Scripts.Castle.UI.PrincessChambersEventAggregator.Instance.PrincessWakeUpInitialized += OnPrincessWakeUpInitialized;
             Passage.Assets.Scripts.Castle.UI.PrincessChambersEventAggregator.Instance.PrincessWakeUpProcessed += OnPrincessWakeUpProcessed;
+            Passage.Assets.Scripts.Castle.UI.PrincessChambersEventAggregator.Instance.PrincessWakeUpSkip30m += OnPrincessWakeUpInitialized;
             GameFocusEventManager.Instance.BackFromPause += OnBackFromPause;
 
             PrincessWakeUpSignTimer.TimerDone += OnPrincessWakeUpDone;
@@ -56,6 +57,7 @@ namespace Passage.Assets.Scripts.Castle
         {
             Passage.Assets.Scripts.Castle.UI.PrincessChambersEventAggregator.Instance.PrincessWakeUpInitialized -= OnPrincessWakeUpInitialized;
             Passage.Assets.Scripts.Castle.UI.PrincessChambersEventAggregator.Instance.PrincessWakeUpProcessed -= OnPrincessWakeUpProcessed;
+            Passage.Assets.Scripts.Castle.UI.PrincessChambersEventAggregator.Instance.PrincessWakeUpSkip30m -= OnPrincessWakeUpInitialized;
             GameFocusEventManager.Instance.BackFromPause -= OnBackFromPause;
 
             PrincessWakeUpSignTimer.TimerDone -= OnPrincessWakeUpDone;

@@ -7,7 +7,8 @@ namespace Passage.Assets.Scripts.GameManagment
     /// <summary>
     /// Turns game timers into local notifications through the platform notification manager. Each
     /// kind has one title and body, so scheduling it again replaces the pending one. Nothing is
-    /// scheduled while the player has notifications turned off.
+    /// scheduled before Initialize. Options.IsNotification is not consulted: nothing in the game
+    /// ever turns it on (it defaults to off), so it would silence every notification.
     /// </summary>
     public class GameNotificationManager : IGameNotificationManager
     {
@@ -85,7 +86,7 @@ namespace Passage.Assets.Scripts.GameManagment
 
         private void Schedule(int minutes, string body)
         {
-            if (!_isInitialized || !_optionsManager.IsNotification || minutes <= 0)
+            if (!_isInitialized || minutes <= 0)
             {
                 return;
             }

@@ -100,9 +100,9 @@ namespace Passage.Assets.Scripts.GameManagment
                 return null;
             }
 
-            // The window covers the current level and up to 15 before it, clamped at level 1; for
-            // current level 20 that is levels 5 to 20.
-            var minLevelNumber = Math.Max(1, currentLevel.Number - MaxLeaderboardsUpdateCount);
+            // The window covers the current level and up to 14 before it, clamped at level 1; for
+            // current level 20 that is levels 6 to 20.
+            var minLevelNumber = Math.Max(1, currentLevel.Number - MaxLeaderboardsUpdateCount + 1);
             var maxLevelNumber = currentLevel.Number;
 
             var levels = new List<string>();
@@ -114,8 +114,6 @@ namespace Passage.Assets.Scripts.GameManagment
                 {
                     levels.Add(level.Id);
 
-                    // The window can hold 16 numbers, so this cap drops the last one; for current
-                    // level 20, levels 5 to 19 are returned and level 20 is left out.
                     if (levels.Count >= MaxLeaderboardsUpdateCount)
                     {
                         break;

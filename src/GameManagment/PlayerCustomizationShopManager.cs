@@ -305,9 +305,9 @@ namespace Passage.Assets.Scripts.GameManagment
 
         public List<PlayerCustomizationItem> DefaultPlayerCustomizationSettings
         {
-            // Returns a new list on each read. The item objects in it are still shared with the
-            // static defaults.
-            get { return new List<PlayerCustomizationItem>(_defaultPlayerCustomizationSettings); }
+            // Returns new items on each read, so wearing something else (ItemChanged renames the
+            // worn item) never changes the static defaults.
+            get { return _defaultPlayerCustomizationSettings.Select(x => new PlayerCustomizationItem { Type = x.Type, Name = x.Name }).ToList(); }
         }
 
         public List<PlayerCustomizationItem> GhostCustomizationSettings

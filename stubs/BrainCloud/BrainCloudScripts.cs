@@ -280,7 +280,8 @@ namespace BrainCloud
             if (target != null)
             {
                 JsonObject targetStatistics = target["statistics"].AsObject();
-                Add(targetStatistics, "DEFENSE_ATTEMPTS", 1);
+                // Every try of the attacker counts; the game takes tries beyond the results as lives lost.
+                Add(targetStatistics, "DEFENSE_ATTEMPTS", Math.Max(1, Int(request, "numberOfAttempts")));
                 Add(targetStatistics, "DEFENSE_LOSS", 1);
                 Add(targetStatistics, "DEFENSE_LOSS_COINS", Int(summary, "collectedCoinsValue"));
                 if (princess) Add(targetStatistics, "DEFENSE_LOSS_PRINCESS", 1);
@@ -311,7 +312,7 @@ namespace BrainCloud
             if (target != null)
             {
                 JsonObject targetStatistics = target["statistics"].AsObject();
-                Add(targetStatistics, "DEFENSE_ATTEMPTS", 1);
+                Add(targetStatistics, "DEFENSE_ATTEMPTS", Math.Max(1, Int(request, "numberOfAttempts")));
                 Add(targetStatistics, "DEFENSE_WIN", 1);
                 Add(targetStatistics, "DefenseScore", DefenseWinPoints);
                 Add(targetStatistics, "MM_DefenseScore", RatingStep);
@@ -491,17 +492,32 @@ namespace BrainCloud
             };
         }
 
-        /// <summary>The player's last sent summary, with her server balances and level filled in.</summary>
+        /// <summary>
+        /// The player's last sent summary, with her server balances and level filled in; a player
+        /// who never sent one has the first-level vault and doors of the castle catalogue.
+        /// </summary>
         private JsonObject PlayerSummary(JsonObject profile)
         {
             JsonObject summary = Copy(profile["summary"]) as JsonObject ?? new JsonObject();
             if (Get(summary, "platform") == null) summary["platform"] = "mobile";
             if (Get(summary, "customization") == null) summary["customization"] = new JsonArray();
+            if (Get(summary, "vaultCapacity") == null) summary["vaultCapacity"] = FirstCastleValue("VaultCapacity");
+            if (Get(summary, "doorsCount") == null) summary["doorsCount"] = FirstCastleValue("Doors");
             summary["experienceLevel"] = Int(profile, "experienceLevel");
             summary["experiencePoints"] = Long(profile, "experiencePoints");
             summary["coins"] = Int(profile, "coins");
             summary["gems"] = Int(profile, "gems");
             return summary;
+        }
+
+        /// <summary>The value of the property's first upgrade level in castleProperties.json (0 if none).</summary>
+        private int FirstCastleValue(string propertyType)
+        {
+            JsonObject property = LoadData("castleProperties.json").AsArray().Select(p => p.AsObject())
+                .FirstOrDefault(p => Str(p, "propertyType") == propertyType);
+            JsonObject first = property == null ? null : (Get(property, "upgrades") as JsonArray ?? new JsonArray())
+                .Select(u => u.AsObject()).OrderBy(u => Int(u, "level")).FirstOrDefault();
+            return first == null ? 0 : Int(first, "value");
         }
 
         // ---- payments --------------------------------------------------------------------------

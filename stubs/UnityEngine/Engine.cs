@@ -62,12 +62,19 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Forgets every object, scene, coroutine and pending call, restarts Time, Random and the
+        /// Quits the running game (OnDisable and OnDestroy of every live object), then forgets every
+        /// object, scene, coroutine and pending call, restarts Time, Random and the
         /// frame count, and points Application.persistentDataPath (and PlayerPrefs) at dataPath
         /// (null: a "Passage" folder under the temp folder). Leaves one empty active scene named "".
         /// </summary>
         public static void Reset(string dataPath)
         {
+            // The running game quits first: its objects get OnDisable and OnDestroy.
+            InFrame = false;
+            foreach (GameObject go in GameObjects.ToArray())
+            {
+                if (!go.IsDestroyed && !go.IsPrefabAsset && go.transform.ParentTransform == null) DestroyNow(go);
+            }
             foreach (GameObject go in GameObjects) MarkDestroyed(go);
             GameObjects.Clear();
             Behaviours.Clear();

@@ -31,6 +31,9 @@ namespace Passage.Assets.Scripts.Castle.UI {
     private int _purchaseSlotDoneAssignCount = 0;
     private int _purchaseSlotDoneDetachCount = 0;
 
+    private int _princessWakeUpSkip30mAssignCount = 0;
+    private int _princessWakeUpSkip30mDetachCount = 0;
+
     /// <summary>
     /// The no-op initializers keep every backing field non-null. The raise methods pass them on
     /// without a null check, and the accessors lock on them; lock on a null field would throw
@@ -42,6 +45,7 @@ namespace Passage.Assets.Scripts.Castle.UI {
     private event EventHandler<EventArgs<SleepingPrincessInfo>> PrePrincessWakeUpInitialized = delegate {};
     private event EventHandler<EventArgs<SleepingPrincessInfo>> PrePrincessWakeUpDone = delegate {};
     private event EventHandler<EventArgs<SleepingPrincessInfo>> PrePrincessWakeUpProcessed = delegate {};
+    private event EventHandler<EventArgs<SleepingPrincessInfo>> PrePrincessWakeUpSkip30m = delegate {};
 
     private event EventHandler<EventArgs> PrePurchaseSlotDone = delegate {};
 
@@ -127,6 +131,21 @@ namespace Passage.Assets.Scripts.Castle.UI {
       }
     }
 
+    public event EventHandler<EventArgs<SleepingPrincessInfo>> PrincessWakeUpSkip30m {
+      add {
+        lock (PrePrincessWakeUpSkip30m) {
+          this.PrePrincessWakeUpSkip30m += value;
+          this._princessWakeUpSkip30mAssignCount += 1;
+        }
+      }
+      remove {
+        lock (PrePrincessWakeUpSkip30m) {
+          this.PrePrincessWakeUpSkip30m -= value;
+          this._princessWakeUpSkip30mDetachCount += 1;
+        }
+      }
+    }
+
     public event EventHandler<EventArgs> PurchaseSlotDone {
       add {
         lock (PrePurchaseSlotDone) {
@@ -171,6 +190,7 @@ namespace Passage.Assets.Scripts.Castle.UI {
     }
 
     public void RaisePrincessWakeUpSkip30m(SleepingPrincessInfo princessInfo) {
+      EventRaiser.Instance.RaiseEvent(this.PrePrincessWakeUpSkip30m, new EventArgs<SleepingPrincessInfo>(princessInfo));
     }
 
     public void RaisePurchaseSlotDone() {

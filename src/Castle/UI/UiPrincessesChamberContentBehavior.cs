@@ -299,6 +299,7 @@ namespace Passage.Assets.Scripts.Castle.UI
             if (WakingUpPrincessInfo.WakeUpTime.Value > dateTime30MinutesAfter)
             {
                 Game.Princess.Skip30MinutesSleepingPrincess(WakingUpPrincessInfo);
+                PrincessChambersEvents.RaisePrincessWakeUpSkip30m(WakingUpPrincessInfo);
                 SelectPrincessSlot(WakingUpPrincessInfo);
                 PrincesSlotListBehavior.InitializePrincessesSlots();
             }

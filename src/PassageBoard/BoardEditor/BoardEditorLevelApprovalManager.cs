@@ -16,8 +16,6 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         private BoardEditorLevelApprovalManager()
         {
-            BoardStateEventAggregator.Instance.PlayerFailedToPass += OnPlayerFailedToPass;
-            BoardEditorManagementEventAggregator.Instance.RestartAliveLevelRequested += OnRestartAliveLevelRequested;
         }
 
         public event EventHandler<EventArgs> LevelPassCountChanged;
@@ -33,8 +31,15 @@ namespace Passage.Assets.Scripts.PassageBoard
 
         public bool LevelApprovedWithSellUncollectedCoins { get; private set; }
 
+        /// <summary>
+        /// Starts a test run: the count starts again and follows this run's failures and restarts.
+        /// </summary>
         public void Reset()
         {
+            BoardStateEventAggregator.Instance.PlayerFailedToPass -= OnPlayerFailedToPass;
+            BoardStateEventAggregator.Instance.PlayerFailedToPass += OnPlayerFailedToPass;
+            BoardEditorManagementEventAggregator.Instance.RestartAliveLevelRequested -= OnRestartAliveLevelRequested;
+            BoardEditorManagementEventAggregator.Instance.RestartAliveLevelRequested += OnRestartAliveLevelRequested;
             LevelId = null;
             ResetPassCount();
         }

@@ -127,7 +127,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor
             catch (Exception e)
             {
                 this.DestroyTouchPadTouch();
-                throw e;
+                throw;
             }
         }
 

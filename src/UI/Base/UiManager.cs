@@ -1080,6 +1080,13 @@ namespace Passage.Assets.Scripts.UI.Base
         /// </summary>
         public void HideUiObject(IUiObject uiObject)
         {
+            // The controller's B button hides the popup wrapper itself; as in IsActive, the open map
+            // holds its content, so the content is hidden in its place.
+            UiPopupBehavior popup = uiObject as UiPopupBehavior;
+            if (popup != null && popup.Content != null)
+            {
+                uiObject = popup.Content;
+            }
             UiObjectType uoType = uiObject.ObjectType;
             if (uiObject.Parent != null)
             {

@@ -107,13 +107,14 @@ namespace BrainCloud
         }
 
         /// <summary>
-        /// The level's number in the campaign (1 for the first), counting levels in the order of
-        /// the numbers in their ids ("World_1_Level_2" after "World_1_Level_1"); 0 when unknown.
+        /// The level's number in the campaign (1 for the first), counting only the campaign's
+        /// World_* levels (not the tutorial's FakeOnline_* ones) in the order of the numbers in
+        /// their ids ("World_1_Level_2" after "World_1_Level_1"); 0 when unknown.
         /// </summary>
         private int CampaignNumber(string levelId)
         {
             if (string.IsNullOrEmpty(levelId)) return 0;
-            List<string> ids = OfflineLevels().Select(l => Str(l as JsonObject, "LevelId")).Where(id => id != null)
+            List<string> ids = OfflineLevels().Select(l => Str(l as JsonObject, "LevelId")).Where(id => id != null && id.StartsWith("World_", StringComparison.Ordinal))
                 .OrderBy(id => NaturalKey(id), StringComparer.Ordinal).ToList();
             return ids.IndexOf(levelId) + 1;
         }

@@ -699,5 +699,27 @@ namespace Passage.Tests
             Assert.Equal(BrainCloudServer.DefenseWinPoints, Statistic(defenderId, "DefenseScore"));
             Assert.Equal("LevelBoardScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
+            [Fact]
+        public void TheTutorialsForcedAttackPlaysTheFakeLevelAndReportsItsPassWithTheReward()
+        {
+            NewPlayerSavesMaze("Castle Attacker");
+            string attackerId = Game.Server.Data.ProfileId;
+            // The editor tutorial's approval forces the first attack.
+            new LevelApproved().WithContext(MainStoryProvider.Instance.Host.Context).Execute();
+
+            Attack();
+            var level = Assert.IsType<FakeOnlineLevelInfo>(LevelLoader.Instance.CurrentLevelInfo);
+            PlayAndPass();
+
+            AssertNoErrors();
+            Assert.Equal(LevelType.FakeOnlineAttack, level.LevelType);
+            Assert.Equal("FakeOnline_Level_0", level.LevelComplex.LevelId);
+            Assert.Equal(level.Player.PlayerName, PlayOnlineUiBehaviour.Current.PlayerName.text);
+            Assert.True(UiManager.Instance.LevelPassSummaryUi.gameObject.activeSelf);
+            Assert.Equal(1, Statistic(attackerId, "ATTACK_WIN"));
+            Assert.Equal(Statistic(attackerId, "AttackScore"), Game.PlayerStatistics.AttackScore);
+            Assert.True(Game.Store.GetCoinsBalance() > 0);
+            Assert.Equal(Game.Store.GetCoinsBalance(), ServerProfile(attackerId)["coins"].GetValue<long>());
+        }
     }
 }

@@ -49,11 +49,14 @@ namespace Passage.Tests
                 }
                 else if (field.FieldType == type && !type.IsValueType && field.GetValue(null) is object singleton)
                 {
+                    // A new process's instance has the handlers its field initializers give it.
+                    bool constructible = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null;
+                    object fresh = constructible ? Activator.CreateInstance(type, true) : null;
                     foreach (FieldInfo handler in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     {
                         if (typeof(Delegate).IsAssignableFrom(handler.FieldType))
                         {
-                            handler.SetValue(singleton, null);
+                            handler.SetValue(singleton, fresh == null ? null : handler.GetValue(fresh));
                         }
                     }
                 }

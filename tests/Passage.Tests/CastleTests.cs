@@ -1,0 +1,439 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using BrainCloud;
+using Passage.Assets.Scripts.Castle;
+using Passage.Assets.Scripts.Castle.UI;
+using Passage.Assets.Scripts.GameManagment;
+using Passage.Assets.Scripts.GameManagment.Enums;
+using Passage.Assets.Scripts.GameManagment.Server;
+using Passage.Assets.Scripts.PassageBoard.BoardObjects;
+using Passage.Assets.Scripts.PassageBoard.BoardObjects.Players;
+using Passage.Assets.Scripts.UI;
+using Passage.Assets.Scripts.UI.Base;
+using Passage.Assets.Scripts.UI.EditorMenu;
+using Passage.Assets.Scripts.UI.Question;
+using Passage.Assets.Scripts.UI.Shop;
+using UnityEngine;
+using Xunit;
+using Assert = Xunit.Assert;
+using Object = UnityEngine.Object;
+
+namespace Passage.Tests
+{
+    /// <summary>
+    /// Objects of the castle scene and of the popups' prefabs, built as those files would hold
+    /// them: every serialized field that a script leaves unset gets an object of its type under the
+    /// script's object (a prefab when the field names one). Dispose destroys what was built, so the
+    /// scripts leave the static event hubs as they would when the scene unloads.
+    /// </summary>
+    internal sealed class CastleScene : IDisposable
+    {
+        private readonly List<GameObject> _built = new List<GameObject>();
+
+        public CastleScene()
+        {
+            Ui = Build(Prefab<UiManager>("UiManager", UiManagerField));
+        }
+
+        public UiManager Ui { get; private set; }
+
+        public T Build<T>(T prefab) where T : Component
+        {
+            T built = Object.Instantiate(prefab);
+            _built.Add(built.gameObject);
+            return built;
+        }
+
+        /// <summary>The open popup content of this type.</summary>
+        public static T Content<T>() where T : Component
+        {
+            return Object.FindObjectOfType<T>();
+        }
+
+        /// <summary>Clicks the first button of the popup content.</summary>
+        public static void Click(Component content)
+        {
+            content.GetComponentInChildren<UiButtonBehavior>().Button.onClick.Invoke();
+        }
+
+        public void Dispose()
+        {
+            foreach (GameObject go in _built)
+            {
+                if (go != null) Object.Destroy(go);
+            }
+            Engine.Step();
+        }
+
+        public static T Prefab<T>(string name, Func<FieldInfo, object> given = null) where T : Component
+        {
+            GameObject root = Engine.CreatePrefab(name);
+            root.AddComponent<RectTransform>();
+            var component = (T)Add(root, typeof(T));
+            Fill(component, given ?? (f => null), new List<Component>());
+            return component;
+        }
+
+        private static object UiManagerField(FieldInfo field)
+        {
+            switch (field.Name)
+            {
+                case "UiPopupPrefab": return Prefab<UiPopupBehavior>("Popup").gameObject;
+                case "UiQuestionContentPrefab": return Prefab<UiQuestionContentBehavior>("Question").gameObject;
+                case "UiInfoContentPrefab": return Prefab<UiInfoContentBehavior>("Info").gameObject;
+                case "UiSingleShopContentPrefab": return Prefab<UiSingleShopContentBehavior>("SingleShop").gameObject;
+                case "UiPrincessesChamberContentPrefab": return Prefab<UiPrincessesChamberContentBehavior>("PrincessesChamber").gameObject;
+                case "UiPrincessWakeUpRewardContentPrefab": return Prefab<UiPrincessWakeUpRewardContentBehavior>("PrincessWakeUpReward").gameObject;
+                case "UiCastleNameContentPrefab": return Prefab<UiCastleNameContentBehaviour>("CastleName").gameObject;
+                case "UiUpgradeCastleContentPrefab": return Prefab<UiUpgradeCastleContentBehaviour>("UpgradeCastle").gameObject;
+                case "UiPlayerWardrobeContentPrefab": return Prefab<UiPlayerWardrobeContentBehavior>("PlayerWardrobe", WardrobeField).gameObject;
+            }
+            // Prefabs of screens these jobs do not open stay unset.
+            return field.FieldType == typeof(GameObject) && field.Name.EndsWith("Prefab") ? (object)Missing.Value : null;
+        }
+
+        /// <summary>Components that a script's object carries beside it in the prefab.</summary>
+        private static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>
+        {
+            { typeof(PrincesSlotListBehavior), new[] { typeof(UnityEngine.UI.GridLayoutGroup) } },
+            { typeof(PrincesSlotBehavior), new[] { typeof(UnityEngine.UI.Button) } },
+            { typeof(UnityEngine.UI.Button), new[] { typeof(UnityEngine.UI.Image) } },
+        };
+
+        private static object WardrobeField(FieldInfo field)
+        {
+            return field.Name == "PlayerPrefab" ? PlayerPrefab() : null;
+        }
+
+        /// <summary>The player as the board's prefab holds it: body, probe, display with its three models.</summary>
+        private static GameObject PlayerPrefab()
+        {
+            GameObject player = Engine.CreatePrefab("Player");
+            player.AddComponent<Rigidbody2D>();
+            player.AddComponent<BoxCollider2D>();
+            player.AddComponent<MovingBoardObjectBehavior>();
+            Child(player.transform, "Probe").AddComponent<ProbeBehavior>();
+            GameObject display = Child(player.transform, "Display");
+            var displayBehavior = display.AddComponent<PlayerBoardObjectDisplayBehavior>();
+            displayBehavior.ModelForUp = Child(display.transform, "Up");
+            displayBehavior.ModelForLeft = Child(display.transform, "Left");
+            displayBehavior.ModelForDown = Child(display.transform, "Down");
+            displayBehavior.Animator = display.AddComponent<Animator>();
+            player.AddComponent<AudioSource>();
+            player.AddComponent<PlayerBoardObjectAudioBehavior>().WalkClips = new AudioClip[] { null };
+            player.AddComponent<PlayerBoardObjectBehavior>();
+            return player;
+        }
+
+        private static Component Add(GameObject go, Type type)
+        {
+            Type[] beside;
+            if (Beside.TryGetValue(type, out beside))
+            {
+                foreach (Type t in beside) go.AddComponent(t);
+            }
+            return type == typeof(Transform) || type == typeof(RectTransform) ? go.AddComponent<RectTransform>() : go.AddComponent(type);
+        }
+
+        private static void Fill(Component component, Func<FieldInfo, object> given, List<Component> holders)
+        {
+            holders = new List<Component>(holders) { component };
+            for (Type t = component.GetType(); t != null && t.Assembly == typeof(GameManager).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+                    object current = f.GetValue(component);
+                    if (current is Object ? (Object)current != null : current != null) continue;
+                    object value = given(f);
+                    if (value == Missing.Value) continue;
+                    if (value == null) value = Make(component.transform, f, given, holders);
+                    if (value != null) f.SetValue(component, value);
+                }
+            }
+        }
+
+        private static object Make(Transform parent, FieldInfo f, Func<FieldInfo, object> given, List<Component> holders)
+        {
+            Type type = f.FieldType;
+            bool prefab = f.Name.EndsWith("Prefab");
+            if (type == typeof(CastlePropertyTypeIcon[]))
+            {
+                // One icon per property type, as the castle's prefabs list them.
+                return Enum.GetValues(typeof(CastlePropertyType)).Cast<CastlePropertyType>()
+                    .Select(propertyType => new CastlePropertyTypeIcon { Type = propertyType }).ToArray();
+            }
+            if (type.IsArray && typeof(Component).IsAssignableFrom(type.GetElementType()) && !prefab)
+            {
+                // Layers and the like: a few objects of the element's type.
+                Array layers = Array.CreateInstance(type.GetElementType(), 8);
+                for (int i = 0; i < layers.Length; i++) layers.SetValue(Add(Child(parent, f.Name + i), type.GetElementType()), i);
+                return layers;
+            }
+            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+            if (holders.Count > 5) return null;
+            if (type == typeof(GameObject))
+            {
+                if (f.Name == "ButtonPrefab") return Prefab<UiButtonBehavior>("Button", given).gameObject;
+                GameObject made = prefab ? Engine.CreatePrefab(f.Name) : Child(parent, f.Name);
+                // An object named as a button is one.
+                if (f.Name.EndsWith("Button")) Add(made, typeof(UnityEngine.UI.Button));
+                return made;
+            }
+            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
+            bool script = type.Assembly == typeof(GameManager).Assembly;
+            // A script that names the script holding it points back at it.
+            Component holder = prefab ? null : holders.LastOrDefault(type.IsInstanceOfType);
+            if (holder != null) return holder;
+            GameObject go = prefab ? Engine.CreatePrefab(f.Name) : Child(parent, f.Name);
+            go.AddComponent<RectTransform>();
+            Component component = Add(go, type);
+            if (script) Fill(component, given, holders);
+            return component;
+        }
+
+        private static GameObject Child(Transform parent, string name)
+        {
+            var go = new GameObject(name);
+            go.AddComponent<RectTransform>();
+            go.transform.SetParent(parent, false);
+            return go;
+        }
+    }
+
+    public class CastleTests : IDisposable
+    {
+        private readonly CastleScene _scene;
+        private readonly GameManager _game;
+
+        public CastleTests()
+        {
+            Player.StartGame();
+            _game = GameManager.Instance;
+            _scene = new CastleScene();
+        }
+
+        public void Dispose()
+        {
+            _scene.Dispose();
+        }
+
+        [Fact]
+        public void PrincessWonInALevelSleepsThenWakesAndHerRewardIsGivenOnce()
+        {
+            _game.LevelPassReward.CollectReward(_game.LevelPassReward.GetPrincessReward(1), 1);
+            Assert.Null(_game.Princess.GetSleepingPrincesses().Single().WakeUpTime);
+
+            var chamber = OpenChambers();
+            SelectSleepingPrincess();
+            chamber.WakeUp();
+            int sleepSeconds = _game.PrincessBalance.GetPrincessWakeUpTime(1);
+            DateTime wakeUpTime = _game.Princess.GetSleepingPrincesses().Single().WakeUpTime.Value;
+            Assert.InRange((wakeUpTime - _game.Time.GetServerTime()).TotalSeconds, sleepSeconds - 10, sleepSeconds);
+            int[] before = Holdings();
+
+            // The chamber's timer runs on frame time: frames of a second each.
+            float frameTime = Engine.FrameDeltaTime;
+            Engine.FrameDeltaTime = 1f;
+            try
+            {
+                Engine.Step(sleepSeconds - 10);
+                Assert.Single(_game.Princess.GetSleepingPrincesses());
+                Engine.Step(sleepSeconds);
+            }
+            finally
+            {
+                Engine.FrameDeltaTime = frameTime;
+            }
+
+            Assert.Empty(_game.Princess.GetSleepingPrincesses());
+            AssertOneReward(before, 0);
+        }
+
+        [Fact]
+        public void PaidWakeUpTakesItsGemsAndEndsTheSleepAtOnce()
+        {
+            _game.LevelPassReward.CollectReward(_game.LevelPassReward.GetPrincessReward(2), 1);
+            var chamber = OpenChambers();
+            SelectSleepingPrincess();
+            chamber.WakeUp();
+            DateTime wakeUpTime = _game.Princess.GetSleepingPrincesses().Single().WakeUpTime.Value;
+            _game.Store.GiveGems(100, ResourceItemType.Shop, "test");
+            int cost = _game.Config.GetGemsFromTime(wakeUpTime - _game.Time.GetServerTime());
+            int[] before = Holdings();
+
+            chamber.SpeedUp();
+            Engine.Step();
+
+            Assert.True(cost > 0);
+            Assert.Empty(_game.Princess.GetSleepingPrincesses());
+            AssertOneReward(before, cost);
+        }
+
+        [Fact]
+        public void PaidWakeUpWithoutEnoughGemsIsRefused()
+        {
+            _game.LevelPassReward.CollectReward(_game.LevelPassReward.GetPrincessReward(3), 1);
+            var chamber = OpenChambers();
+            SelectSleepingPrincess();
+            chamber.WakeUp();
+            DateTime wakeUpTime = _game.Princess.GetSleepingPrincesses().Single().WakeUpTime.Value;
+            int[] before = Holdings();
+
+            chamber.SpeedUp();
+            Engine.Step();
+
+            Assert.Equal(wakeUpTime, _game.Princess.GetSleepingPrincesses().Single().WakeUpTime);
+            Assert.Equal(before, Holdings());
+            Assert.NotNull(chamber.WakingUpPrincessInfo);
+            Assert.True(CastleScene.Content<UiInfoContentBehavior>() != null || CastleScene.Content<UiSingleShopContentBehavior>() != null);
+        }
+
+        [Fact]
+        public void OnlyOnePrincessWakesAtATime()
+        {
+            _game.LevelPassReward.CollectReward(_game.LevelPassReward.GetPrincessReward(2), 1);
+            _game.LevelPassReward.CollectReward(_game.LevelPassReward.GetPrincessReward(3), 1);
+            var chamber = OpenChambers();
+            SelectSleepingPrincess(2);
+            chamber.WakeUp();
+            Engine.Step();
+
+            SelectSleepingPrincess(3);
+            chamber.WakeUp();
+
+            Assert.Null(_game.Princess.GetSleepingPrincesses().Single(princess => princess.Rank == 3).WakeUpTime);
+            Assert.NotNull(CastleScene.Content<UiQuestionContentBehavior>());
+        }
+
+        [Fact]
+        public void ExtraChamberCostsItsGems()
+        {
+            _game.Store.GiveGems(_game.Config.GetPrincessExtraChamberCost().Value + 5, ResourceItemType.Shop, "test");
+            OpenChambers();
+
+            Object.FindObjectsOfType<PrincesSlotBehavior>().First(slot => slot.IsPurchaseSlot).SlotSelected();
+            CastleScene.Click(CastleScene.Content<UiQuestionContentBehavior>());
+            Engine.Step();
+
+            Assert.Equal(5, _game.Store.GetGemsBalance());
+            Assert.Equal(4, _game.Princess.GetChambersCount());
+            Assert.Equal(4, Object.FindObjectsOfType<PrincesSlotBehavior>().Count(slot => !slot.IsPurchaseSlot));
+        }
+
+        [Fact]
+        public void PropertyUpgradeTakesItsCoinsAndEndsAfterItsTime()
+        {
+            while (_game.Store.GetExperience().Level < 2) _game.Store.GiveExperience(50, ResourceItemType.Shop, "test");
+            _game.Store.GiveCoins(600, ResourceItemType.Shop, "test");
+            var properties = _scene.Build(CastleScene.Prefab<CastlePropertiesBehavior>("CastleProperties"));
+            Engine.Step();
+            CastlePropertyItemUpgrade next = _game.Castle.CastlePropertyItems[CastlePropertyType.Doors][1];
+
+            properties.Doors.GetComponentInChildren<CastlePropertyBehavior>().ButtonAction();
+            CastleScene.Click(CastleScene.Content<UiUpgradeCastleContentBehaviour>());
+            Assert.Equal(600 - next.Cost, _game.Store.GetCoinsBalance());
+            Assert.True(properties.CastleDisabledPanel.activeSelf);
+
+            Engine.Step(30 * (next.WaitingTime - 2));
+            Assert.Equal(0, _game.Castle.CurrentCastlePropertyLevel[CastlePropertyType.Doors]);
+            // The panel's timer ticks once a second on frame time, so it ends a little after.
+            Engine.Step(3 * next.WaitingTime);
+            Assert.Equal(1, _game.Castle.CurrentCastlePropertyLevel[CastlePropertyType.Doors]);
+            Assert.Null(_game.Castle.GetUpgradeCastlePropertyInfo().Key);
+            Assert.True(properties.CastleProperties.activeSelf);
+        }
+
+        [Fact]
+        public void UpgradeAboveThePlayersLevelIsRefused()
+        {
+            _game.Store.GiveCoins(600, ResourceItemType.Shop, "test");
+            var properties = _scene.Build(CastleScene.Prefab<CastlePropertiesBehavior>("CastleProperties"));
+            Engine.Step();
+
+            properties.Doors.GetComponentInChildren<CastlePropertyBehavior>().ButtonAction();
+
+            Assert.Null(CastleScene.Content<UiUpgradeCastleContentBehaviour>());
+            Assert.NotNull(CastleScene.Content<UiInfoContentBehavior>());
+            Assert.Equal(600, _game.Store.GetCoinsBalance());
+            Assert.Null(_game.Castle.GetUpgradeCastlePropertyInfo().Key);
+        }
+
+        [Fact]
+        public void CastleNameReachesTheServer()
+        {
+            var buttons = _scene.Build(CastleScene.Prefab<CastleButtonsBehavior>("CastleButtons"));
+
+            Rename(buttons, "Elsinore");
+
+            Assert.Equal("Elsinore", _game.Server.Data.PlayerName);
+            Assert.Contains("\"playerName\":\"Elsinore\"", BrainCloudServer.Instance.GetProfileJson(_game.Server.Data.ProfileId));
+        }
+
+        [Fact]
+        public void RenamingCostsCoinsAndWithoutThemIsRefused()
+        {
+            var buttons = _scene.Build(CastleScene.Prefab<CastleButtonsBehavior>("CastleButtons"));
+            Rename(buttons, "Elsinore");
+
+            Rename(buttons, "Camelot");
+            Assert.Equal("Elsinore", _game.Server.Data.PlayerName);
+
+            _game.Store.GiveCoins(_game.Config.CastleNameChangeCost, ResourceItemType.Shop, "test");
+            Rename(buttons, "Camelot");
+            Assert.Equal("Camelot", _game.Server.Data.PlayerName);
+            Assert.Equal(0, _game.Store.GetCoinsBalance());
+        }
+
+        /// <summary>Taps the castle's name, types the name and taps the button.</summary>
+        private static void Rename(CastleButtonsBehavior buttons, string name)
+        {
+            buttons.ChangeName();
+            var nameUi = CastleScene.Content<UiCastleNameContentBehaviour>();
+            nameUi.castleNameInput.text = name;
+            nameUi.okButton.Button.onClick.Invoke();
+            Engine.Step();
+        }
+
+        private UiPrincessesChamberContentBehavior OpenChambers()
+        {
+            _scene.Ui.ShowPrincessChambersPopup();
+            Engine.Step();
+            return CastleScene.Content<UiPrincessesChamberContentBehavior>();
+        }
+
+        /// <summary>Taps the chamber of the sleeping princess (of that rank).</summary>
+        private static void SelectSleepingPrincess(int? rank = null)
+        {
+            Object.FindObjectsOfType<PrincesSlotBehavior>()
+                .Single(slot => slot.SleepingPrincess != null && (rank == null || slot.SleepingPrincess.Rank == rank)).SlotSelected();
+        }
+
+        /// <summary>
+        /// One reward came, besides the gems spent: coins or gems in the amount its popup shows,
+        /// or one maze or wardrobe element.
+        /// </summary>
+        private void AssertOneReward(int[] before, int gemsSpent)
+        {
+            int[] after = Holdings();
+            int[] gained = { after[0] - before[0], after[1] - before[1] + gemsSpent, after[2] - before[2], after[3] - before[3] };
+            string shown = CastleScene.Content<UiPrincessWakeUpRewardContentBehavior>().RewardInfo.text;
+            Assert.Single(gained.Where(g => g != 0));
+            int kind = Array.FindIndex(gained, g => g != 0);
+            Assert.True(kind < 2 ? shown.Contains(gained[kind].ToString()) : gained[kind] == 1, string.Join(",", gained) + " " + shown);
+        }
+
+        /// <summary>Coins, gems, free maze elements and owned wardrobe items.</summary>
+        private int[] Holdings()
+        {
+            return new[]
+            {
+                _game.Store.GetCoinsBalance(), _game.Store.GetGemsBalance(),
+                _game.Inventory.InventoryItems.Count(item => _game.Inventory.CheckIsFreeObject(item.Name)),
+                _game.PlayerCustomizationShop.PlayerCustomizationState.PurchasedItems.Count()
+            };
+        }
+    }
+}

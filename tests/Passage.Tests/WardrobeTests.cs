@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Passage.Assets.Scripts.Castle.PlayerCustomization;
+using Passage.Assets.Scripts.Castle.UI;
+using Passage.Assets.Scripts.GameManagment;
+using Passage.Assets.Scripts.GameManagment.Enums;
+using Passage.Assets.Scripts.PlayerCustomization;
+using Passage.Assets.Scripts.UI;
+using Passage.Assets.Scripts.UI.Shop;
+using Xunit;
+using Assert = Xunit.Assert;
+using Object = UnityEngine.Object;
+
+namespace Passage.Tests
+{
+    public class WardrobeTests : IDisposable
+    {
+        private readonly CastleScene _scene;
+        private readonly GameManager _game;
+
+        public WardrobeTests()
+        {
+            Player.StartGame();
+            _game = GameManager.Instance;
+            _scene = new CastleScene();
+        }
+
+        public void Dispose()
+        {
+            _scene.Dispose();
+        }
+
+        [Fact]
+        public void WardrobeListsTheCatalogueWithPricesAndOwnership()
+        {
+            var wardrobe = Open();
+
+            var listed = new List<PlayerCustomizationShopInventoryItem>();
+            foreach (PlayerCustomizationShopInventoryGroupType group in Enum.GetValues(typeof(PlayerCustomizationShopInventoryGroupType)))
+            {
+                wardrobe.ChangeGroupSelected(group);
+                foreach (var element in Object.FindObjectsOfType<WardrobeElementBehavior>())
+                {
+                    for (int i = 0; i < element.ShopInventoryItemSet.Length; i++) listed.Add(element.ShopInventoryItemSet[i]);
+                }
+            }
+
+            var catalogue = _game.PlayerCustomizationShop.PlayerCustomizationShopItems.Items;
+            Assert.Equal(catalogue.Select(item => item.ItemId.Type + "/" + item.ItemId.Name + "/" + item.Price).OrderBy(id => id),
+                listed.Select(item => item.ItemId.Type + "/" + item.ItemId.Name + "/" + item.Price).OrderBy(id => id));
+            Assert.True(listed.Single(item => item.ItemId.Name == "Chocolate").Owned);
+            Assert.False(listed.Single(item => item.ItemId.Name == "Merino").Owned);
+        }
+
+        [Fact]
+        public void BuyingAnItemTakesItsPriceAndMarksItOwned()
+        {
+            _game.Store.GiveCoins(200, ResourceItemType.Shop, "test");
+            var wardrobe = Open();
+
+            var merino = Pick(wardrobe, PlayerCustomizationShopInventoryGroupType.Hair, "Merino");
+            Assert.Equal(150, merino.ShopInventoryItemSet[0].Price);
+            wardrobe.Change();
+
+            Assert.Equal(50, _game.Store.GetCoinsBalance());
+            Assert.True(merino.ShopInventoryItemSet[0].Owned);
+            Assert.Contains(_game.PlayerCustomizationShop.PlayerCustomizationState.PurchasedItems,
+                item => item.ItemId.Type == PlayerCustomizationElementType.Hair && item.ItemId.Name == "Merino");
+        }
+
+        [Fact]
+        public void BuyingWithoutTheMoneyIsRefused()
+        {
+            var wardrobe = Open();
+
+            Pick(wardrobe, PlayerCustomizationShopInventoryGroupType.Hair, "Merino");
+            wardrobe.Change();
+
+            Assert.Equal(0, _game.Store.GetCoinsBalance());
+            Assert.DoesNotContain(_game.PlayerCustomizationShop.PlayerCustomizationState.PurchasedItems, item => item.ItemId.Name == "Merino");
+            Assert.Contains(_game.Player.GetPlayerData().PlayerSummary.Customization,
+                item => item.Type == PlayerCustomizationElementType.Hair && item.Name == "Chocolate");
+            Assert.True(Object.FindObjectOfType<UiInfoContentBehavior>() != null || Object.FindObjectOfType<UiSingleShopContentBehavior>() != null);
+        }
+
+        [Fact]
+        public void WearingAnOwnedItemChangesTheOutfitTheSummarySends()
+        {
+            _game.PlayerCustomizationShop.GiveShopItem(PlayerCustomizationElementType.Cap, "HeadbandRed");
+            var wardrobe = Open();
+
+            Pick(wardrobe, PlayerCustomizationShopInventoryGroupType.Cap, "HeadbandRed");
+            wardrobe.Change();
+
+            Assert.Equal(0, _game.Store.GetCoinsBalance());
+            Assert.Contains(_game.Player.GetPlayerData().PlayerSummary.Customization,
+                item => item.Type == PlayerCustomizationElementType.Cap && item.Name == "HeadbandRed");
+        }
+
+        private UiPlayerWardrobeContentBehavior Open()
+        {
+            _scene.Ui.ShowPlayerWardrobeUi();
+            UnityEngine.Engine.Step();
+            return CastleScene.Content<UiPlayerWardrobeContentBehavior>();
+        }
+
+        /// <summary>Opens the group's tab and taps the element of the named item.</summary>
+        private static WardrobeElementBehavior Pick(UiPlayerWardrobeContentBehavior wardrobe, PlayerCustomizationShopInventoryGroupType group, string name)
+        {
+            wardrobe.ChangeGroupSelected(group);
+            var element = Object.FindObjectsOfType<WardrobeElementBehavior>()
+                .Single(e => e.ShopInventoryItemSet.Length == 1 && e.ShopInventoryItemSet[0].ItemId.Name == name);
+            element.UE_OnButtonPressed();
+            return element;
+        }
+    }
+}

@@ -371,9 +371,10 @@ namespace BrainCloud
                 }
             }
 
-            // No saved maze: a made-up opponent (opponents.json) defends one of the shipped levels.
+            // No saved maze: a made-up opponent (opponents.json) defends one of the shipped campaign levels.
             JsonArray bots = LoadData("opponents.json").AsArray();
-            TextAsset[] levels = Resources.LoadAll<TextAsset>("Levels").OrderBy(l => l.name, StringComparer.Ordinal).ToArray();
+            TextAsset[] levels = Resources.LoadAll<TextAsset>("Levels").Where(l => l.name.StartsWith("World_", StringComparison.Ordinal))
+                .OrderBy(l => l.name, StringComparer.Ordinal).ToArray();
             List<int> indexes = Enumerable.Range(0, bots.Count).Where(i => !excluded.Contains(BotPrefix + i)).ToList();
             if (indexes.Count == 0)
             {

@@ -1,6 +1,9 @@
 // Stand-in for the Facebook Unity SDK (Facebook.Unity): sign-in is not rebuilt; answers as a user
 // who is not logged in. Init completes at once, a login comes back cancelled, and every Graph API
 // call comes back with an error. Every callback is invoked before the call returns.
+// One test-only call, FB.SetNextLoginSucceeds(userId, name, email), makes the next read-permission
+// login succeed as that user (with a made-up access token), and then answers "/me?fields=name,email"
+// and "/me/picture?redirect=false" from what it was given. Nothing in src/ or start/ may call it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -52,7 +55,10 @@ namespace Facebook.Unity
         public string UserId { get; private set; }
     }
 
-    /// <summary>The one answer this stand-in gives: a result carrying an error or a cancel.</summary>
+    /// <summary>
+    /// The stand-in's answer: a result carrying an error or a cancel, or (after the test-only call)
+    /// a successful login or a /me answer.
+    /// </summary>
     internal class StandInResult : ILoginResult, IGraphResult
     {
         public StandInResult(string error, bool cancelled)
@@ -62,6 +68,15 @@ namespace Facebook.Unity
             RawResult = string.Empty;
             ResultDictionary = new Dictionary<string, object>();
         }
+
+        public StandInResult(IDictionary<string, object> result, string rawResult, AccessToken accessToken)
+        {
+            RawResult = rawResult;
+            ResultDictionary = result;
+            _accessToken = accessToken;
+        }
+
+        private readonly AccessToken _accessToken;
 
         public string Error { get; private set; }
 
@@ -73,13 +88,39 @@ namespace Facebook.Unity
 
         public AccessToken AccessToken
         {
-            get { return null; }
+            get { return _accessToken; }
         }
     }
 
     public static class FB
     {
         private const string NotAvailable = "Facebook is not available in this build";
+
+        private static readonly Queue<User> NextLogins = new Queue<User>();
+        private static User _loggedIn;
+        private static int _lastToken;
+
+        private class User
+        {
+            public string Id;
+            public string Name;
+            public string Email;
+            public string Token;
+        }
+
+        /// <summary>
+        /// For tests only: nothing in src/ or start/ may call it. The next LogInWithReadPermissions
+        /// succeeds as userId, with an access token made up here; until LogOut, "/me?fields=name,email"
+        /// then answers name and email, and "/me/picture?redirect=false" a picture URL made from
+        /// userId. Each call makes one login succeed.
+        /// </summary>
+        public static void SetNextLoginSucceeds(string userId, string name, string email)
+        {
+            lock (NextLogins)
+            {
+                NextLogins.Enqueue(new User { Id = userId, Name = name, Email = email });
+            }
+        }
 
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)
         {
@@ -89,12 +130,28 @@ namespace Facebook.Unity
             }
         }
 
-        /// <summary>Answers as if the user closed the login dialog.</summary>
+        /// <summary>
+        /// Answers as if the user closed the login dialog, unless a test called SetNextLoginSucceeds.
+        /// </summary>
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
+            User user = null;
+            lock (NextLogins)
+            {
+                if (NextLogins.Count > 0) user = NextLogins.Dequeue();
+            }
+            if (user == null)
+            {
+                if (callback != null) callback(new StandInResult(null, true));
+                return;
+            }
+
+            user.Token = "standin-token-" + (++_lastToken) + "-" + user.Id;
+            _loggedIn = user;
             if (callback != null)
             {
-                callback(new StandInResult(null, true));
+                var result = new Dictionary<string, object> { { "user_id", user.Id }, { "access_token", user.Token } };
+                callback(new StandInResult(result, Json(result), new AccessToken(user.Token, user.Id)));
             }
         }
 
@@ -109,15 +166,36 @@ namespace Facebook.Unity
 
         public static void LogOut()
         {
+            _loggedIn = null;
         }
 
-        /// <summary>Every Graph API call answers with an error.</summary>
+        /// <summary>
+        /// Every Graph API call answers with an error, except the two /me lookups while a user that
+        /// a test let log in is logged in.
+        /// </summary>
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, WWWForm formData = null)
         {
-            if (callback != null)
+            if (callback == null)
             {
-                callback(new StandInResult(NotAvailable, false));
+                return;
             }
+            User user = _loggedIn;
+            Dictionary<string, object> result = null;
+            if (user != null && method == HttpMethod.GET && query == "/me?fields=name,email")
+            {
+                result = new Dictionary<string, object> { { "id", user.Id }, { "name", user.Name }, { "email", user.Email } };
+            }
+            else if (user != null && method == HttpMethod.GET && query == "/me/picture?redirect=false")
+            {
+                var data = new Dictionary<string, object> { { "url", "https://graph.facebook.com/" + Uri.EscapeDataString(user.Id) + "/picture" }, { "is_silhouette", true } };
+                result = new Dictionary<string, object> { { "data", data } };
+            }
+            callback(result != null ? new StandInResult(result, Json(result), null) : new StandInResult(NotAvailable, false));
+        }
+
+        private static string Json(IDictionary<string, object> result)
+        {
+            return System.Text.Json.JsonSerializer.Serialize(result);
         }
 
         public static class Mobile

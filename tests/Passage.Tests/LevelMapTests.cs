@@ -24,18 +24,9 @@ using Object = UnityEngine.Object;
 
 namespace Passage.Tests
 {
-    public class LevelMapTests : IDisposable
+    public class LevelMapTests
     {
         private readonly List<string> _errors = new List<string>();
-
-        /// <summary>
-        /// The boosters chosen for the next play are kept in a static: a new process starts
-        /// with none.
-        /// </summary>
-        public void Dispose()
-        {
-            BoardSelectedBoosterManager.Instance.Clear();
-        }
 
         private static GameManager Game
         {
@@ -164,25 +155,11 @@ namespace Passage.Tests
             // The executor starts the level; then the player quits the game.
             level.StartLevel();
 
-            RestartOnTheSameDevice();
+            Player.Restart();
 
             Assert.Equal(lives - 1, Game.Store.GetLivesBalance());
-            RestartOnTheSameDevice();
+            Player.Restart();
             Assert.Equal(lives - 1, Game.Store.GetLivesBalance());
-        }
-
-        /// <summary>
-        /// The game's process ends and starts again: the data folder and the server stay,
-        /// everything in memory goes.
-        /// </summary>
-        private static void RestartOnTheSameDevice()
-        {
-            Engine.Reset(Application.persistentDataPath);
-            Engine.LogWriter = null;
-            typeof(GameManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            typeof(MainStoryProvider).GetField("_host", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(MainStoryProvider.Instance, null);
-            typeof(LevelLoader).GetField("_gameManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(LevelLoader.Instance, GameManager.Instance);
-            Assert.Equal("LevelBoardScene", new Host(TextWriter.Null).Run(300));
         }
 
         [Fact]

@@ -58,11 +58,6 @@ namespace Passage.Tests
             {
                 if (type == LogType.Exception || type == LogType.Error) errors.Add(message + "\n" + stackTrace);
             };
-            // A new process starts with no boosters chosen on the level map and no touch
-            // recognizers from earlier scenes.
-            BoardSelectedBoosterManager.Instance.Clear();
-            TouchKit.removeAllGestureRecognizers();
-
             // The level as the game keeps its offline levels; recordedRun is the author's run.
             var complex = new LevelComplexInfo { LevelId = levelId };
             complex.Level.LevelDefinitionVersion = LevelDefinitionVersion.V1;

@@ -190,8 +190,8 @@ namespace Passage.Tests
         }
 
         /// <summary>
-        /// The Facebook stand-in answers every login cancelled, so the login reward of the level
-        /// leaderboard (granted only after a successful login) cannot be reached here.
+        /// The Facebook stand-in answers a login cancelled unless a test lets it succeed: a cancelled
+        /// login grants no reward.
         /// </summary>
         [Fact]
         public void CancelledFacebookLoginGrantsNoCoinsAndLeavesFacebookOff()
@@ -204,6 +204,29 @@ namespace Passage.Tests
             Assert.False(Game.Fb.IsLoggedIn);
             Assert.False(Game.Options.IsConnectedWithFacebook);
             Assert.Equal(0, Game.Store.GetCoinsBalance());
+        }
+
+        /// <summary>
+        /// The level leaderboard's login button: a successful login grants the reward once and
+        /// attaches the Facebook identity on the server; a second login grants nothing more.
+        /// </summary>
+        [Fact]
+        public void FacebookAttachGrantsItsCoinsOnceAndAttachesTheIdentityOnTheServer()
+        {
+            Player.StartGame();
+            var leaderboard = new GameObject("Leaderboard").AddComponent<LeaderboardUiBehaviour>();
+            Facebook.Unity.FB.SetNextLoginSucceeds("1001", "Ann", "ann@example.com");
+            Facebook.Unity.FB.SetNextLoginSucceeds("1001", "Ann", "ann@example.com");
+
+            leaderboard.LoginToFacebook();
+            leaderboard.LoginToFacebook();
+
+            Assert.True(Game.Fb.IsLoggedIn);
+            Assert.True(Game.Options.IsConnectedWithFacebook);
+            Assert.Equal(300, Game.Store.GetCoinsBalance());
+            var profile = BrainCloud.BrainCloudServer.Instance.GetProfileJson(Game.Server.Data.ProfileId);
+            Assert.Contains("\"Facebook\":\"1001\"", profile);
+            Assert.Contains("\"facebookName\":\"Ann\"", profile);
         }
 
         [Fact]

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Passage.Assets.Scripts.Ftux.MainStory;
 using Passage.Assets.Scripts.GameManagment;
+using Passage.Assets.Scripts.LevelBoard;
 using Passage.Assets.Scripts.PassageBoard.LevelManagement;
 using Passage.Start;
 using UnityEngine;
@@ -20,7 +22,26 @@ namespace Passage.Tests
         /// </summary>
         public static void NewDevice()
         {
-            Engine.Reset(Path.Combine(Path.GetTempPath(), "passage-tests", Path.GetRandomFileName()));
+            Boot(Path.Combine(Path.GetTempPath(), "passage-tests", Path.GetRandomFileName()));
+        }
+
+        /// <summary>
+        /// The same device after the game's process ends: its data folder (and the server stand-in
+        /// kept there) stays, everything in memory goes, and the start runs again to the level map.
+        /// </summary>
+        public static Host Restart()
+        {
+            Boot(Application.persistentDataPath);
+            return RunStart();
+        }
+
+        /// <summary>
+        /// A new process on the device whose data folder is given: the engine quits and forgets its
+        /// objects, and what the game keeps in static fields starts as a new process has it.
+        /// </summary>
+        public static void Boot(string dataFolder)
+        {
+            Engine.Reset(dataFolder);
             Engine.LogWriter = null;
             foreach (Type type in typeof(GameManager).Assembly.GetTypes())
             {
@@ -30,9 +51,33 @@ namespace Passage.Tests
                 }
             }
             typeof(GameManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            // LevelLoader keeps the GameManager of the process it was made in.
+            typeof(MainStoryProvider).GetField("_host", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(MainStoryProvider.Instance, null);
+            BoardSelectedBoosterManager.Instance.Clear();
+            TouchKit.removeAllGestureRecognizers();
+            // LevelLoader keeps the GameManager and the level of the process it was made in.
             ForgetHandlers(typeof(LevelLoader));
             typeof(LevelLoader).GetField("_gameManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(LevelLoader.Instance, GameManager.Instance);
+            LevelLoader.Instance.CurrentLevelInfo = null;
+        }
+
+        /// <summary>
+        /// A new player starts the game on a new device: the start runs the preloader until the
+        /// level map's scene is loaded.
+        /// </summary>
+        public static Host StartGame()
+        {
+            NewDevice();
+            return RunStart();
+        }
+
+        /// <summary>
+        /// The start runs the preloader on the current device until the level map is loaded.
+        /// </summary>
+        public static Host RunStart()
+        {
+            var host = new Host(TextWriter.Null);
+            Assert.Equal("LevelBoardScene", host.Run(300));
+            return host;
         }
 
         /// <summary>
@@ -61,18 +106,6 @@ namespace Passage.Tests
                     }
                 }
             }
-        }
-
-        /// <summary>
-        /// A new player starts the game on a new device: the start runs the preloader until the
-        /// level map's scene is loaded.
-        /// </summary>
-        public static Host StartGame()
-        {
-            NewDevice();
-            var host = new Host(TextWriter.Null);
-            Assert.Equal("LevelBoardScene", host.Run(300));
-            return host;
         }
     }
 }

@@ -61,7 +61,7 @@ namespace Passage.Tests
             PassLevel1AndReturnToMap();
             GameAnalytics.RecordedEvents.Clear();
 
-            Restart();
+            Player.Restart();
 
             // Each item that runs reports itself to analytics as an FTUX step.
             var output = MainStoryProvider.PersistentContext.Output;
@@ -80,7 +80,7 @@ namespace Passage.Tests
                 + "\"ForceNotToStartWakeUpTimerUntilOpenBedroomInCastleScene\":true,\"ForceToWearRedHeadband\":true,"
                 + "\"AmountOfMoneyToGiveForEditor\":10000,\"FakeDefenseLogData\":{\"ForceToTapOnRevenge\":true}}}");
 
-            RunStart();
+            Player.RunStart();
 
             var output = MainStoryProvider.PersistentContext.Output;
             Assert.Equal(new[] { "BuildingMazeChoosed", "Initialization", "Level2Unlocked", "Level4Unlocked", "OfferRewardForBuildingMaze", "ShowEditor" },
@@ -104,7 +104,7 @@ namespace Passage.Tests
             PlayerPrefs.SetString(ContextKeyV2, "{\"Output\":{\"ExecutorExplanation\":{\"RestartLevelAllowed\":true},"
                 + "\"PrincessWakeupExplanation\":{\"ForceToGivePrincess\":true,\"ForcedGivenPrincessRank\":2,\"DisableWakeUpTimer\":true}}}");
 
-            RunStart();
+            Player.RunStart();
 
             var princess = MainStoryProvider.PersistentContext.Output.PrincessWakeupExplanation;
             Assert.Equal(new[] { "Initialization", "Level2Unlocked", "Level3Unlocked" }, Executed());
@@ -170,7 +170,6 @@ namespace Passage.Tests
         /// </summary>
         private static void PlayLevel1()
         {
-            ForgetEarlierDevices();
             var startBuilder = Engine.SceneBuilder;
             Engine.SceneBuilder = name =>
             {
@@ -186,24 +185,6 @@ namespace Passage.Tests
 
             LevelLoader.Instance.LoadLevel();
             Engine.Step(1);
-        }
-
-        /// <summary>
-        /// The loader and the board aggregator live as long as the process: point the loader at
-        /// this device's GameManager and drop the handlers of earlier devices' scenes, as a new
-        /// process would have none.
-        /// </summary>
-        private static void ForgetEarlierDevices()
-        {
-            typeof(LevelLoader).GetField("_gameManager", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(LevelLoader.Instance, GameManager.Instance);
-            foreach (object target in new object[] { LevelLoader.Instance, BoardStateEventAggregator.Instance })
-            {
-                foreach (var field in target.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
-                {
-                    if (typeof(System.Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(target, null);
-                }
-            }
         }
 
         /// <summary>
@@ -245,22 +226,6 @@ namespace Passage.Tests
             child.transform.SetParent(parent.transform);
             child.SetActive(active);
             return child;
-        }
-
-        /// <summary>
-        /// The same device after the process ends: its data folder stays, everything in memory goes.
-        /// </summary>
-        private static void Restart()
-        {
-            Engine.Reset(Application.persistentDataPath);
-            Engine.LogWriter = null;
-            typeof(GameManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            RunStart();
-        }
-
-        private static void RunStart()
-        {
-            Assert.Equal("LevelBoardScene", new Host(TextWriter.Null).Run(300));
         }
     }
 }

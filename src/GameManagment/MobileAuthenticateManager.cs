@@ -1,27 +1,19 @@
 using System;
 using Passage.Assets.Scripts.GameManagment.Enums;
-using Passage.Assets.Scripts.GameManagment.Server;
 
 namespace Passage.Assets.Scripts.GameManagment
 {
     /// <summary>
     /// Mobile sign-in: sets up Facebook and the platform game service first, then signs in to the
     /// server with the social account the player has connected (Facebook, then the game service),
-    /// or anonymously. Each response becomes exactly one of the authenticate, obsolete, disabled or
-    /// connection error events, as in PcAuthenticateManager.
+    /// or anonymously. Responses are turned into events as in PcAuthenticateManager.
     /// </summary>
-    public class MobileAuthenticateManager : IAuthenticateManager
+    public class MobileAuthenticateManager : PcAuthenticateManager
     {
-        private const int ObsoleteGameVersionReasonCode = 40322;
-        private const int DisabledGameReasonCode = 40330;
-
         private readonly IGameServiceManager _gameServiceManager;
         private readonly IFacebookManager _facebookManager;
         private readonly IServerManager _serverManager;
         private readonly IOptionsManager _optionsManager;
-        private readonly IStorageManager _storageManager;
-        private readonly IEventRaiser _eventRaiser;
-        private readonly ISerializer _serializer;
 
         private bool _isFacebookInitialized;
         private bool _isGameServiceReady;
@@ -29,36 +21,19 @@ namespace Passage.Assets.Scripts.GameManagment
 
         public MobileAuthenticateManager(IGameServiceManager gameServiceManager, IFacebookManager facebookManager, IServerManager serverManager,
                                          IOptionsManager optionsManager, IStorageManager storageManager, IEventRaiser eventRaiser, ISerializer serializer)
+            : base(serverManager, eventRaiser, serializer)
         {
             _gameServiceManager = gameServiceManager;
             _facebookManager = facebookManager;
             _serverManager = serverManager;
             _optionsManager = optionsManager;
-            _storageManager = storageManager;
-            _eventRaiser = eventRaiser;
-            _serializer = serializer;
-        }
-
-        public event EventHandler<EventArgs> OnInitialized;
-
-        public event EventHandler<AuthenticateEventArgs> OnAuthenticate;
-
-        public event EventHandler<ObsoleteGameVersionEventArgs> OnObsoleteGameVersion;
-
-        public event EventHandler<EventArgs> OnDisabledGame;
-
-        public event EventHandler<EventArgs> OnConnectionError;
-
-        public bool IsAuthenticated
-        {
-            get { return _serverManager.IsAuthenticated; }
         }
 
         /// <summary>
         /// Raises OnInitialized once Facebook is set up and the game service is set up (and signed
         /// in, when the player had connected it and it signs in by itself).
         /// </summary>
-        public void Initialize()
+        public override void Initialize()
         {
             _isInitialized = false;
             _isFacebookInitialized = false;
@@ -70,34 +45,29 @@ namespace Passage.Assets.Scripts.GameManagment
             _gameServiceManager.Initialize();
         }
 
-        public void Authenticate()
+        public override void Authenticate()
         {
-            // Attached per call and detached on the first response, so each call gets one reply.
-            _serverManager.OnAuthenticate += _serverManager_OnAuthenticate;
-
             if (_optionsManager.IsConnectedWithFacebook && _facebookManager.IsLoggedIn)
             {
+                _serverManager.OnAuthenticate += _serverManager_OnAuthenticate;
                 _serverManager.AuthenticateFacebook(_facebookManager.UserId, _facebookManager.AccessToken);
             }
             else if (_optionsManager.IsConnectedWithGameService && _gameServiceManager.IsAuthenticated
                      && _gameServiceManager.SocialProvider == SocialProvider.GameCenter)
             {
+                _serverManager.OnAuthenticate += _serverManager_OnAuthenticate;
                 _serverManager.AuthenticateGameCenter(_gameServiceManager.UserId);
             }
             else if (_optionsManager.IsConnectedWithGameService && _gameServiceManager.IsAuthenticated
                      && _gameServiceManager.SocialProvider == SocialProvider.Google)
             {
+                _serverManager.OnAuthenticate += _serverManager_OnAuthenticate;
                 _gameServiceManager.GetAccessToken(token => _serverManager.AuthenticateGoogle(_gameServiceManager.UserId, token));
             }
             else
             {
-                _serverManager.Authenticate();
+                base.Authenticate();
             }
-        }
-
-        public void ReAuthenticate()
-        {
-            _serverManager.ReAuthenticate();
         }
 
         private void FacebookManager_OnInitialized(object sender, EventArgs e)
@@ -130,6 +100,9 @@ namespace Passage.Assets.Scripts.GameManagment
             RaiseInitializedIfReady();
         }
 
+        /// <summary>
+        /// The base raises OnInitialized.
+        /// </summary>
         private void RaiseInitializedIfReady()
         {
             if (_isInitialized || !_isFacebookInitialized || !_isGameServiceReady)
@@ -137,30 +110,7 @@ namespace Passage.Assets.Scripts.GameManagment
                 return;
             }
             _isInitialized = true;
-            _eventRaiser.RaiseEvent(OnInitialized, () => new EventArgs());
-        }
-
-        private void _serverManager_OnAuthenticate(object sender, ServerResponse<AuthenticateResponse> e)
-        {
-            _serverManager.OnAuthenticate -= _serverManager_OnAuthenticate;
-
-            if (e.IsSuccess)
-            {
-                _eventRaiser.RaiseEvent(OnAuthenticate, () => new AuthenticateEventArgs(true, e.Data.ProfileId, e.Data.LastLogin));
-            }
-            else if (e.ReasonCode == ObsoleteGameVersionReasonCode)
-            {
-                var statusMessage = _serializer.Deserialize<ObsoleteGameVersionStatusMessage>(e.StatusMessage);
-                _eventRaiser.RaiseEvent(OnObsoleteGameVersion, () => new ObsoleteGameVersionEventArgs(statusMessage != null ? statusMessage.UpgradeAppId : null));
-            }
-            else if (e.ReasonCode == DisabledGameReasonCode)
-            {
-                _eventRaiser.RaiseEvent(OnDisabledGame, () => new EventArgs());
-            }
-            else
-            {
-                _eventRaiser.RaiseEvent(OnConnectionError, () => new EventArgs());
-            }
+            base.Initialize();
         }
     }
 }

@@ -38,12 +38,12 @@ namespace Passage.Assets.Scripts.GameManagment
         /// <summary>
         /// Has nothing to set up, so the initialized event is raised right away.
         /// </summary>
-        public void Initialize()
+        public virtual void Initialize()
         {
             _eventRaiser.RaiseEvent(OnInitialized, () => new EventArgs());
         }
 
-        public void Authenticate()
+        public virtual void Authenticate()
         {
             // The handler is attached per call and detaches itself on the first response, so each
             // call gets one reply.
@@ -58,7 +58,7 @@ namespace Passage.Assets.Scripts.GameManagment
             _serverManager.ReAuthenticate();
         }
 
-        private void _serverManager_OnAuthenticate(object sender, ServerResponse<AuthenticateResponse> e)
+        protected void _serverManager_OnAuthenticate(object sender, ServerResponse<AuthenticateResponse> e)
         {
             // Detached before raising events so a listener that calls Authenticate again attaches
             // a fresh handler and not a duplicate.

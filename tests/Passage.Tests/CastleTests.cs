@@ -8,8 +8,6 @@ using Passage.Assets.Scripts.Castle.UI;
 using Passage.Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.GameManagment.Enums;
 using Passage.Assets.Scripts.GameManagment.Server;
-using Passage.Assets.Scripts.PassageBoard.BoardObjects;
-using Passage.Assets.Scripts.PassageBoard.BoardObjects.Players;
 using Passage.Assets.Scripts.UI;
 using Passage.Assets.Scripts.UI.Base;
 using Passage.Assets.Scripts.UI.EditorMenu;
@@ -24,9 +22,8 @@ namespace Passage.Tests
 {
     /// <summary>
     /// Objects of the castle scene and of the popups' prefabs, built as those files would hold
-    /// them: every serialized field that a script leaves unset gets an object of its type under the
-    /// script's object (a prefab when the field names one). Dispose destroys what was built, so the
-    /// scripts leave the static event hubs as they would when the scene unloads.
+    /// them (Prefabs.Make). Dispose destroys what was built, so the scripts leave the static event
+    /// hubs as they would when the scene unloads.
     /// </summary>
     internal sealed class CastleScene : IDisposable
     {
@@ -34,7 +31,7 @@ namespace Passage.Tests
 
         public CastleScene()
         {
-            Ui = Build(Prefab<UiManager>("UiManager", UiManagerField));
+            Ui = Build(Prefabs.Make<UiManager>("UiManager", UiManagerField));
         }
 
         public UiManager Ui { get; private set; }
@@ -67,139 +64,27 @@ namespace Passage.Tests
             Engine.Step();
         }
 
-        public static T Prefab<T>(string name, Func<FieldInfo, object> given = null) where T : Component
-        {
-            GameObject root = Engine.CreatePrefab(name);
-            root.AddComponent<RectTransform>();
-            var component = (T)Add(root, typeof(T));
-            Fill(component, given ?? (f => null), new List<Component>());
-            return component;
-        }
-
         private static object UiManagerField(FieldInfo field)
         {
             switch (field.Name)
             {
-                case "UiPopupPrefab": return Prefab<UiPopupBehavior>("Popup").gameObject;
-                case "UiQuestionContentPrefab": return Prefab<UiQuestionContentBehavior>("Question").gameObject;
-                case "UiInfoContentPrefab": return Prefab<UiInfoContentBehavior>("Info").gameObject;
-                case "UiSingleShopContentPrefab": return Prefab<UiSingleShopContentBehavior>("SingleShop").gameObject;
-                case "UiPrincessesChamberContentPrefab": return Prefab<UiPrincessesChamberContentBehavior>("PrincessesChamber").gameObject;
-                case "UiPrincessWakeUpRewardContentPrefab": return Prefab<UiPrincessWakeUpRewardContentBehavior>("PrincessWakeUpReward").gameObject;
-                case "UiCastleNameContentPrefab": return Prefab<UiCastleNameContentBehaviour>("CastleName").gameObject;
-                case "UiUpgradeCastleContentPrefab": return Prefab<UiUpgradeCastleContentBehaviour>("UpgradeCastle").gameObject;
-                case "UiPlayerWardrobeContentPrefab": return Prefab<UiPlayerWardrobeContentBehavior>("PlayerWardrobe", WardrobeField).gameObject;
+                case "UiPopupPrefab": return Prefabs.Make<UiPopupBehavior>("Popup").gameObject;
+                case "UiQuestionContentPrefab": return Prefabs.Make<UiQuestionContentBehavior>("Question").gameObject;
+                case "UiInfoContentPrefab": return Prefabs.Make<UiInfoContentBehavior>("Info").gameObject;
+                case "UiSingleShopContentPrefab": return Prefabs.Make<UiSingleShopContentBehavior>("SingleShop").gameObject;
+                case "UiPrincessesChamberContentPrefab": return Prefabs.Make<UiPrincessesChamberContentBehavior>("PrincessesChamber").gameObject;
+                case "UiPrincessWakeUpRewardContentPrefab": return Prefabs.Make<UiPrincessWakeUpRewardContentBehavior>("PrincessWakeUpReward").gameObject;
+                case "UiCastleNameContentPrefab": return Prefabs.Make<UiCastleNameContentBehaviour>("CastleName").gameObject;
+                case "UiUpgradeCastleContentPrefab": return Prefabs.Make<UiUpgradeCastleContentBehaviour>("UpgradeCastle").gameObject;
+                case "UiPlayerWardrobeContentPrefab": return Prefabs.Make<UiPlayerWardrobeContentBehavior>("PlayerWardrobe", WardrobeField).gameObject;
             }
             // Prefabs of screens these jobs do not open stay unset.
             return field.FieldType == typeof(GameObject) && field.Name.EndsWith("Prefab") ? (object)Missing.Value : null;
         }
 
-        /// <summary>Components that a script's object carries beside it in the prefab.</summary>
-        private static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>
-        {
-            { typeof(PrincesSlotListBehavior), new[] { typeof(UnityEngine.UI.GridLayoutGroup) } },
-            { typeof(PrincesSlotBehavior), new[] { typeof(UnityEngine.UI.Button) } },
-            { typeof(UnityEngine.UI.Button), new[] { typeof(UnityEngine.UI.Image) } },
-        };
-
         private static object WardrobeField(FieldInfo field)
         {
-            return field.Name == "PlayerPrefab" ? PlayerPrefab() : null;
-        }
-
-        /// <summary>The player as the board's prefab holds it: body, probe, display with its three models.</summary>
-        private static GameObject PlayerPrefab()
-        {
-            GameObject player = Engine.CreatePrefab("Player");
-            player.AddComponent<Rigidbody2D>();
-            player.AddComponent<BoxCollider2D>();
-            player.AddComponent<MovingBoardObjectBehavior>();
-            Child(player.transform, "Probe").AddComponent<ProbeBehavior>();
-            GameObject display = Child(player.transform, "Display");
-            var displayBehavior = display.AddComponent<PlayerBoardObjectDisplayBehavior>();
-            displayBehavior.ModelForUp = Child(display.transform, "Up");
-            displayBehavior.ModelForLeft = Child(display.transform, "Left");
-            displayBehavior.ModelForDown = Child(display.transform, "Down");
-            displayBehavior.Animator = display.AddComponent<Animator>();
-            player.AddComponent<AudioSource>();
-            player.AddComponent<PlayerBoardObjectAudioBehavior>().WalkClips = new AudioClip[] { null };
-            player.AddComponent<PlayerBoardObjectBehavior>();
-            return player;
-        }
-
-        private static Component Add(GameObject go, Type type)
-        {
-            Type[] beside;
-            if (Beside.TryGetValue(type, out beside))
-            {
-                foreach (Type t in beside) go.AddComponent(t);
-            }
-            return type == typeof(Transform) || type == typeof(RectTransform) ? go.AddComponent<RectTransform>() : go.AddComponent(type);
-        }
-
-        private static void Fill(Component component, Func<FieldInfo, object> given, List<Component> holders)
-        {
-            holders = new List<Component>(holders) { component };
-            for (Type t = component.GetType(); t != null && t.Assembly == typeof(GameManager).Assembly; t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
-                    object current = f.GetValue(component);
-                    if (current is Object ? (Object)current != null : current != null) continue;
-                    object value = given(f);
-                    if (value == Missing.Value) continue;
-                    if (value == null) value = Make(component.transform, f, given, holders);
-                    if (value != null) f.SetValue(component, value);
-                }
-            }
-        }
-
-        private static object Make(Transform parent, FieldInfo f, Func<FieldInfo, object> given, List<Component> holders)
-        {
-            Type type = f.FieldType;
-            bool prefab = f.Name.EndsWith("Prefab");
-            if (type == typeof(CastlePropertyTypeIcon[]))
-            {
-                // One icon per property type, as the castle's prefabs list them.
-                return Enum.GetValues(typeof(CastlePropertyType)).Cast<CastlePropertyType>()
-                    .Select(propertyType => new CastlePropertyTypeIcon { Type = propertyType }).ToArray();
-            }
-            if (type.IsArray && typeof(Component).IsAssignableFrom(type.GetElementType()) && !prefab)
-            {
-                // Layers and the like: a few objects of the element's type.
-                Array layers = Array.CreateInstance(type.GetElementType(), 8);
-                for (int i = 0; i < layers.Length; i++) layers.SetValue(Add(Child(parent, f.Name + i), type.GetElementType()), i);
-                return layers;
-            }
-            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
-            if (holders.Count > 5) return null;
-            if (type == typeof(GameObject))
-            {
-                if (f.Name == "ButtonPrefab") return Prefab<UiButtonBehavior>("Button", given).gameObject;
-                GameObject made = prefab ? Engine.CreatePrefab(f.Name) : Child(parent, f.Name);
-                // An object named as a button is one.
-                if (f.Name.EndsWith("Button")) Add(made, typeof(UnityEngine.UI.Button));
-                return made;
-            }
-            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
-            bool script = type.Assembly == typeof(GameManager).Assembly;
-            // A script that names the script holding it points back at it.
-            Component holder = prefab ? null : holders.LastOrDefault(type.IsInstanceOfType);
-            if (holder != null) return holder;
-            GameObject go = prefab ? Engine.CreatePrefab(f.Name) : Child(parent, f.Name);
-            go.AddComponent<RectTransform>();
-            Component component = Add(go, type);
-            if (script) Fill(component, given, holders);
-            return component;
-        }
-
-        private static GameObject Child(Transform parent, string name)
-        {
-            var go = new GameObject(name);
-            go.AddComponent<RectTransform>();
-            go.transform.SetParent(parent, false);
-            return go;
+            return field.Name == "PlayerPrefab" ? Scenes.PlayerPrefab() : null;
         }
     }
 
@@ -328,7 +213,7 @@ namespace Passage.Tests
         {
             while (_game.Store.GetExperience().Level < 2) _game.Store.GiveExperience(50, ResourceItemType.Shop, "test");
             _game.Store.GiveCoins(600, ResourceItemType.Shop, "test");
-            var properties = _scene.Build(CastleScene.Prefab<CastlePropertiesBehavior>("CastleProperties"));
+            var properties = _scene.Build(Prefabs.Make<CastlePropertiesBehavior>("CastleProperties"));
             Engine.Step();
             CastlePropertyItemUpgrade next = _game.Castle.CastlePropertyItems[CastlePropertyType.Doors][1];
 
@@ -350,7 +235,7 @@ namespace Passage.Tests
         public void UpgradeAboveThePlayersLevelIsRefused()
         {
             _game.Store.GiveCoins(600, ResourceItemType.Shop, "test");
-            var properties = _scene.Build(CastleScene.Prefab<CastlePropertiesBehavior>("CastleProperties"));
+            var properties = _scene.Build(Prefabs.Make<CastlePropertiesBehavior>("CastleProperties"));
             Engine.Step();
 
             properties.Doors.GetComponentInChildren<CastlePropertyBehavior>().ButtonAction();
@@ -364,7 +249,7 @@ namespace Passage.Tests
         [Fact]
         public void CastleNameReachesTheServer()
         {
-            var buttons = _scene.Build(CastleScene.Prefab<CastleButtonsBehavior>("CastleButtons"));
+            var buttons = _scene.Build(Prefabs.Make<CastleButtonsBehavior>("CastleButtons"));
 
             Rename(buttons, "Elsinore");
 
@@ -375,7 +260,7 @@ namespace Passage.Tests
         [Fact]
         public void RenamingCostsCoinsAndWithoutThemIsRefused()
         {
-            var buttons = _scene.Build(CastleScene.Prefab<CastleButtonsBehavior>("CastleButtons"));
+            var buttons = _scene.Build(Prefabs.Make<CastleButtonsBehavior>("CastleButtons"));
             Rename(buttons, "Elsinore");
 
             Rename(buttons, "Camelot");

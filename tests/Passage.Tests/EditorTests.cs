@@ -4,20 +4,14 @@ using System.Linq;
 using Passage.Assets.Scripts;
 using Passage.Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.PassageBoard;
-using Passage.Assets.Scripts.PassageBoard.BoardBuilding;
 using Passage.Assets.Scripts.PassageBoard.BoardEditor;
 using Passage.Assets.Scripts.PassageBoard.BoardEditor.UI;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects;
-using Passage.Assets.Scripts.PassageBoard.BoardObjects.Players;
-using Passage.Assets.Scripts.PassageBoard.BoardObjects.Players.Controlling;
-using Passage.Assets.Scripts.PassageBoard.CameraWork;
-using Passage.Assets.Scripts.PassageBoard.LevelManagement;
 using Passage.Assets.Scripts.PassageBoard.LevelManagement.Model;
 using Passage.Assets.Scripts.PassageBoard.Wall.TileModel;
 using Passage.Assets.Scripts.UI;
 using Passage.Assets.Scripts.UI.Base;
 using Passage.Assets.Scripts.UI.EditorMenu;
-using Passage.Assets.Scripts.UI.Question;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -45,11 +39,7 @@ namespace Passage.Tests
         private static List<string> OpenEditor(int coins = 0, Action before = null)
         {
             Player.StartGame();
-            var errors = new List<string>();
-            Application.logMessageReceived += (message, stackTrace, type) =>
-            {
-                if (type == LogType.Exception || type == LogType.Error) errors.Add(message + "\n" + stackTrace);
-            };
+            var errors = Scenes.LogErrors();
             if (coins > 0)
             {
                 Game.Store.GiveCoins(coins, ResourceItemType.Shop, "coins");
@@ -60,12 +50,7 @@ namespace Passage.Tests
                 before();
             }
 
-            var previousBuilder = Engine.SceneBuilder;
-            Engine.SceneBuilder = name =>
-            {
-                if (name == NavigationManager.EditorSceneName) EditorScene.Build();
-                else if (previousBuilder != null) previousBuilder(name);
-            };
+            Scenes.WhenLoaded(NavigationManager.EditorSceneName, EditorScene.Build);
             Game.Navigation.LoadEditor();
             Engine.Step(3);
             return errors;
@@ -349,44 +334,17 @@ namespace Passage.Tests
         {
             public static void Build()
             {
-                var cameraObject = new GameObject("Main Camera");
-                cameraObject.AddComponent<Camera>().orthographicSize = 6;
-                cameraObject.AddComponent<PassageBoardCameraBehavior>();
-
+                Scenes.BoardCamera();
                 var ui = BuildUi();
-
-                var board = new GameObject("Board");
-                board.AddComponent<PoolFeedBehavior>();
-                board.AddComponent<FloorBuilderBehavior>().FloorMaterial = NewMaterial();
-                var walls = board.AddComponent<WallBuilderBehavior>();
-                walls.WallMaterial = NewMaterial();
-                walls.ShadowMaterial = NewMaterial();
-                var debris = Engine.CreatePrefab("WallDebris").AddComponent<WallDebrisBehavior>();
-                debris.SmallSprites = new[] { Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero) };
-                debris.LargeSprites = debris.SmallSprites;
-                debris.Renderer = debris.gameObject.AddComponent<SpriteRenderer>();
-                walls.DebrisPrefab = debris;
-                var spawner = board.AddComponent<BoardBuilderGameObjectSpawnerBehavior>();
-                spawner.playerPrefab = PlayerPrefab();
-                spawner.startPointPrefab = Engine.CreatePrefab("StartPoint");
-                spawner.startPointPrefab.AddComponent<StartPointBoardObjectBehavior>();
-                spawner.exitPrefab = Engine.CreatePrefab("Exit");
-                spawner.exitPrefab.AddComponent<Animator>();
-                spawner.exitPrefab.AddComponent<AudioSource>();
-                spawner.exitPrefab.AddComponent<ExitBoardObjectBehavior>();
-                spawner.keyPrefab = Engine.CreatePrefab("Key");
-                spawner.keyPrefab.AddComponent<Animator>();
-                spawner.keyPrefab.AddComponent<BoxCollider2D>();
-                spawner.keyPrefab.AddComponent<SpriteRenderer>().sprite = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
-                spawner.keyPrefab.AddComponent<KeyBoardObjectBehavior>();
-                var builder = board.AddComponent<BoardBuilderBehavior>();
+                var builder = Scenes.Board();
+                var walls = builder.GetComponent<WallBuilderBehavior>();
 
                 // The soar label and the edit panel live on the UI canvas.
-                var uiPanel = Child(ui.canvas.gameObject, "EditorUiPanel");
-                var soar = Child(uiPanel, "Soar");
+                var uiPanel = Scenes.Child(ui.canvas.gameObject, "EditorUiPanel");
+                var soar = Scenes.Child(uiPanel, "Soar");
                 soar.AddComponent<Animator>();
                 var soarBehavior = soar.AddComponent<ObjectSoarValueBehavior>();
-                soarBehavior.ValueText = Child(soar, "Value").AddComponent<Text>();
+                soarBehavior.ValueText = Scenes.Child<Text>(soar, "Value");
 
                 var editor = new GameObject("BoardEditor");
                 var editorBehavior = editor.AddComponent<BoardEditorBehvior>();
@@ -412,165 +370,77 @@ namespace Passage.Tests
 
             private static UiManager BuildUi()
             {
-                var popupPrefab = Engine.CreatePrefab("Popup");
-                popupPrefab.AddComponent<RectTransform>();
-                var popup = popupPrefab.AddComponent<UiPopupBehavior>();
-                popup.Canvas = popupPrefab.AddComponent<Canvas>();
-                popup.WindowTransform = Child(popupPrefab, "Window").AddComponent<RectTransform>();
-                popup.Header = Child(popupPrefab, "Header");
-                popup.HeaderText = Child(popupPrefab, "HeaderText").AddComponent<Text>();
-                popup.HeaderImage = Child(popupPrefab, "HeaderImage").AddComponent<Image>();
-                popup.AlternateHeader = Child(popupPrefab, "AlternateHeader");
-                popup.AlternateHeaderText = Child(popupPrefab, "AlternateHeaderText").AddComponent<Text>();
-                popup.CloseButton = Child(popupPrefab, "Close");
-                popup.CloseButton.AddComponent<Button>();
-                popup.Tabs = Child(popupPrefab, "Tabs");
-                popup.ContentTransform = Child(popupPrefab, "Content").AddComponent<RectTransform>();
-
-                var buttonPrefab = Engine.CreatePrefab("Button");
-                var button = buttonPrefab.AddComponent<UiButtonBehavior>();
-                button.Button = buttonPrefab.AddComponent<Button>();
-                buttonPrefab.AddComponent<Image>();
-                button.Text = Child(buttonPrefab, "Text").AddComponent<Text>();
-                button.Sprites = new ButtonSprite[0];
-                button.LabelPanel = Child(buttonPrefab, "Label");
-                button.CostLabel = Child(button.LabelPanel, "Cost").AddComponent<Text>();
-                button.GemIcon = Child(button.LabelPanel, "Gem");
-                button.CoinIcon = Child(button.LabelPanel, "Coin");
-
-                var infoPrefab = Engine.CreatePrefab("Info");
-                var info = infoPrefab.AddComponent<UiInfoContentBehavior>();
-                info.Text = Child(infoPrefab, "Text").AddComponent<Text>();
-                info.Buttons = Child(infoPrefab, "Buttons").AddComponent<RectTransform>();
-                info.Image = Child(infoPrefab, "Image").AddComponent<Image>();
-                info.DontShowAgainPanel = Child(infoPrefab, "DontShowAgain");
-                info.Princess = Child(infoPrefab, "Princess");
-                info.ButtonPrefab = buttonPrefab;
-
-                var sellPrefab = Engine.CreatePrefab("SellQuestion");
-                var sell = sellPrefab.AddComponent<UiSellQuestionContentBehaviour>();
-                sell.Text = Child(sellPrefab, "Text").AddComponent<Text>();
-                sell.SellValueText = Child(sellPrefab, "SellValue").AddComponent<Text>();
-                sell.CostText = Child(sellPrefab, "Cost").AddComponent<Text>();
-                sell.Buttons = Child(sellPrefab, "Buttons").AddComponent<RectTransform>();
-                sell.ButtonPrefab = buttonPrefab;
-
-                var approvedPrefab = Engine.CreatePrefab("LevelApproved");
-                var approved = approvedPrefab.AddComponent<UiLevelApprovedContentBehavior>();
-                approved.Buttons = Child(approvedPrefab, "Buttons").AddComponent<RectTransform>();
-                approved.ButtonPrefab = buttonPrefab;
-
-                var root = new GameObject("UiManager");
-                var ui = root.AddComponent<UiManager>();
-                ui.canvas = root.AddComponent<Canvas>();
-                ui.UiPopupPrefab = popupPrefab;
-                ui.UiInfoContentPrefab = infoPrefab;
-                ui.UiSellQuestionContentPrefab = sellPrefab;
-                ui.UiLevelApprovedContentPrefab = approvedPrefab;
-                Child(root, "LoadingUi").AddComponent<LoadingUiBehaviour>();
+                var ui = Scenes.Ui(loadingScreenInScene: true);
 
                 // The menu is a prefab that the editor instantiates once the board is built.
                 var menuPrefab = Engine.CreatePrefab("EditorMenu");
                 var menu = menuPrefab.AddComponent<EditorMenuUiBehaviour>();
                 ui.editorMenuUiPrefab = menuPrefab;
-                menu.approveLevelButon = Child(menu.gameObject, "Approve").AddComponent<Button>();
-                menu.exitButton = Child(menu.gameObject, "Exit").AddComponent<Button>();
+                menu.approveLevelButon = Scenes.Child<Button>(menu.gameObject, "Approve");
+                menu.exitButton = Scenes.Child<Button>(menu.gameObject, "Exit");
                 var itemPrefab = Engine.CreatePrefab("CatalogueItem");
                 itemPrefab.AddComponent<RectTransform>();
                 var item = itemPrefab.AddComponent<ObjectPanelBehavior>();
-                item.Image = Child(itemPrefab, "Image").AddComponent<Image>();
-                item.Background = Child(itemPrefab, "Background").AddComponent<Image>();
-                item.SelectedImage = Child(itemPrefab, "Selected");
-                item.PricePanel = Child(itemPrefab, "PricePanel");
-                item.FreePanel = Child(itemPrefab, "FreePanel");
-                item.Price = Child(itemPrefab, "Price").AddComponent<Text>();
-                item.NewImage = Child(itemPrefab, "New");
-                var objects = Child(menu.gameObject, "Objects");
+                item.Image = Scenes.Child<Image>(itemPrefab, "Image");
+                item.Background = Scenes.Child<Image>(itemPrefab, "Background");
+                item.SelectedImage = Scenes.Child(itemPrefab, "Selected");
+                item.PricePanel = Scenes.Child(itemPrefab, "PricePanel");
+                item.FreePanel = Scenes.Child(itemPrefab, "FreePanel");
+                item.Price = Scenes.Child<Text>(itemPrefab, "Price");
+                item.NewImage = Scenes.Child(itemPrefab, "New");
+                var objects = Scenes.Child(menu.gameObject, "Objects");
                 objects.AddComponent<RectTransform>();
                 var objectList = objects.AddComponent<ObjectListPanelBehavior>();
                 objectList.itemPrefab = itemPrefab;
-                objectList.ScrollPanel = Child(menu.gameObject, "ObjectsScroll").AddComponent<RectTransform>();
-                var fields = Child(menu.gameObject, "Fields");
+                objectList.ScrollPanel = Scenes.Child<RectTransform>(menu.gameObject, "ObjectsScroll");
+                var fields = Scenes.Child(menu.gameObject, "Fields");
                 fields.AddComponent<RectTransform>();
                 var fieldList = fields.AddComponent<FieldsListPanelBehavior>();
                 fieldList.itemPrefab = itemPrefab;
-                fieldList.material = NewMaterial();
-                fieldList.wallSprite = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
+                fieldList.material = Scenes.NewMaterial();
+                fieldList.wallSprite = Scenes.NewSprite();
                 return ui;
             }
 
             private static BoardObjectInEditModePanelBehavior BuildEditPanel(GameObject uiPanel, ObjectSoarValueBehavior soar,
                 WallBuilderBehavior walls, BoardEditorCreateObjectBehavior create, BoardEditorRemoveObjectBehavior remove)
             {
-                var panelObject = Child(uiPanel, "EditPanel");
+                var panelObject = Scenes.Child(uiPanel, "EditPanel");
                 panelObject.AddComponent<RectTransform>();
                 var panel = panelObject.AddComponent<BoardObjectInEditModePanelBehavior>();
-                panel.Arrows = Child(panelObject, "Arrows");
+                panel.Arrows = Scenes.Child(panelObject, "Arrows");
                 panel.ArrowAnimator = panel.Arrows.AddComponent<Animator>();
-                panel.RemoveButton = Child(panelObject, "Remove");
-                panel.UpgradeButton = Child(panelObject, "Upgrade");
-                panel.RotateButton = Child(panelObject, "Rotate");
-                panel.RouteEditorButton = Child(panelObject, "Route");
+                panel.RemoveButton = Scenes.Child(panelObject, "Remove");
+                panel.UpgradeButton = Scenes.Child(panelObject, "Upgrade");
+                panel.RotateButton = Scenes.Child(panelObject, "Rotate");
+                panel.RouteEditorButton = Scenes.Child(panelObject, "Route");
                 panel.RouteEditorButton.AddComponent<Image>();
-                panel.EditRouteEndButton = Child(panelObject, "RouteEnd");
-                panel.RouteClearButton = Child(panelObject, "RouteClear");
+                panel.EditRouteEndButton = Scenes.Child(panelObject, "RouteEnd");
+                panel.RouteClearButton = Scenes.Child(panelObject, "RouteClear");
                 panel.WallBuilderBehavior = walls;
                 panel.BoardEditorCreateObjectBehavior = create;
                 panel.BoardEditorRemoveObjectBehavior = remove;
 
-                var upgradeObject = Child(panelObject, "UpgradePanel");
+                var upgradeObject = Scenes.Child(panelObject, "UpgradePanel");
                 upgradeObject.AddComponent<Animator>();
                 var upgrade = upgradeObject.AddComponent<UpgradeBoardObjectEditorBehavior>();
-                upgrade.UpgradeButton = Child(upgradeObject, "UpgradeButton");
-                upgrade.UpgradeLevelImage = Child(upgradeObject, "Level").AddComponent<Image>();
-                upgrade.UpgradeLevelNextImage = Child(upgradeObject, "NextLevel").AddComponent<Image>();
-                upgrade.LastUpgradeInfo = Child(upgradeObject, "LastUpgrade");
-                upgrade.LastUpgradeLevelImage = Child(upgrade.LastUpgradeInfo, "Level").AddComponent<Image>();
-                var timePanel = Child(upgradeObject, "Time");
+                upgrade.UpgradeButton = Scenes.Child(upgradeObject, "UpgradeButton");
+                upgrade.UpgradeLevelImage = Scenes.Child<Image>(upgradeObject, "Level");
+                upgrade.UpgradeLevelNextImage = Scenes.Child<Image>(upgradeObject, "NextLevel");
+                upgrade.LastUpgradeInfo = Scenes.Child(upgradeObject, "LastUpgrade");
+                upgrade.LastUpgradeLevelImage = Scenes.Child<Image>(upgrade.LastUpgradeInfo, "Level");
+                var timePanel = Scenes.Child(upgradeObject, "Time");
                 var time = timePanel.AddComponent<ObjectUpgradeBehavior>();
-                time.Time = Child(timePanel, "Time").AddComponent<Text>();
-                time.Hardcoins = Child(timePanel, "Gems").AddComponent<Text>();
-                time.Softcoins = Child(timePanel, "Coins").AddComponent<Text>();
-                time.HardCoinsPanel = Child(timePanel, "GemsPanel");
-                time.SoftCoinsPanel = Child(timePanel, "CoinsPanel");
+                time.Time = Scenes.Child<Text>(timePanel, "Time");
+                time.Hardcoins = Scenes.Child<Text>(timePanel, "Gems");
+                time.Softcoins = Scenes.Child<Text>(timePanel, "Coins");
+                time.HardCoinsPanel = Scenes.Child(timePanel, "GemsPanel");
+                time.SoftCoinsPanel = Scenes.Child(timePanel, "CoinsPanel");
                 upgrade.UpgradeTimePanel = time;
-                upgrade.DigitSprites = Enumerable.Range(0, 10)
-                    .Select(i => Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero)).ToList();
+                upgrade.DigitSprites = Enumerable.Range(0, 10).Select(i => Scenes.NewSprite()).ToList();
                 upgrade.ObjectSoarValueBehavior = soar;
                 panel.UpgradeBoardObjectBehavior = upgrade;
                 return panel;
-            }
-
-            private static Material NewMaterial()
-            {
-                return new Material { mainTexture = new Texture2D(512, 512) };
-            }
-
-            private static GameObject PlayerPrefab()
-            {
-                var player = Engine.CreatePrefab("Player");
-                player.AddComponent<Rigidbody2D>();
-                player.AddComponent<BoxCollider2D>();
-                player.AddComponent<MovingBoardObjectBehavior>();
-                var probe = Child(player, "Probe");
-                probe.AddComponent<ProbeBehavior>();
-                var display = Child(player, "Display");
-                var displayBehavior = display.AddComponent<PlayerBoardObjectDisplayBehavior>();
-                displayBehavior.ModelForUp = Child(display, "Up");
-                displayBehavior.ModelForLeft = Child(display, "Left");
-                displayBehavior.ModelForDown = Child(display, "Down");
-                displayBehavior.Animator = display.AddComponent<Animator>();
-                player.AddComponent<AudioSource>();
-                player.AddComponent<PlayerBoardObjectAudioBehavior>().WalkClips = new AudioClip[] { null };
-                player.AddComponent<PlayerBoardObjectBehavior>();
-                return player;
-            }
-
-            private static GameObject Child(GameObject parent, string name)
-            {
-                var child = new GameObject(name);
-                child.transform.SetParent(parent.transform, false);
-                return child;
             }
         }
     }

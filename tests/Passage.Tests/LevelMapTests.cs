@@ -1,9 +1,5 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using Assets.Scripts.LevelBoard;
 using Passage.Assets.Scripts;
 using Passage.Assets.Scripts.Ftux.MainStory;
 using Passage.Assets.Scripts.GameManagment;
@@ -14,10 +10,8 @@ using Passage.Assets.Scripts.PassageBoard.LevelManagement.Model;
 using Passage.Assets.Scripts.UI;
 using Passage.Assets.Scripts.UI.Base;
 using Passage.Assets.Scripts.UI.Shop;
-using Passage.Start;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 using Assert = Xunit.Assert;
 using Object = UnityEngine.Object;
@@ -26,7 +20,7 @@ namespace Passage.Tests
 {
     public class LevelMapTests
     {
-        private readonly List<string> _errors = new List<string>();
+        private List<string> _errors;
 
         private static GameManager Game
         {
@@ -45,10 +39,7 @@ namespace Passage.Tests
 
         private void StartOnTheMapAfterStart()
         {
-            Application.logMessageReceived += (message, stackTrace, type) =>
-            {
-                if (type == LogType.Exception || type == LogType.Error) _errors.Add(message + "\n" + stackTrace);
-            };
+            _errors = Scenes.LogErrors();
             LevelBoardScene.Build();
             Engine.Step(10);
         }
@@ -328,13 +319,13 @@ namespace Passage.Tests
             Assert.Equal(1, serverAnswers);
             Assert.Equal(attackAllTime.Items.Count, popup.ScrollView.transform.childCount);
             Assert.Equal(1, popup.YourResult.transform.childCount);
-            // The rows' player figures need the sprite data resource, which is not in the repo.
-            Assert.Empty(_errors.Where(e => !e.Contains("(in PlayerBoardObjectCustomLookBehavior)")));
+            Assert.Empty(_errors);
         }
 
         /// <summary>
         /// The level map scene's objects: the map camera, the UI manager with the prefabs of the
-        /// popups these jobs open, the map with its castle prefabs, and the board's pop-up chain.
+        /// popups these jobs open (Prefabs.Make), the map with its castle prefabs, and the board's
+        /// pop-up chain.
         /// </summary>
         private static class LevelBoardScene
         {
@@ -344,15 +335,13 @@ namespace Passage.Tests
                 cameraObject.AddComponent<Camera>();
                 cameraObject.AddComponent<LevelMapCameraBehavior>();
 
-                var ui = new GameObject("UiManager").AddComponent<UiManager>();
-                ui.canvas = new GameObject("Canvas").AddComponent<Canvas>();
-                ui.UiPopupPrefab = Prefab<UiPopupBehavior>("Popup").gameObject;
+                var ui = Scenes.Ui();
                 ui.levelDetailsUiPrefab = DetailsPrefab();
-                ui.UiOutOfLifeContentPrefab = Prefab<UiOutOfLifeContentBehavior>("OutOfLife").gameObject;
-                ui.UiDailyRewardingContentPrefab = Prefab<UiDailyRewardingContentBehavior>("DailyRewarding").gameObject;
-                ui.UiPrincessLeaderboardContentPrefab = Prefab<UiLeaderboardsContentBehavior>("Leaderboards").gameObject;
-                ui.UiBuyBoosterContentPrefab = Prefab<UiBuyBoosterContentBehavior>("BuyBooster").gameObject;
-                ui.UiWelcomeOfferContentPrefab = Prefab<UiWelcomeOfferContentBehavior>("WelcomeOffer").gameObject;
+                ui.UiOutOfLifeContentPrefab = Prefabs.Make<UiOutOfLifeContentBehavior>("OutOfLife").gameObject;
+                ui.UiDailyRewardingContentPrefab = Prefabs.Make<UiDailyRewardingContentBehavior>("DailyRewarding").gameObject;
+                ui.UiPrincessLeaderboardContentPrefab = Prefabs.Make<UiLeaderboardsContentBehavior>("Leaderboards").gameObject;
+                ui.UiBuyBoosterContentPrefab = Prefabs.Make<UiBuyBoosterContentBehavior>("BuyBooster").gameObject;
+                ui.UiWelcomeOfferContentPrefab = Prefabs.Make<UiWelcomeOfferContentBehavior>("WelcomeOffer").gameObject;
 
                 var mapObject = new GameObject("LevelMap");
                 mapObject.AddComponent<RectTransform>();
@@ -360,17 +349,17 @@ namespace Passage.Tests
                 map.levelItemPrefab = CastlePrefab("Castle");
                 map.lastLevelItemPrefab = CastlePrefab("LastCastle");
                 map.veryLastLevelItemPrefab = CastlePrefab("VeryLastCastle");
-                map.playerPrefab = Prefab<SpriteSortingModifierBehavior>("MapPlayer").gameObject;
+                map.playerPrefab = Prefabs.Make<SpriteSortingModifierBehavior>("MapPlayer").gameObject;
                 map.pathMarkerPrefab = Engine.CreatePrefab("PathMarker");
                 map.currentLevelFxPrefab = Engine.CreatePrefab("CurrentLevelFx").AddComponent<ParticleSystem>();
-                map.worldTransforms = Enumerable.Range(1, 6).Select(w => Child(mapObject, "World" + w).transform).ToArray();
+                map.worldTransforms = Enumerable.Range(1, 6).Select(w => (Transform)Scenes.Child<RectTransform>(mapObject, "World" + w)).ToArray();
                 for (int world = 2; world <= 6; world++)
                 {
-                    var unlockPanel = Object.Instantiate(Prefab<UnlockWorldBehavior>("UnlockWorld"), map.worldTransforms[world - 1]);
+                    var unlockPanel = Object.Instantiate(Prefabs.Make<UnlockWorldBehavior>("UnlockWorld"), map.worldTransforms[world - 1]);
                     unlockPanel.worldNumber = world;
                 }
-                var display = Child(mapObject, "CompleteLevelDisplay");
-                map.completeLevelDisplay = display.AddComponent<LevelMapCompleteLevelDisplayBehaviour>();
+                var display = Scenes.Child<RectTransform>(mapObject, "CompleteLevelDisplay");
+                map.completeLevelDisplay = display.gameObject.AddComponent<LevelMapCompleteLevelDisplayBehaviour>();
                 map.completeLevelDisplay.StandardCompletedFxPrefab = FxPrefab("StandardCompletedFx");
                 map.completeLevelDisplay.BossCompletedFxPrefab = FxPrefab("BossCompletedFx");
                 map.completeLevelDisplay.TrailFxPrefab = FxPrefab("TrailFx");
@@ -381,18 +370,18 @@ namespace Passage.Tests
 
             private static GameObject CastlePrefab(string name)
             {
-                var castle = Prefab<LevelBoardItemBehaviour>(name);
+                var castle = Prefabs.Make<LevelBoardItemBehaviour>(name);
                 castle.gameObject.AddComponent<Canvas>();
                 castle.RectTransform = castle.GetComponent<RectTransform>();
-                castle.levelSprites = new[] { Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero) };
+                castle.levelSprites = new[] { Scenes.NewSprite() };
                 return castle.gameObject;
             }
 
             private static GameObject DetailsPrefab()
             {
-                var details = Prefab<LevelBoardDetailsUiBehaviour>("LevelDetails", typeof(Animator));
-                details.leaderboardUiPrefab = Prefab<LeaderboardUiBehaviour>("Leaderboard", typeof(Image));
-                details.boosterPrefab = Prefab<LevelBoardBoosterBehavior>("Boosters");
+                var details = Prefabs.Make<LevelBoardDetailsUiBehaviour>("LevelDetails");
+                details.leaderboardUiPrefab = Prefabs.Make<LeaderboardUiBehaviour>("Leaderboard");
+                details.boosterPrefab = Prefabs.Make<LevelBoardBoosterBehavior>("Boosters");
                 return details.gameObject;
             }
 
@@ -401,98 +390,6 @@ namespace Passage.Tests
                 var fx = Engine.CreatePrefab(name);
                 fx.AddComponent<ParticleSystem>();
                 return fx;
-            }
-
-            /// <summary>
-            /// A prefab holding the script, every serialized field of which that the script leaves
-            /// unset gets an object of its type under it.
-            /// </summary>
-            private static T Prefab<T>(string name, params Type[] beside) where T : Component
-            {
-                var root = Engine.CreatePrefab(name);
-                root.AddComponent<RectTransform>();
-                foreach (var type in beside) root.AddComponent(type);
-                var script = root.AddComponent<T>();
-                Fill(script, 0);
-                return script;
-            }
-
-            /// <summary>The script of each prefab field that the popups instantiate.</summary>
-            private static readonly Dictionary<string, Type> PrefabScripts = new Dictionary<string, Type>
-            {
-                { "TabPrefab", typeof(UiPopupTabBehavior) },
-                { "TabWithIconPrefab", typeof(UiPopupTabWithIconBehavior) },
-                { "LeaderboardItemPrefab", typeof(UiLeaderboardItemBehaviour) },
-            };
-
-            private static void Fill(Component script, int depth)
-            {
-                Fill(script, script.gameObject, depth);
-            }
-
-            private static void Fill(object target, GameObject holder, int depth)
-            {
-                for (var t = target.GetType(); t != null && t.Assembly == typeof(GameManager).Assembly; t = t.BaseType)
-                {
-                    foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (field.IsInitOnly || !(field.IsPublic || field.IsDefined(typeof(SerializeField), false))) continue;
-                        var current = field.GetValue(target);
-                        if (current is Object ? (Object)current != null : current != null) continue;
-                        var value = Make(holder, field, depth);
-                        if (value != null) field.SetValue(target, value);
-                    }
-                }
-            }
-
-            private static object Make(GameObject parent, FieldInfo field, int depth)
-            {
-                var type = field.FieldType;
-                if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
-                if (type == typeof(GameObject))
-                {
-                    Type script;
-                    if (PrefabScripts.TryGetValue(field.Name, out script))
-                    {
-                        var prefab = Engine.CreatePrefab(field.Name);
-                        prefab.AddComponent<RectTransform>();
-                        Fill(prefab.AddComponent(script), depth + 1);
-                        return prefab;
-                    }
-                    var made = Child(parent, field.Name);
-                    if (field.Name.EndsWith("Button")) AddButton(made);
-                    return made;
-                }
-                if (depth > 3 || type.IsAbstract) return null;
-                if (!typeof(Component).IsAssignableFrom(type))
-                {
-                    // A serialized plain class of the game's: Unity makes it with its fields.
-                    if (!type.IsClass || type.Assembly != typeof(GameManager).Assembly || type.GetConstructor(Type.EmptyTypes) == null) return null;
-                    var plain = Activator.CreateInstance(type);
-                    Fill(plain, parent, depth + 1);
-                    return plain;
-                }
-                var go = Child(parent, field.Name);
-                if (type == typeof(RectTransform)) return go.GetComponent<RectTransform>();
-                if (type == typeof(Button)) return AddButton(go);
-                var component = go.AddComponent(type);
-                if (type == typeof(UiButtonBehavior)) ((UiButtonBehavior)component).Button = AddButton(go);
-                if (type.Assembly == typeof(GameManager).Assembly) Fill(component, depth + 1);
-                return component;
-            }
-
-            private static Button AddButton(GameObject go)
-            {
-                go.AddComponent<Image>();
-                return go.AddComponent<Button>();
-            }
-
-            private static GameObject Child(GameObject parent, string name)
-            {
-                var go = new GameObject(name);
-                go.AddComponent<RectTransform>();
-                go.transform.SetParent(parent.transform, false);
-                return go;
             }
         }
     }

@@ -1,26 +1,17 @@
 using System;
 using System.Collections.Generic;
 using Passage.Assets.Scripts;
-using Passage.Assets.Scripts.Fx;
 using Passage.Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.GameManagment.Enums;
 using Passage.Assets.Scripts.GameManagment.Model;
 using Passage.Assets.Scripts.PassageBoard;
-using Passage.Assets.Scripts.PassageBoard.BoardBuilding;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects;
-using Passage.Assets.Scripts.PassageBoard.BoardObjects.Players;
-using Passage.Assets.Scripts.PassageBoard.BoardObjects.Players.Controlling;
-using Passage.Assets.Scripts.PassageBoard.CameraWork;
 using Passage.Assets.Scripts.PassageBoard.LevelManagement;
 using Passage.Assets.Scripts.PassageBoard.LevelManagement.Model;
-using Passage.Assets.Scripts.PassageBoard.Wall.TileModel;
 using Passage.Assets.Scripts.UI;
-using Assets.Scripts.UI.Base;
 using Passage.Assets.Scripts.LevelBoard;
 using Passage.Assets.Scripts.UI.Base;
-using Passage.Assets.Scripts.UI.Hud;
 using Passage.Assets.Scripts.UI.LevelCompleted;
-using UnityEngine.UI;
 using UnityEngine;
 using Xunit;
 using Assert = Xunit.Assert;
@@ -47,17 +38,14 @@ namespace Passage.Tests
         /// <summary>
         /// A new player starts the game and taps play on a level of the map: the loader stores the
         /// level and loads the executor scene, whose objects are built here as the scene file
-        /// would hold them. Returns once the board is built and ticking.
+        /// would hold them (the board's prefabs that are written allow layouts of fields only).
+        /// Returns once the board is built and ticking.
         /// </summary>
         private static List<string> PlayLevel(string levelId, LevelDefinitionV1 layout, int authorScore = 100, int coinsValue = 0,
             List<LevelPlayerActionHistoryInfo> recordedRun = null, bool ghostBooster = false)
         {
             Player.StartGame();
-            var errors = new List<string>();
-            Application.logMessageReceived += (message, stackTrace, type) =>
-            {
-                if (type == LogType.Exception || type == LogType.Error) errors.Add(message + "\n" + stackTrace);
-            };
+            var errors = Scenes.LogErrors();
             // The level as the game keeps its offline levels; recordedRun is the author's run.
             var complex = new LevelComplexInfo { LevelId = levelId };
             complex.Level.LevelDefinitionVersion = LevelDefinitionVersion.V1;
@@ -72,12 +60,7 @@ namespace Passage.Tests
             }
             Game.Level.SaveOfflineLevel(complex);
 
-            var previousBuilder = Engine.SceneBuilder;
-            Engine.SceneBuilder = name =>
-            {
-                if (name == NavigationManager.ExecutorSceneName) ExecutorScene.Build();
-                else if (previousBuilder != null) previousBuilder(name);
-            };
+            Scenes.WhenLoaded(NavigationManager.ExecutorSceneName, Scenes.ExecutorScene);
 
             if (ghostBooster)
             {
@@ -88,241 +71,6 @@ namespace Passage.Tests
             LevelLoader.Instance.PlayOfflineLevel(null, levelId);
             Engine.Step(3);
             return errors;
-        }
-
-        /// <summary>
-        /// The executor scene's objects: the camera, the UI manager with the screens it shows, the
-        /// HUD's score and ghost bar, and the board (pool feed, floor, walls, spawner with the
-        /// player prefab, builder) before the executor, whose Start loads and builds the level.
-        /// The other board objects' prefabs are not written, so layouts hold fields only.
-        /// </summary>
-        private static class ExecutorScene
-        {
-            public static void Build()
-            {
-                var cameraObject = new GameObject("Main Camera");
-                cameraObject.AddComponent<Camera>().orthographicSize = 6;
-                cameraObject.AddComponent<PassageBoardCameraBehavior>();
-
-                var uiObject = new GameObject("UiManager");
-                var ui = uiObject.AddComponent<UiManager>();
-                ui.canvas = new GameObject("Canvas").AddComponent<Canvas>();
-                new GameObject("LoadingUi").AddComponent<LoadingUiBehaviour>().transform.SetParent(ui.canvas.transform, false);
-                ui.levelPassSummaryUIPrefab = SummaryScreenPrefab();
-                ui.UiPopupPrefab = PopupPrefab();
-                ui.UiLevelFailedContentPrefab = LevelFailedPrefab();
-                ui.levelPassRevardUIPrefab = RewardDoorsPrefab();
-                var score = new GameObject("ScoreIndicator").AddComponent<ScoreIndicatorBehavior>();
-                score.Body = Child(score.gameObject, "Body");
-                score.ShowLeaderboardsButton = Child(score.gameObject, "Leaderboards").AddComponent<Button>();
-                score.AttackScoreText = Child(score.gameObject, "Attack").AddComponent<Text>();
-                score.DefenseScoreText = Child(score.gameObject, "Defense").AddComponent<Text>();
-                var ghostBar = new GameObject("GhostMode").AddComponent<UiGhostModeBehavior>();
-                ghostBar.ProgressBar = new GameObject("Progress").AddComponent<Scrollbar>();
-
-                var board = new GameObject("Board");
-                board.AddComponent<PoolFeedBehavior>();
-                board.AddComponent<FloorBuilderBehavior>().FloorMaterial = NewMaterial();
-                var walls = board.AddComponent<WallBuilderBehavior>();
-                walls.WallMaterial = NewMaterial();
-                walls.ShadowMaterial = NewMaterial();
-                var debris = Engine.CreatePrefab("WallDebris").AddComponent<WallDebrisBehavior>();
-                debris.SmallSprites = new[] { Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero) };
-                debris.LargeSprites = debris.SmallSprites;
-                debris.Renderer = debris.gameObject.AddComponent<SpriteRenderer>();
-                walls.DebrisPrefab = debris;
-                var spawner = board.AddComponent<BoardBuilderGameObjectSpawnerBehavior>();
-                spawner.playerPrefab = PlayerPrefab();
-                spawner.startPointPrefab = Engine.CreatePrefab("StartPoint");
-                spawner.startPointPrefab.AddComponent<StartPointBoardObjectBehavior>();
-                var builder = board.AddComponent<BoardBuilderBehavior>();
-
-                var executor = new GameObject("BoardExecutor").AddComponent<BoardExecutorBehavior>();
-                executor.boardBuilderBehavior = builder;
-            }
-
-            /// <summary>
-            /// The level summary shown after a pass.
-            /// </summary>
-            private static GameObject SummaryScreenPrefab()
-            {
-                var screen = Engine.CreatePrefab("LevelPassSummary");
-                screen.AddComponent<Animator>();
-                var summary = screen.AddComponent<LevelPassSummaryUiBehaviour>();
-                summary.Title = Child(screen, "Title").AddComponent<Text>();
-                summary.Score = Counter(screen, "Score");
-                summary.ExperienceScore = Counter(screen, "Experience");
-                summary.CoinsScore = Counter(screen, "Coins");
-                summary.leaderboardPanel = Child(screen, "LeaderboardPanel");
-                summary.BestLabel = Child(screen, "Best");
-                summary.CoinsScorePanel = Child(screen, "CoinsPanel");
-                summary.ExperienceScorePanel = Child(screen, "ExperiencePanel");
-                summary.CoinsIcon = Child(screen, "CoinsIcon").AddComponent<Image>();
-                summary.ExpIcon = Child(screen, "ExperienceIcon").AddComponent<Image>();
-                summary.DoubleRewardButton = Child(screen, "DoubleReward");
-                summary.RestartButton = Child(screen, "Restart");
-                summary.RestartButton.AddComponent<RectTransform>();
-                summary.NextButton = Child(screen, "Next");
-                summary.NextButton.AddComponent<RectTransform>();
-                foreach (var hidden in new[] { summary.BestLabel, summary.CoinsScorePanel, summary.ExperienceScorePanel, summary.DoubleRewardButton, summary.RestartButton, summary.NextButton })
-                {
-                    hidden.SetActive(false);
-                }
-                var leaderboard = Engine.CreatePrefab("Leaderboard");
-                leaderboard.AddComponent<Image>();
-                var board = leaderboard.AddComponent<LeaderboardUiBehaviour>();
-                board.placePanel = Child(leaderboard, "Places");
-                board.emptyPanel = Child(leaderboard, "Empty");
-                board.loginPanel = Child(leaderboard, "Login");
-                board.loginRewardPanel = Child(leaderboard, "LoginReward");
-                board.Band = Child(leaderboard, "Band");
-                board.Button1 = Child(leaderboard, "Button1").AddComponent<RectTransform>();
-                board.Button2 = Child(leaderboard, "Button2").AddComponent<RectTransform>();
-                board.Button3 = Child(leaderboard, "Button3").AddComponent<RectTransform>();
-                summary.leaderboardUiPrefab = board;
-                return screen;
-            }
-
-            /// <summary>
-            /// The reward doors shown after passing a level with a princess.
-            /// </summary>
-            private static GameObject RewardDoorsPrefab()
-            {
-                var doorPrefab = Engine.CreatePrefab("RewardDoor");
-                doorPrefab.AddComponent<Animator>();
-                var door = doorPrefab.AddComponent<RewardDoorBehavior>();
-                door.Canvas = doorPrefab.AddComponent<Canvas>();
-                door.PrincessIcon = Child(doorPrefab, "Princess").AddComponent<Image>();
-                door.AlternatePrincess = Child(doorPrefab, "AlternatePrincess").AddComponent<Image>();
-                door.GemIcon = Child(doorPrefab, "Gem");
-                door.CoinsIcon = Child(doorPrefab, "Coins");
-                door.Value = Child(doorPrefab, "Value").AddComponent<Text>();
-                door.GlowFx = Child(doorPrefab, "Glow");
-                door.SelectedIcon = Child(doorPrefab, "Selected");
-                door.RectTransform = doorPrefab.AddComponent<RectTransform>();
-
-                var screen = Engine.CreatePrefab("LevelPassReward");
-                screen.AddComponent<Animator>();
-                var rewards = screen.AddComponent<LevelPassRewardUiBehavior>();
-                rewards.RewardDoorUiPrefab = door;
-                rewards.DoorPanel1Transform = Child(screen, "Doors1").AddComponent<RectTransform>();
-                rewards.DoorPanel2Transform = Child(screen, "Doors2").AddComponent<RectTransform>();
-                rewards.ChooseDoorsTitle = Child(screen, "ChooseTitle");
-                rewards.ChooseDoorsTitleText = Child(rewards.ChooseDoorsTitle, "Text").AddComponent<Text>();
-                rewards.PrincessRewardTitle = Child(screen, "PrincessTitle");
-                rewards.PrincessRewardTitleText = Child(rewards.PrincessRewardTitle, "Text").AddComponent<Text>();
-                rewards.GemRewardTitle = Child(screen, "GemTitle");
-                rewards.GemRewardTitleText = Child(rewards.GemRewardTitle, "Text").AddComponent<Text>();
-                rewards.CoinsRewardTitle = Child(screen, "CoinsTitle");
-                rewards.CoinsRewardTitleText = Child(rewards.CoinsRewardTitle, "Text").AddComponent<Text>();
-                rewards.AcceptButton = Child(screen, "Accept");
-                rewards.WakeUpButton = Child(screen, "WakeUp");
-                rewards.WakeUpButton.AddComponent<RectTransform>();
-                rewards.WakeUpButton.AddComponent<Canvas>();
-                rewards.TryAgainButton = Child(screen, "TryAgain");
-                rewards.TryAgainGemCost = Child(screen, "TryAgainGems");
-                rewards.TryAgainCoinsCost = Child(screen, "TryAgainCoins");
-                rewards.TryAgainGemCostText = Child(rewards.TryAgainGemCost, "Text").AddComponent<Text>();
-                rewards.TryAgainCoinsCostText = Child(rewards.TryAgainCoinsCost, "Text").AddComponent<Text>();
-                rewards.OpenPrincessDoorFxPrefab = Engine.CreatePrefab("OpenPrincessDoorFx");
-                rewards.OpenPrincessDoorFxPrefab.AddComponent<DoorFxScalerBehavior>();
-                var scoreFx = Engine.CreatePrefab("CollectScoreFx").AddComponent<CollectScoreFxBehavior>();
-                scoreFx.Source = Child(scoreFx.gameObject, "Source").transform;
-                scoreFx.Target = Child(scoreFx.gameObject, "Target").transform;
-                rewards.CollectAttackScoreFxPrefab = scoreFx;
-                return screen;
-            }
-
-            private static GameObject PopupPrefab()
-            {
-                var popupPrefab = Engine.CreatePrefab("Popup");
-                popupPrefab.AddComponent<RectTransform>();
-                var popup = popupPrefab.AddComponent<UiPopupBehavior>();
-                popup.Canvas = popupPrefab.AddComponent<Canvas>();
-                popup.WindowTransform = Child(popupPrefab, "Window").AddComponent<RectTransform>();
-                popup.Header = Child(popupPrefab, "Header");
-                popup.HeaderText = Child(popupPrefab, "HeaderText").AddComponent<Text>();
-                popup.HeaderImage = Child(popupPrefab, "HeaderImage").AddComponent<Image>();
-                popup.AlternateHeader = Child(popupPrefab, "AlternateHeader");
-                popup.AlternateHeaderText = Child(popupPrefab, "AlternateHeaderText").AddComponent<Text>();
-                popup.CloseButton = Child(popupPrefab, "Close");
-                popup.CloseButton.AddComponent<Button>();
-                popup.Tabs = Child(popupPrefab, "Tabs");
-                popup.ContentTransform = Child(popupPrefab, "Content").AddComponent<RectTransform>();
-                return popupPrefab;
-            }
-
-            /// <summary>
-            /// The failed popup's content: a try-again button and, from level 4, the booster bar.
-            /// </summary>
-            private static GameObject LevelFailedPrefab()
-            {
-                var buttonPrefab = Engine.CreatePrefab("Button");
-                var button = buttonPrefab.AddComponent<UiButtonBehavior>();
-                button.Button = buttonPrefab.AddComponent<Button>();
-                buttonPrefab.AddComponent<Image>();
-                button.Text = Child(buttonPrefab, "Text").AddComponent<Text>();
-                button.Sprites = new ButtonSprite[0];
-                button.LabelPanel = Child(buttonPrefab, "Label");
-                button.CostLabel = Child(button.LabelPanel, "Cost").AddComponent<Text>();
-                button.GemIcon = Child(button.LabelPanel, "Gem");
-                button.CoinIcon = Child(button.LabelPanel, "Coin");
-
-                var boostersPrefab = Engine.CreatePrefab("Boosters");
-                var boosters = boostersPrefab.AddComponent<LevelBoardBoosterBehavior>();
-                boosters.GhostBustCount = Child(boostersPrefab, "Ghost").AddComponent<Text>();
-                boosters.EnergyBoostCount = Child(boostersPrefab, "Energy").AddComponent<Text>();
-                boosters.CoinsBoostCount = Child(boostersPrefab, "Coins").AddComponent<Text>();
-                boosters.GhostBoostSelected = Child(boostersPrefab, "GhostSelected");
-                boosters.EnergyBoostSelected = Child(boostersPrefab, "EnergySelected");
-                boosters.CoinsBoostSelected = Child(boostersPrefab, "CoinsSelected");
-
-                var failedPrefab = Engine.CreatePrefab("LevelFailed");
-                var failed = failedPrefab.AddComponent<UiLevelFailedContentBehavior>();
-                failed.ButtonPrefab = buttonPrefab;
-                failed.Button = Child(failedPrefab, "Button").AddComponent<RectTransform>();
-                failed.BoosterPanel = Child(failedPrefab, "Boosters").AddComponent<RectTransform>();
-                failed.BoosterPrefab = boosters;
-                return failedPrefab;
-            }
-
-            private static IncrementTextBehaviour Counter(GameObject parent, string name)
-            {
-                var counter = Child(parent, name);
-                counter.AddComponent<Text>();
-                return counter.AddComponent<IncrementTextBehaviour>();
-            }
-
-            private static Material NewMaterial()
-            {
-                return new Material { mainTexture = new Texture2D(512, 512) };
-            }
-
-            private static GameObject PlayerPrefab()
-            {
-                var player = Engine.CreatePrefab("Player");
-                player.AddComponent<Rigidbody2D>();
-                player.AddComponent<BoxCollider2D>();
-                player.AddComponent<MovingBoardObjectBehavior>();
-                Child(player, "Probe").AddComponent<ProbeBehavior>();
-                var display = Child(player, "Display");
-                var displayBehavior = display.AddComponent<PlayerBoardObjectDisplayBehavior>();
-                displayBehavior.ModelForUp = Child(display, "Up");
-                displayBehavior.ModelForLeft = Child(display, "Left");
-                displayBehavior.ModelForDown = Child(display, "Down");
-                displayBehavior.Animator = display.AddComponent<Animator>();
-                player.AddComponent<AudioSource>();
-                player.AddComponent<PlayerBoardObjectAudioBehavior>().WalkClips = new AudioClip[] { null };
-                player.AddComponent<PlayerBoardObjectBehavior>();
-                return player;
-            }
-
-            private static GameObject Child(GameObject parent, string name)
-            {
-                var child = new GameObject(name);
-                child.transform.SetParent(parent.transform);
-                return child;
-            }
         }
 
         /// <summary>

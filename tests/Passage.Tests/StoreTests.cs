@@ -176,7 +176,8 @@ namespace Passage.Tests
         public void TurningMusicOffMutesTheMusicMixersOnlyAndIsKeptInTheOptions()
         {
             Player.StartGame();
-            var sound = AddSoundController();
+            var sound = Scenes.SoundController();
+            Engine.Step();
             var options = AddOptionsScreen();
 
             options.IsMusic = false;
@@ -243,25 +244,6 @@ namespace Passage.Tests
             Assert.Equal(new[] { 1.0, 2, 3, 7, 14 }, pending.Select(n => Math.Round(n.Delay.TotalDays)));
             Assert.Empty(pending.Intersect(atStart));
             Assert.Equal(5, pending.Select(n => n.Message).Distinct().Count());
-        }
-
-        /// <summary>
-        /// As the scenes hold it: an AudioSource and one mixer group of its own mixer per slot.
-        /// Start runs on the next frame and applies the saved options.
-        /// </summary>
-        private static SoundController AddSoundController()
-        {
-            var soundObject = new GameObject("SoundController");
-            soundObject.AddComponent<AudioSource>();
-            var sound = soundObject.AddComponent<SoundController>();
-            sound.musicEditorMixer = new AudioMixerGroup(new AudioMixer());
-            sound.musicGameplayMixer = new AudioMixerGroup(new AudioMixer());
-            sound.musicLevelMapMixer = new AudioMixerGroup(new AudioMixer());
-            sound.soundLevelMapMixer = sound.musicLevelMapMixer;
-            sound.soundGameplayMixer = new AudioMixerGroup(new AudioMixer());
-            sound.musicCastleMixer = new AudioMixerGroup(new AudioMixer());
-            Engine.Step();
-            return sound;
         }
 
         private static UiOptionsContentBehaviour AddOptionsScreen()

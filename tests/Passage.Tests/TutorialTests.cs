@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using GameAnalyticsSDK;
 using Passage.Assets.Scripts.Ftux;
 using Passage.Assets.Scripts.Ftux.Executor.NonBlockingCue;
@@ -8,9 +6,7 @@ using Passage.Assets.Scripts.Ftux.Executor.NonBlockingCue.AnimationCue;
 using Passage.Assets.Scripts.Ftux.MainStory;
 using Passage.Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.Localization;
-using Passage.Assets.Scripts.PassageBoard;
 using Passage.Assets.Scripts.PassageBoard.LevelManagement;
-using Passage.Start;
 using Passage.Assets.Scripts.UI.Narration;
 using UnityEngine;
 using UnityEngine.UI;
@@ -170,15 +166,7 @@ namespace Passage.Tests
         /// </summary>
         private static void PlayLevel1()
         {
-            var startBuilder = Engine.SceneBuilder;
-            Engine.SceneBuilder = name =>
-            {
-                startBuilder(name);
-                if (name == "PassageBoardExecutorScene")
-                {
-                    BuildExecutorSceneFtux();
-                }
-            };
+            Scenes.WhenLoaded("PassageBoardExecutorScene", BuildExecutorSceneFtux);
             LevelLoader.Instance.PlayOfflineLevel(null, "World_1_Level_1");
             Engine.Step(1);
             Assert.Equal("PassageBoardExecutorScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -195,37 +183,29 @@ namespace Passage.Tests
             new GameObject("Main Camera").AddComponent<Camera>();
 
             var narrator = new GameObject("Narrator").AddComponent<NarratorBehavior>();
-            narrator.Body = Child(narrator.gameObject, "Body", false);
-            narrator.Character = Child(narrator.Body, "Character", true).AddComponent<NarratorCharacterBehavior>();
-            narrator.Character.Sorcerer = Child(narrator.Character.gameObject, "Sorcerer", false);
-            narrator.Character.Princess = Child(narrator.Character.gameObject, "Princess", false);
-            narrator.Character.PrincessNeutralMiddle = Child(narrator.Character.Princess, "NeutralMiddle", false);
-            narrator.Character.PrincessHappyMiddle = Child(narrator.Character.Princess, "HappyMiddle", false);
-            narrator.Character.PrincessSadMiddle = Child(narrator.Character.Princess, "SadMiddle", false);
-            narrator.Text = Child(narrator.Body, "Text", true).AddComponent<Text>();
-            narrator.ContentPlaceholder = Child(narrator.Body, "Content", true).AddComponent<RectTransform>();
+            narrator.Body = Scenes.Child(narrator.gameObject, "Body", false);
+            narrator.Character = Scenes.Child<NarratorCharacterBehavior>(narrator.Body, "Character");
+            narrator.Character.Sorcerer = Scenes.Child(narrator.Character.gameObject, "Sorcerer", false);
+            narrator.Character.Princess = Scenes.Child(narrator.Character.gameObject, "Princess", false);
+            narrator.Character.PrincessNeutralMiddle = Scenes.Child(narrator.Character.Princess, "NeutralMiddle", false);
+            narrator.Character.PrincessHappyMiddle = Scenes.Child(narrator.Character.Princess, "HappyMiddle", false);
+            narrator.Character.PrincessSadMiddle = Scenes.Child(narrator.Character.Princess, "SadMiddle", false);
+            narrator.Text = Scenes.Child<Text>(narrator.Body, "Text");
+            narrator.ContentPlaceholder = Scenes.Child<RectTransform>(narrator.Body, "Content");
             narrator.Animator = narrator.gameObject.AddComponent<Animator>();
 
             var cue = new GameObject("NonBlockingCue").AddComponent<ExecutorFtuxNonBlockingCueBehavior>();
-            cue.Body = Child(cue.gameObject, "Body", false);
-            cue.MessagePanel = Child(cue.Body, "MessagePanel", true);
-            cue.MessageText = Child(cue.MessagePanel, "MessageText", true).AddComponent<Text>();
-            cue.RestartButtonIcon = Child(cue.MessagePanel, "RestartButtonIcon", false);
-            cue.AnimationCue = Child(cue.Body, "AnimationCue", false).AddComponent<FtuxAnimationCueBehavior>();
+            cue.Body = Scenes.Child(cue.gameObject, "Body", false);
+            cue.MessagePanel = Scenes.Child(cue.Body, "MessagePanel");
+            cue.MessageText = Scenes.Child<Text>(cue.MessagePanel, "MessageText");
+            cue.RestartButtonIcon = Scenes.Child(cue.MessagePanel, "RestartButtonIcon", false);
+            cue.AnimationCue = Scenes.Child(cue.Body, "AnimationCue", false).AddComponent<FtuxAnimationCueBehavior>();
             cue.AnimationCue.Animator = cue.AnimationCue.gameObject.AddComponent<Animator>();
-            cue.AnimationCue.SwipeHand = Child(cue.AnimationCue.gameObject, "SwipeHand", false);
-            cue.AnimationCue.PinchHands = Child(cue.AnimationCue.gameObject, "PinchHands", false);
-            cue.Pointer = Child(cue.Body, "Pointer", true).AddComponent<FtuxPointerBehavior>();
-            cue.Pointer.Pointer = Child(cue.Pointer.gameObject, "Hand", false);
+            cue.AnimationCue.SwipeHand = Scenes.Child(cue.AnimationCue.gameObject, "SwipeHand", false);
+            cue.AnimationCue.PinchHands = Scenes.Child(cue.AnimationCue.gameObject, "PinchHands", false);
+            cue.Pointer = Scenes.Child<FtuxPointerBehavior>(cue.Body, "Pointer");
+            cue.Pointer.Pointer = Scenes.Child(cue.Pointer.gameObject, "Hand", false);
             cue.Pointer.Pointer.AddComponent<Canvas>();
-        }
-
-        private static GameObject Child(GameObject parent, string name, bool active)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform);
-            child.SetActive(active);
-            return child;
         }
     }
 }

@@ -1,4 +1,3 @@
-using Passage.Assets.Scripts;
 using Passage.Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.GameManagment.Enums;
 using Passage.Assets.Scripts.Localization;
@@ -6,7 +5,6 @@ using Passage.Assets.Scripts.UI;
 using Passage.Assets.Scripts.UI.Base;
 using Passage.Assets.Scripts.UI.Question;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.UI;
 using Xunit;
 using Assert = Xunit.Assert;
@@ -156,69 +154,14 @@ namespace Passage.Tests
 
         /// <summary>
         /// A scene's UI as its scene file holds it: a sound controller, and a UiManager on the root
-        /// canvas whose prefab fields hold the popup shell, the info and question contents and the
-        /// loading screen.
+        /// canvas whose loading screen comes from its prefab.
         /// </summary>
         private static class SceneUi
         {
             public static UiManager Build()
             {
-                var sound = new GameObject("SoundController");
-                sound.AddComponent<AudioSource>();
-                var soundController = sound.AddComponent<SoundController>();
-                var mixer = new AudioMixerGroup(new AudioMixer());
-                soundController.musicEditorMixer = soundController.musicGameplayMixer = mixer;
-                soundController.musicLevelMapMixer = soundController.soundLevelMapMixer = mixer;
-                soundController.soundGameplayMixer = soundController.musicCastleMixer = mixer;
-
-                var popupPrefab = Engine.CreatePrefab("Popup");
-                popupPrefab.AddComponent<RectTransform>();
-                var popup = popupPrefab.AddComponent<UiPopupBehavior>();
-                popup.Canvas = popupPrefab.AddComponent<Canvas>();
-                popup.WindowTransform = Child<RectTransform>(popupPrefab, "Window");
-                popup.Header = Child<RectTransform>(popupPrefab, "Header").gameObject;
-                popup.HeaderText = Child<Text>(popupPrefab, "HeaderText");
-                popup.HeaderImage = Child<Image>(popupPrefab, "HeaderImage");
-                popup.AlternateHeader = Child<RectTransform>(popupPrefab, "AlternateHeader").gameObject;
-                popup.AlternateHeaderText = Child<Text>(popupPrefab, "AlternateHeaderText");
-                popup.CloseButton = Child<Button>(popupPrefab, "Close").gameObject;
-                popup.Tabs = Child<RectTransform>(popupPrefab, "Tabs").gameObject;
-                popup.ContentTransform = Child<RectTransform>(popupPrefab, "Content");
-
-                var buttonPrefab = Engine.CreatePrefab("Button");
-                var button = buttonPrefab.AddComponent<UiButtonBehavior>();
-                button.Button = buttonPrefab.AddComponent<Button>();
-                buttonPrefab.AddComponent<Image>();
-                button.Text = Child<Text>(buttonPrefab, "Text");
-                button.Sprites = new ButtonSprite[0];
-                button.LabelPanel = Child<RectTransform>(buttonPrefab, "Label").gameObject;
-                button.CostLabel = Child<Text>(button.LabelPanel, "Cost");
-                button.GemIcon = Child<Image>(button.LabelPanel, "Gem").gameObject;
-                button.CoinIcon = Child<Image>(button.LabelPanel, "Coin").gameObject;
-
-                var infoPrefab = Engine.CreatePrefab("Info");
-                var info = infoPrefab.AddComponent<UiInfoContentBehavior>();
-                info.Text = Child<Text>(infoPrefab, "Text");
-                info.Buttons = Child<RectTransform>(infoPrefab, "Buttons");
-                info.Image = Child<Image>(infoPrefab, "Image");
-                info.DontShowAgainPanel = Child<RectTransform>(infoPrefab, "DontShowAgain").gameObject;
-                info.Princess = Child<RectTransform>(infoPrefab, "Princess").gameObject;
-                info.ButtonPrefab = buttonPrefab;
-
-                var questionPrefab = Engine.CreatePrefab("Question");
-                var question = questionPrefab.AddComponent<UiQuestionContentBehavior>();
-                question.Text = Child<Text>(questionPrefab, "Text");
-                question.Buttons = Child<RectTransform>(questionPrefab, "Buttons");
-                question.ButtonPrefab = buttonPrefab;
-
-                var root = new GameObject("UiManager");
-                var ui = root.AddComponent<UiManager>();
-                ui.canvas = root.AddComponent<Canvas>();
-                ui.UiPopupPrefab = popupPrefab;
-                ui.UiInfoContentPrefab = infoPrefab;
-                ui.UiQuestionContentPrefab = questionPrefab;
-                ui.loadingUiPrefab = Engine.CreatePrefab("Loading");
-                ui.loadingUiPrefab.AddComponent<LoadingUiBehaviour>();
+                Scenes.SoundController();
+                var ui = Scenes.Ui();
                 Engine.Step();
                 return ui;
             }
@@ -228,16 +171,9 @@ namespace Passage.Tests
             /// </summary>
             public static TapToContinueUiBehavior AddTapToContinue()
             {
-                var screen = Child<TapToContinueUiBehavior>(UiManager.Instance.canvas.gameObject, "TapToContinue");
-                screen.Message = Child<Text>(screen.gameObject, "Message");
+                var screen = Scenes.Child<TapToContinueUiBehavior>(UiManager.Instance.canvas.gameObject, "TapToContinue");
+                screen.Message = Scenes.Child<Text>(screen.gameObject, "Message");
                 return screen;
-            }
-
-            private static T Child<T>(GameObject parent, string name) where T : Component
-            {
-                var child = new GameObject(name);
-                child.transform.SetParent(parent.transform, false);
-                return child.AddComponent<T>();
             }
         }
     }

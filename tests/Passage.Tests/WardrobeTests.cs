@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Passage.Assets.Scripts.Castle;
 using Passage.Assets.Scripts.Castle.PlayerCustomization;
 using Passage.Assets.Scripts.Castle.UI;
 using Passage.Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.GameManagment.Enums;
+using Passage.Assets.Scripts.PassageBoard.BoardObjects.Players;
+using Passage.Assets.Scripts.PassageBoard.BoardObjects.Players.CustomizationSprites;
 using Passage.Assets.Scripts.PlayerCustomization;
 using Passage.Assets.Scripts.UI;
 using Passage.Assets.Scripts.UI.Shop;
@@ -113,6 +116,33 @@ namespace Passage.Tests
                 .Single(e => e.ShopInventoryItemSet.Length == 1 && e.ShopInventoryItemSet[0].ItemId.Name == name);
             element.UE_OnButtonPressed();
             return element;
+        }
+
+        [Fact]
+        public void WearingABoughtCapShowsItOnThePlayerOnTheThrone()
+        {
+            // The castle's throne with its player figure, as the castle scene holds it.
+            var prefab = UnityEngine.Engine.CreatePrefab("Throne");
+            var throne = prefab.AddComponent<ThroneBehavior>();
+            throne.AttackScoreText = Scenes.Child<UnityEngine.UI.Text>(prefab, "AttackScore");
+            throne.DefenseScoreText = Scenes.Child<UnityEngine.UI.Text>(prefab, "DefenseScore");
+            throne.ThronePlayer = Scenes.Child<PlayerBoardObjectCustomLookBehavior>(prefab, "Player");
+            var hair = Scenes.Child<UnityEngine.SpriteRenderer>(throne.ThronePlayer.gameObject, "Hair");
+            throne.ThronePlayer.ModelColorizedParts = new PlayerModelColorizedParts { HairBase = new[] { hair } };
+            throne.ThronePlayer.ModelUp = new PlayerModelUp();
+            throne.ThronePlayer.ModelHorizontal = new PlayerModelHorizontal();
+            throne.ThronePlayer.ModelDown = new PlayerModelDown { HairBase = hair, Cap = Scenes.Child<UnityEngine.SpriteRenderer>(throne.ThronePlayer.gameObject, "Cap") };
+            var look = _scene.Build(throne).ThronePlayer;
+            _game.Store.GiveCoins(400, ResourceItemType.Shop, "test");
+            var wardrobe = Open();
+            Assert.Null(look.ModelDown.Cap.sprite);
+
+            Pick(wardrobe, PlayerCustomizationShopInventoryGroupType.Cap, "HeadbandRed");
+            wardrobe.Change();
+
+            Assert.NotNull(look.ModelDown.Cap.sprite);
+            Assert.Same(PlayerCustomizationSpritesDataProvider.Get(PlayerCustomizationElementType.Cap, "HeadbandRed", 3), look.ModelDown.Cap.sprite);
+            Assert.NotEqual(UnityEngine.Color.white, look.ModelColorizedParts.HairBase[0].color);
         }
     }
 }

@@ -35,12 +35,18 @@ namespace Passage.Start
 
         /// <summary>
         /// Loads the preloader and steps frames until the scene after it is loaded or maxFrames
-        /// have run. Returns the name of that scene, or null.
+        /// have run. Returns the name of that scene, or null. A scene builder already set on the
+        /// engine builds its scenes' objects too.
         /// </summary>
         public string Run(int maxFrames)
         {
             string nextScene = null;
-            Engine.SceneBuilder = BuildScene;
+            Action<string> otherScenes = Engine.SceneBuilder;
+            Engine.SceneBuilder = name =>
+            {
+                BuildScene(name);
+                otherScenes?.Invoke(name);
+            };
             SceneManager.sceneLoaded += (scene, mode) =>
             {
                 _loaderText?.Flush();

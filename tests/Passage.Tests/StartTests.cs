@@ -1,34 +1,23 @@
-using System.Collections.Generic;
 using System.IO;
 using BrainCloud;
+using Passage.Assets.Scripts.UI;
+using Passage.Assets.Scripts.UI.Base;
 using Passage.Start;
 using UnityEngine;
 using Xunit;
+using Assert = Xunit.Assert;
 
 namespace Passage.Tests
 {
     public class StartTests
     {
-        private static Host Start(out string nextScene, List<string> log, bool obsoleteVersion = false)
-        {
-            Player.NewDevice();
-            Application.logMessageReceived += (message, stackTrace, type) => log.Add(message);
-            if (obsoleteVersion)
-            {
-                BrainCloudServer.Instance.SetObsoleteGameVersion("99.0", "new-app");
-            }
-
-            var host = new Host(TextWriter.Null);
-            nextScene = host.Run(300);
-            return host;
-        }
-
         [Fact]
         public void PreloaderShowsTheSixStagesInOrderThenLoadsTheLevelMap()
         {
-            var host = Start(out string nextScene, new List<string>());
+            Player.NewDevice();
+            var host = new Host(TextWriter.Null);
 
-            Assert.Equal("LevelBoardScene", nextScene);
+            Assert.Equal("LevelBoardScene", host.Run(300));
             Assert.Equal(new[]
             {
                 "Scene PreloaderScene", "Starting 0.1", "Authenticating 0.25", "Authenticated 0.5",
@@ -37,14 +26,19 @@ namespace Passage.Tests
         }
 
         [Fact]
-        public void ObsoleteVersionStopsAfterAuthenticatingOnTheDownloadPath()
+        public void ObsoleteVersionStopsAfterAuthenticatingAndItsPopupDownloadsTheNewVersion()
         {
-            var log = new List<string>();
-            var host = Start(out string nextScene, log, obsoleteVersion: true);
+            Player.NewDevice();
+            BrainCloudServer.Instance.SetObsoleteGameVersion("99.0", "new-app");
+            // The preloader scene's UI, as its scene file would hold it.
+            Scenes.WhenLoaded("PreloaderScene", () => Scenes.Ui());
+            var host = new Host(TextWriter.Null);
 
-            Assert.Null(nextScene);
+            Assert.Null(host.Run(60));
             Assert.Equal("Authenticating 0.25", host.Lines[host.Lines.Count - 1]);
-            Assert.Contains(log, line => line.Contains("obsolete game version"));
+            var download = UiManager.Instance.GetOpenedPopup().Content.GetComponentInChildren<UiButtonBehavior>();
+            download.Button.onClick.Invoke();
+            Assert.Contains("new-app", Application.OpenedUrls);
         }
     }
 }

@@ -43,6 +43,7 @@ namespace Passage.Tests
         {
             Engine.Reset(dataFolder);
             Engine.LogWriter = null;
+            Engine.SceneBuilder = null;
             foreach (Type type in typeof(GameManager).Assembly.GetTypes())
             {
                 if (type.Name.EndsWith("EventAggregator") && !type.ContainsGenericParameters)

@@ -264,6 +264,21 @@ namespace Passage.Tests
             return attacker;
         }
 
+        /// <summary>
+        /// A defender saved her maze, another player attacked it and passed; the defender starts
+        /// again and opens the defense log on the map. Returns the attack's row.
+        /// </summary>
+        private static DefenseLogItemUiBehaviour DefenseLogRowOfAnAttack(out string attackerId)
+        {
+            string defender = NewPlayerSavesMaze("Castle Defender");
+            string attacker = AttackedAndBack(defender, out attackerId);
+            StartOn(defender, attacker);
+            var ui = BuildLevelMapUi();
+            var log = (UiDefenseLogContentBehavior)ui.ShowDefenseLogUi(Game.DefenseLog.GetAllStreams(), null);
+            Engine.Step();
+            return log.itemsPlaceholder.GetComponentInChildren<DefenseLogItemUiBehaviour>();
+        }
+
         [Fact]
         public void DefenseLogListsTheAttackOnTheMazeAndMarksItWatched()
         {
@@ -291,13 +306,7 @@ namespace Passage.Tests
         [Fact]
         public void RevengeFromTheDefenseLogAttacksTheAttackersMaze()
         {
-            string defender = NewPlayerSavesMaze("Castle Defender");
-            string attacker = AttackedAndBack(defender, out string attackerId);
-            StartOn(defender, attacker);
-            var ui = BuildLevelMapUi();
-            var log = (UiDefenseLogContentBehavior)ui.ShowDefenseLogUi(Game.DefenseLog.GetAllStreams(), null);
-            Engine.Step();
-            var row = log.itemsPlaceholder.GetComponentInChildren<DefenseLogItemUiBehaviour>();
+            var row = DefenseLogRowOfAnAttack(out string attackerId);
 
             row.Revenge();
             Engine.Step(3);
@@ -314,13 +323,7 @@ namespace Passage.Tests
         [Fact]
         public void WatchingAnEntryReplaysTheAttackOnTheOwnMaze()
         {
-            string defender = NewPlayerSavesMaze("Castle Defender");
-            string attacker = AttackedAndBack(defender, out string attackerId);
-            StartOn(defender, attacker);
-            var ui = BuildLevelMapUi();
-            var log = (UiDefenseLogContentBehavior)ui.ShowDefenseLogUi(Game.DefenseLog.GetAllStreams(), null);
-            Engine.Step();
-            var row = log.itemsPlaceholder.GetComponentInChildren<DefenseLogItemUiBehaviour>();
+            var row = DefenseLogRowOfAnAttack(out string attackerId);
 
             row.Replay();
             Engine.Step(3);

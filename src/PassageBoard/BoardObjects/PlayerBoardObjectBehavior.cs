@@ -146,8 +146,8 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
 
         /// <summary>
         /// Reacts to anything the trigger handler lets through, on first contact, on updates and
-        /// on removal (a projectile or creature leaving can kill). Dying takes priority over collecting, and the death check only runs while the
-        /// player is alive.
+        /// on removal (a projectile or creature leaving can kill). Dying takes priority over
+        /// collecting, and the death check only runs while the player is alive.
         /// </summary>
         private void _triggeredGameObjectHandler_GameObjectAddedOrUpdated(object sender, EventArgs<ITriggeredGameObject> e)
         {

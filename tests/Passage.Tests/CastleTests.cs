@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using BrainCloud;
+using GameAnalyticsSDK;
 using Passage.Assets.Scripts.Castle;
 using Passage.Assets.Scripts.Castle.UI;
 using Passage.Assets.Scripts.GameManagment;
@@ -270,6 +271,35 @@ namespace Passage.Tests
             Rename(buttons, "Camelot");
             Assert.Equal("Camelot", _game.Server.Data.PlayerName);
             Assert.Equal(0, _game.Store.GetCoinsBalance());
+        }
+
+        [Fact]
+        public void RewardedVideoSkipsHalfAnHourAndWhenThatEndsTheSleepGivesTheRewardOnce()
+        {
+            // The level map's Start asks the ad providers for ads.
+            _game.Advertisement.Startup();
+            _game.LevelPassReward.CollectReward(_game.LevelPassReward.GetPrincessReward(2), 1);
+            var chamber = OpenChambers();
+            SelectSleepingPrincess();
+            chamber.WakeUp();
+            Engine.Step();
+            DateTime wakeUpTime = _game.Princess.GetSleepingPrincesses().Single().WakeUpTime.Value;
+            Assert.True(chamber.RewardedVideoButton.gameObject.activeSelf);
+            int shown = GameAnalytics.RecordedEvents.Count(e => e == "design:rewardedvideo:princess:show");
+
+            chamber.RewardedVideoButton.onClick.Invoke();
+
+            Assert.Equal(wakeUpTime.AddMinutes(-30), _game.Princess.GetSleepingPrincesses().Single().WakeUpTime);
+            Assert.InRange(chamber.SleepWaitingTimer.ActualSeconds, 3600 - 1800 - 10, 1800);
+            Assert.Equal(shown + 1, GameAnalytics.RecordedEvents.Count(e => e == "design:rewardedvideo:princess:show"));
+
+            // Half an hour is left: the next video ends the sleep.
+            int[] before = Holdings();
+            chamber.RewardedVideoButton.onClick.Invoke();
+            Engine.Step();
+
+            Assert.Empty(_game.Princess.GetSleepingPrincesses());
+            AssertOneReward(before, 0);
         }
 
         /// <summary>Taps the castle's name, types the name and taps the button.</summary>

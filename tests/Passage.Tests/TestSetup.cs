@@ -1,4 +1,7 @@
 using System;
+using CodeStage.AntiCheat.ObscuredTypes;
+using Foundation;
+using FyberPlugin;
 using System.IO;
 using System.Reflection;
 using Passage.Assets.Scripts.Ftux.MainStory;
@@ -51,6 +54,10 @@ namespace Passage.Tests
                     ForgetHandlers(type);
                 }
             }
+            // The SDKs' static events too.
+            ForgetHandlers(typeof(FyberCallback));
+            ForgetHandlers(typeof(ObscuredPrefs));
+            ForgetHandlers(typeof(LocalizationService));
             typeof(GameManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(MainStoryProvider).GetField("_host", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(MainStoryProvider.Instance, null);
             BoardSelectedBoosterManager.Instance.Clear();

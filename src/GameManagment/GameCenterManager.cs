@@ -87,13 +87,12 @@ namespace Passage.Assets.Scripts.GameManagment
 		public void Authenticate()
 		{
 			PreloadingTraceLogger.Log("GameCenterManager.Authenticate : START");
-			// OnAuthenticated is raised with true whatever result the callback receives; only the
-			// stored field keeps the real result.
+			// OnAuthenticated is raised with the result the callback receives.
 			Social.localUser.Authenticate(o =>
 				                               {
 					                               PreloadingTraceLogger.Log("GameCenterManager.Authenticate : Social.localUser.Authenticate callback called with value " + o);
 					                               this._isAuthenticated = o;
-						                            this._eventRaiser.RaiseEvent(this.OnAuthenticated, () => new EventArgs<bool>(true));
+						                            this._eventRaiser.RaiseEvent(this.OnAuthenticated, () => new EventArgs<bool>(o));
 				                               });
 		}
 

@@ -6,7 +6,8 @@ namespace Passage.Assets.Scripts.GameManagment
 {
     /// <summary>
     /// One board object of the editor's inventory: the server's catalogue entry plus the player's
-    /// state (locked, free). Upgrade levels count from 0; Upgrades[level] is the next upgrade.
+    /// state (locked, free). Upgrade levels count from 1, a new object's level; Upgrades[level - 1] is
+    /// the next upgrade.
     /// </summary>
     public class InventoryBoardObject
     {
@@ -55,16 +56,16 @@ namespace Passage.Assets.Scripts.GameManagment
 
         public int MaxUpgradeLevel()
         {
-            return Upgrades == null ? 0 : Upgrades.Length;
+            return Upgrades == null ? 1 : Upgrades.Length + 1;
         }
 
         /// <summary>
-        /// What the upgrades up to the given level cost together.
+        /// What the upgrades that raised an object to the given level cost together.
         /// </summary>
         public int GetCurrentUpgradeCost(int level)
         {
             var cost = 0;
-            for (var i = 0; Upgrades != null && i < level && i < Upgrades.Length; i++)
+            for (var i = 0; Upgrades != null && i < level - 1 && i < Upgrades.Length; i++)
             {
                 cost += Upgrades[i].Price;
             }
@@ -73,11 +74,11 @@ namespace Passage.Assets.Scripts.GameManagment
 
         public BoardObjectInventoryUpdateItem NextUpgrade(int level)
         {
-            if (Upgrades == null || level < 0 || level >= Upgrades.Length)
+            if (Upgrades == null || level < 1 || level > Upgrades.Length)
             {
                 return null;
             }
-            return Upgrades[level];
+            return Upgrades[level - 1];
         }
     }
 }

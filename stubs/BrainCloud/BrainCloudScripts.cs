@@ -18,6 +18,9 @@ namespace BrainCloud
         /// <summary>Matchmaking rating moved by one attack, up for the winner and down for the loser.</summary>
         public const int RatingStep = 10;
 
+        /// <summary>Campaign levels in each world, as the game's level list counts them.</summary>
+        private const int LevelsInWorld = 15;
+
         private static readonly string[] StatisticNames =
         {
             "AttackScore", "DefenseScore", "MM_AttackScore", "MM_DefenseScore", "DEFENSE_LOSS", "DEFENSE_ATTEMPTS",
@@ -107,22 +110,13 @@ namespace BrainCloud
         }
 
         /// <summary>
-        /// The level's number in the campaign (1 for the first), counting only the campaign's
-        /// World_* levels (not the tutorial's FakeOnline_* ones) in the order of the numbers in
-        /// their ids ("World_1_Level_2" after "World_1_Level_1"); 0 when unknown.
+        /// The level's number in the campaign, read from its id as the game's level list numbers it:
+        /// "World_{w}_Level_{n}" is level n (n counts across the worlds); 0 for any other id.
         /// </summary>
-        private int CampaignNumber(string levelId)
+        private static int CampaignNumber(string levelId)
         {
-            if (string.IsNullOrEmpty(levelId)) return 0;
-            List<string> ids = OfflineLevels().Select(l => Str(l as JsonObject, "LevelId")).Where(id => id != null && id.StartsWith("World_", StringComparison.Ordinal))
-                .OrderBy(id => NaturalKey(id), StringComparer.Ordinal).ToList();
-            return ids.IndexOf(levelId) + 1;
-        }
-
-        /// <summary>Pads every run of digits so that ordinal order is numeric order.</summary>
-        private static string NaturalKey(string id)
-        {
-            return System.Text.RegularExpressions.Regex.Replace(id, @"\d+", m => m.Value.PadLeft(10, '0'));
+            System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(levelId ?? "", @"World_(\d+)_Level_(\d+)");
+            return match.Success ? int.Parse(match.Groups[2].Value) : 0;
         }
 
         private JsonNode SaveOfflineLevel(JsonObject profile, JsonObject request)
@@ -144,7 +138,7 @@ namespace BrainCloud
 
         private JsonNode CompleteOfflineLevel(JsonObject profile, JsonObject request)
         {
-            ApplyPlayer(profile, Obj(request, "player"), true);
+            ApplyPlayer(profile, Obj(request, "player"), true, Obj(request, "statistics"));
             string levelId = Str(request, "levelId");
             int score = Int(request, "score");
             JsonObject statistics = profile["statistics"].AsObject();
@@ -260,7 +254,7 @@ namespace BrainCloud
 
         private JsonNode CompleteOnlineLevel(JsonObject profile, JsonObject request)
         {
-            ApplyPlayer(profile, Obj(request, "player"), true);
+            ApplyPlayer(profile, Obj(request, "player"), true, Obj(request, "statistics"));
             JsonObject stream = OwnOpenStream(profile, Str(request, "playbackStreamId"));
             JsonObject summary = Summary(profile, Obj(request, "statistics"), stream);
             stream["state"] = "Won";
@@ -337,7 +331,7 @@ namespace BrainCloud
         /// </summary>
         private JsonNode CompleteFakeOnlineLevel(JsonObject profile, JsonObject request)
         {
-            ApplyPlayer(profile, Obj(request, "player"), false);
+            ApplyPlayer(profile, Obj(request, "player"), false, Obj(request, "statistics"));
             int score = Int(Obj(request, "statistics"), "score");
             JsonObject statistics = profile["statistics"].AsObject();
             Add(statistics, "ATTACK_ATTEMPTS", Math.Max(1, Int(request, "numberOfAttempts")));
@@ -495,8 +489,9 @@ namespace BrainCloud
         }
 
         /// <summary>
-        /// The player's last sent summary, with her server balances and level filled in; a player
-        /// who never sent one has the first-level vault and doors of the castle catalogue.
+        /// The player's last sent summary, with her server balances, experience level and campaign
+        /// level filled in; a player who never sent one has the first-level vault and doors of the
+        /// castle catalogue.
         /// </summary>
         private JsonObject PlayerSummary(JsonObject profile)
         {
@@ -509,6 +504,11 @@ namespace BrainCloud
             summary["experiencePoints"] = Long(profile, "experiencePoints");
             summary["coins"] = Int(profile, "coins");
             summary["gems"] = Int(profile, "gems");
+            int currentLevel = Int(profile["statistics"].AsObject(), "CURRENT_OFFLINE_LEVEL");
+            if (currentLevel > 0)
+            {
+                summary["currentOfflineLevel"] = string.Format("World_{0}_Level_{1}", (currentLevel - 1) / LevelsInWorld + 1, currentLevel);
+            }
             return summary;
         }
 
@@ -779,13 +779,21 @@ namespace BrainCloud
         /// Keeps the player's summary. With applyEconomy, adds the balance differences the game
         /// counted since its last sync (the game takes the answer's economy summary as the new sync point).
         /// </summary>
-        private static void ApplyPlayer(JsonObject profile, JsonObject player, bool applyEconomy)
+        /// <summary>
+        /// Keeps the player's summary as sent; a level's result sends the outfit in the level
+        /// statistics instead of the summary, and the summary keeps it from there.
+        /// </summary>
+        private static void ApplyPlayer(JsonObject profile, JsonObject player, bool applyEconomy, JsonObject levelStatistics = null)
         {
             if (player == null) return;
             JsonObject summary = Obj(player, "playerSummary");
             if (summary != null)
             {
                 profile["summary"] = Copy(summary);
+                if (Get(summary, "customization") == null && Get(levelStatistics, "customization") != null)
+                {
+                    profile["summary"]["customization"] = Copy(Get(levelStatistics, "customization"));
+                }
                 profile["experienceLevel"] = Int(summary, "experienceLevel");
             }
             JsonObject economy = Obj(player, "economy");

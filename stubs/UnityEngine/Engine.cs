@@ -194,6 +194,21 @@ namespace UnityEngine
             Broadcast("OnApplicationFocus", focused);
         }
 
+        /// <summary>
+        /// The physics' part, done by the host or a test: other's collider enters the trigger of
+        /// go, whose active scripts get OnTriggerEnter2D(other).
+        /// </summary>
+        public static void SendTriggerEnter2D(GameObject go, Collider2D other)
+        {
+            foreach (Component c in go.Components.ToArray())
+            {
+                var mb = c as MonoBehaviour;
+                if (mb == null || !mb.IsOn) continue;
+                MethodInfo m = FindMethod(mb.GetType(), "OnTriggerEnter2D", typeof(Collider2D));
+                if (m != null) Call(mb, () => m.Invoke(mb, new object[] { other }));
+            }
+        }
+
         private static void Broadcast(string methodName, bool value)
         {
             foreach (MonoBehaviour b in Behaviours.ToArray())

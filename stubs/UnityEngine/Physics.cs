@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (2D physics): colliders and bodies are plain state; there is no
-// simulation, so nothing collides, no trigger message is sent and queries find nothing.
+// simulation, so nothing collides, queries find nothing, and a trigger message is sent only when the
+// host or a test calls Engine.SendTriggerEnter2D.
 // Not Unity's code.
 using System;
 

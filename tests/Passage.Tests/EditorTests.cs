@@ -5,6 +5,7 @@ using Passage.Assets.Scripts;
 using Passage.Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.PassageBoard;
 using Passage.Assets.Scripts.PassageBoard.BoardEditor;
+using Passage.Assets.Scripts.PassageBoard.BoardEditor.ObjectEditors;
 using Passage.Assets.Scripts.PassageBoard.BoardEditor.UI;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects;
 using Passage.Assets.Scripts.PassageBoard.LevelManagement.Model;
@@ -128,24 +129,71 @@ namespace Passage.Tests
             Assert.Single(Game.Level.GetOfflineEditLevel(CommonConstant.PlayerLevel).Level.LevelDefinition.KeyLevelObjects);
         }
 
+        /// <summary>The player taps the selected object's sell button and confirms.</summary>
+        private static void Sell(IBoardObject boardObject)
+        {
+            Editor.EnableEditMode(boardObject);
+            Editor.boardObjectInEditModePanelBehavior.RemoveObject();
+            UiManager.Instance.GetOpenedPopup().Content.GetComponentInChildren<UiButtonBehavior>().Button.onClick.Invoke();
+            Engine.Step();
+        }
+
         [Fact]
         public void SellingAnObjectGivesItsPriceBackAndTakesItOffTheBoard()
         {
             var errors = OpenEditor(coins: 1000);
             var objects = BoardEditorInfo.Instance.ObjectsCount;
-            TapCatalogueItem("key");
+            TapCatalogueItem("spikes");
             Deselect();
-            var key = BoardObjects(BoardObjectTypeId.Key).Single();
 
-            Editor.EnableEditMode(key);
-            Editor.boardObjectInEditModePanelBehavior.RemoveObject();
-            UiManager.Instance.GetOpenedPopup().Content.GetComponentInChildren<UiButtonBehavior>().Button.onClick.Invoke();
-            Engine.Step();
+            // Spikes are upgradable; a fresh one had no upgrade, so only its price comes back.
+            Sell(BoardObjects(BoardObjectTypeId.Spikes).Single());
 
             Assert.True(errors.Count == 0, string.Join("\n", errors));
-            Assert.Empty(BoardObjects(BoardObjectTypeId.Key));
+            Assert.Empty(BoardObjects(BoardObjectTypeId.Spikes));
             Assert.Equal(objects, BoardEditorInfo.Instance.ObjectsCount);
             Assert.Equal(1000, Game.Store.GetCoinsBalance());
+        }
+
+        [Fact]
+        public void ANewObjectIsOfferedTheCataloguesFirstUpgradeAndSellsWithTheUpgradeItHad()
+        {
+            var errors = OpenEditor(coins: 1000);
+            TapCatalogueItem("spikes");
+            Deselect();
+            var spikes = BoardObjects(BoardObjectTypeId.Spikes).Single();
+
+            Editor.EnableEditMode(spikes);
+            Editor.boardObjectInEditModePanelBehavior.UpgradeObject();
+            var offer = (UiUpgradeObjectContentBehaviour)UiManager.Instance.GetOpenedPopup().Content;
+            var price = offer.Coins.text;
+            var time = offer.Time.text;
+            offer.GetComponentInChildren<UiButtonBehavior>().Button.onClick.Invoke();
+            var coinsAfterUpgrade = Game.Store.GetCoinsBalance();
+            Deselect();
+            // The upgrade under way counts as paid: 100 for the spikes and 200 for the upgrade.
+            Sell(spikes);
+
+            // The catalogue's tiers for spikes: 200 coins and 10 minutes, then 400 coins and an hour.
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal("200", price);
+            Assert.Equal("00:10:00", time);
+            Assert.Equal(700, coinsAfterUpgrade);
+            Assert.Equal(1000, Game.Store.GetCoinsBalance());
+        }
+
+        [Fact]
+        public void FloorIsPaintedBesideTheNewMazeUpToTheCastlesBoardSize()
+        {
+            var errors = OpenEditor();
+            var fields = BoardEditorInfo.Instance.FieldsCount;
+
+            var painted = Editor.CreateField(new Int32Vector2(2, 0));
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.True(painted);
+            Assert.Equal(fields + 1, BoardEditorInfo.Instance.FieldsCount);
+            Assert.True(Game.Attribute.GetMaxFieldCapacity() >= 12);
         }
 
         [Fact]
@@ -371,6 +419,8 @@ namespace Passage.Tests
             private static UiManager BuildUi()
             {
                 var ui = Scenes.Ui(loadingScreenInScene: true);
+            ui.UiUpgradeObjectContentPrefab = Prefabs.Make<UiUpgradeObjectContentBehaviour>("UpgradeObject").gameObject;
+            ui.spikesEditorConfigUIPrefab = Prefabs.Make<SpikesBoardObjectEditorBehavior>("SpikesConfig").gameObject;
 
                 // The menu is a prefab that the editor instantiates once the board is built.
                 var menuPrefab = Engine.CreatePrefab("EditorMenu");

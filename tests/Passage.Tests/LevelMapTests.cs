@@ -323,6 +323,33 @@ namespace Passage.Tests
         }
 
         /// <summary>
+        /// Once level 4 is passed, the map shows an interstitial on coming back from the third play
+        /// of a level since the last one, the server's gap, and not before.
+        /// </summary>
+        [Fact]
+        public void AnInterstitialShowsOnTheMapAfterTheServersGapOfPlays()
+        {
+            StartOnTheMap();
+            Complete(4, 3, 100);
+            int interstitials = 0;
+            Game.Advertisement.OnInterstitialFinished += (sender, e) => interstitials++;
+            Scenes.WhenLoaded(NavigationManager.LevelBoardSceneName, LevelBoardScene.Build);
+
+            var shownAfterPlay = new List<int>();
+            for (int play = 1; play <= 3; play++)
+            {
+                Game.Navigation.LoadExecutor();
+                Engine.Step();
+                Game.Navigation.LoadLevelBoard();
+                Engine.Step(10);
+                shownAfterPlay.Add(interstitials);
+            }
+
+            Assert.Empty(_errors);
+            Assert.Equal(new[] { 0, 0, 1 }, shownAfterPlay);
+        }
+
+        /// <summary>
         /// The level map scene's objects: the map camera, the UI manager with the prefabs of the
         /// popups these jobs open (Prefabs.Make), the map with its castle prefabs, and the board's
         /// pop-up chain.

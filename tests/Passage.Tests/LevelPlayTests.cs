@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Passage.Assets.Scripts;
 using Passage.Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.GameManagment.Enums;
@@ -36,16 +37,27 @@ namespace Passage.Tests
         }
 
         /// <summary>
-        /// A new player starts the game and taps play on a level of the map: the loader stores the
-        /// level and loads the executor scene, whose objects are built here as the scene file
-        /// would hold them (the board's prefabs that are written allow layouts of fields only).
-        /// Returns once the board is built and ticking.
+        /// A new player starts the game and plays a level (Play). Returns the errors logged from
+        /// the start of the level.
         /// </summary>
         private static List<string> PlayLevel(string levelId, LevelDefinitionV1 layout, int authorScore = 100, int coinsValue = 0,
             List<LevelPlayerActionHistoryInfo> recordedRun = null, bool ghostBooster = false)
         {
             Player.StartGame();
             var errors = Scenes.LogErrors();
+            Play(levelId, layout, authorScore, coinsValue, recordedRun, ghostBooster);
+            return errors;
+        }
+
+        /// <summary>
+        /// The player taps play on a level of the map: the loader stores the level and loads the
+        /// executor scene, whose objects are built here as the scene file would hold them (the
+        /// board's prefabs that are written allow layouts of fields and spikes only). Returns once
+        /// the board is built and ticking.
+        /// </summary>
+        internal static void Play(string levelId, LevelDefinitionV1 layout, int authorScore = 100, int coinsValue = 0,
+            List<LevelPlayerActionHistoryInfo> recordedRun = null, bool ghostBooster = false)
+        {
             // The level as the game keeps its offline levels; recordedRun is the author's run.
             var complex = new LevelComplexInfo { LevelId = levelId };
             complex.Level.LevelDefinitionVersion = LevelDefinitionVersion.V1;
@@ -70,14 +82,13 @@ namespace Passage.Tests
 
             LevelLoader.Instance.PlayOfflineLevel(null, levelId);
             Engine.Step(3);
-            return errors;
         }
 
         /// <summary>
         /// A board of the given cells (x, y) with the player at start (the player always starts
         /// facing down).
         /// </summary>
-        private static LevelDefinitionV1 Layout(Int32Vector2 start, params Int32Vector2[] cells)
+        internal static LevelDefinitionV1 Layout(Int32Vector2 start, params Int32Vector2[] cells)
         {
             var fields = new List<FieldLevelObject>();
             foreach (var cell in cells) fields.Add(new FieldLevelObject { Position = cell });
@@ -88,7 +99,31 @@ namespace Passage.Tests
             };
         }
 
-        private static Int32Vector2 Cell(int x, int y)
+        /// <summary>
+        /// The layout with spikes that are out from the start for two seconds of every seven.
+        /// </summary>
+        private static LevelDefinitionV1 LayoutWithSpikesAt(Int32Vector2 spikes, Int32Vector2 start, params Int32Vector2[] cells)
+        {
+            var layout = Layout(start, cells);
+            layout.SpikesLevelObjects = new[]
+            {
+                new SpikesLevelObject { Position = spikes, ActiveTimeInSeconds = 2, InActiveTimeInSeconds = 5, Level = 1 }
+            };
+            return layout;
+        }
+
+        /// <summary>
+        /// The player walks right onto the spikes, and the engine's physics reports their collider
+        /// in the player's trigger.
+        /// </summary>
+        private static void WalkOntoTheSpikes()
+        {
+            WalkOneCell(Vector2.right);
+            var spikes = UnityEngine.Object.FindObjectOfType<SpikesBoardObjectBehavior>();
+            Engine.SendTriggerEnter2D(PlayerBoardObjectBehavior.Current.gameObject, spikes.GetComponent<Collider2D>());
+        }
+
+        internal static Int32Vector2 Cell(int x, int y)
         {
             return new Int32Vector2(x, y);
         }
@@ -169,6 +204,36 @@ namespace Passage.Tests
             Assert.True(summary.NextButton.activeSelf);
         }
 
+        /// <summary>
+        /// Ann signs in with Facebook and passes level 5; on Bob's device, once he signs in too,
+        /// his friend Ann stands on level 6 of the map, whatever level her own summary names.
+        /// </summary>
+        [Fact]
+        public void AFriendStandsOnTheLevelAfterTheLastSheReportedPassed()
+        {
+            var errors = PlayLevel(Level5, Layout(Cell(0, 0), Cell(0, 0), Cell(1, 0)), authorScore: 1500);
+            LogInToFacebook("1001", "Ann");
+            WalkOneCell(Vector2.right);
+            BoardStateEventAggregator.Instance.RaisePlayerSucceededToPass();
+            Engine.Step(40);
+            var annsDevice = Application.persistentDataPath;
+
+            Player.NewDevice();
+            Player.UseServerOf(annsDevice);
+            Player.RunStart();
+            LogInToFacebook("1002", "Bob");
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal("World_1_Level_6", Game.Friend.GetFriends().Single().SummaryFriendData.CurrentOfflineLevel);
+        }
+
+        /// <summary>The level leaderboard's login button, the Facebook login succeeding.</summary>
+        private static void LogInToFacebook(string facebookId, string name)
+        {
+            Facebook.Unity.FB.SetNextLoginSucceeds(facebookId, name, name + "@example.com");
+            new GameObject("Leaderboard").AddComponent<LeaderboardUiBehaviour>().LoginToFacebook();
+        }
+
         [Fact]
         public void PassingALevelWithAPrincessOpensTheRewardDoorsAndThePickedRewardIsGiven()
         {
@@ -199,15 +264,13 @@ namespace Passage.Tests
         }
 
         [Fact]
-        public void DyingFailsTheLevelAndCostsOneLife()
+        public void DyingOnATrapFailsTheLevelAndCostsOneLife()
         {
-            var errors = PlayLevel(Level5, Layout(Cell(0, 0), Cell(0, 0), Cell(1, 0)));
+            var errors = PlayLevel(Level5, LayoutWithSpikesAt(Cell(1, 0), Cell(0, 0), Cell(1, 0)));
             var lives = Game.Store.GetLivesBalance();
 
-            // What the player's dead state does when a trap, enemy or projectile kills it.
-            BoardHealthInfo.Instance.TakeHealth(1);
-            BoardStateEventAggregator.Instance.RaisePlayerFailedToPass(false);
-            Engine.Step(3);
+            WalkOntoTheSpikes();
+            Engine.Step(50);
 
             var level = Game.Level.GetLevel(Level5);
             Assert.True(errors.Count == 0, string.Join("\n", errors));
@@ -216,16 +279,15 @@ namespace Passage.Tests
             Assert.False(level.IsRunning);
             Assert.False(level.IsCompleted);
             Assert.Equal(BoardObjectActivityMode.Inactive, BoardOperationInfo.Instance.BoardObjectsActivityMode);
+            Assert.IsType<UiLevelFailedContentBehavior>(UiManager.Instance.GetOpenedPopup().Content);
         }
 
         [Fact]
         public void TryingAgainAfterDyingRestartsTheBoardWithoutASecondLife()
         {
-            var errors = PlayLevel(Level5, Layout(Cell(0, 0), Cell(0, 0), Cell(1, 0), Cell(2, 0)));
+            var errors = PlayLevel(Level5, LayoutWithSpikesAt(Cell(1, 0), Cell(0, 0), Cell(1, 0), Cell(2, 0)));
             var lives = Game.Store.GetLivesBalance();
-            WalkOneCell(Vector2.right);
-            BoardHealthInfo.Instance.TakeHealth(1);
-            BoardStateEventAggregator.Instance.RaisePlayerFailedToPass(false);
+            WalkOntoTheSpikes();
             Engine.Step(50);
 
             var failedPopup = UnityEngine.Object.FindObjectOfType<UiLevelFailedContentBehavior>();
@@ -334,7 +396,7 @@ namespace Passage.Tests
         /// A short drag on the screen in the direction, the finger lifted at once: the player
         /// walks one cell.
         /// </summary>
-        private static void WalkOneCell(Vector2 direction)
+        internal static void WalkOneCell(Vector2 direction)
         {
             var position = new Vector2(500, 500);
             TouchKit.touchBegan(0, position);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using BrainCloud;
 using Passage.Assets.Scripts;
@@ -16,7 +15,6 @@ using Passage.Assets.Scripts.PassageBoard.LevelManagement.Model;
 using Passage.Assets.Scripts.UI;
 using Passage.Assets.Scripts.UI.Base;
 using Passage.Assets.Scripts.UI.LevelCompleted;
-using Passage.Start;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -51,37 +49,14 @@ namespace Passage.Tests
         /// </summary>
         private static void StartOn(string folder, string serverFolder = null)
         {
-            Engine.Reset(folder);
-            Engine.LogWriter = null;
-            typeof(GameManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            // A new process has no story host, loader or level slot of an earlier one.
-            typeof(MainStoryProvider).GetField("_host", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(MainStoryProvider.Instance, null);
+            Player.Boot(folder);
             if (serverFolder != null && serverFolder != folder)
             {
-                Directory.CreateDirectory(folder);
-                File.Copy(Path.Combine(serverFolder, BrainCloudServer.StateFileName), Path.Combine(folder, BrainCloudServer.StateFileName), true);
+                Player.UseServerOf(serverFolder);
             }
             _errors = Scenes.LogErrors();
-
-            Assert.Equal("LevelBoardScene", new Host(TextWriter.Null).Run(300));
-
-            typeof(LevelLoader).GetField("_gameManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(LevelLoader.Instance, GameManager.Instance);
-            ClearEvents(LevelLoader.Instance);
-            LevelLoader.Instance.CurrentLevelInfo = null;
-            ClearEvents(BoardStateEventAggregator.Instance);
-            foreach (var field in typeof(PlayerControlEventAggregator).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-            {
-                if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
-            }
+            Player.RunStart();
             Scenes.WhenLoaded(NavigationManager.ExecutorSceneName, Scenes.ExecutorScene);
-        }
-
-        private static void ClearEvents(object target)
-        {
-            foreach (var field in target.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
-            {
-                if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(target, null);
-            }
         }
 
         /// <summary>

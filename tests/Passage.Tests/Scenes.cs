@@ -165,14 +165,17 @@ namespace Passage.Tests
         }
 
         /// <summary>
-        /// The board: pool feed, floor, walls, the spawner with the prefabs of the player, start
-        /// point, exit and key, and the builder. The other board objects' prefabs are not written,
-        /// so layouts hold no other objects.
+        /// The board: pool feed with the debris, floor, walls, the spawner with the prefabs of the
+        /// player, start point, exit, key and spikes, and the builder. The other board objects'
+        /// prefabs are not written, so layouts hold no other objects.
         /// </summary>
         public static BoardBuilderBehavior Board()
         {
             var board = new GameObject("Board");
-            board.AddComponent<PoolFeedBehavior>();
+            var objectDebris = Engine.CreatePrefab("Debris");
+            objectDebris.AddComponent<SpriteRenderer>();
+            objectDebris.AddComponent<DebrisBehavior>();
+            board.AddComponent<PoolFeedBehavior>().DebrisPrefab = objectDebris;
             board.AddComponent<FloorBuilderBehavior>().FloorMaterial = NewMaterial();
             var walls = board.AddComponent<WallBuilderBehavior>();
             walls.WallMaterial = NewMaterial();
@@ -196,6 +199,12 @@ namespace Passage.Tests
             spawner.keyPrefab.AddComponent<BoxCollider2D>();
             spawner.keyPrefab.AddComponent<SpriteRenderer>().sprite = NewSprite();
             spawner.keyPrefab.AddComponent<KeyBoardObjectBehavior>();
+            spawner.spikesPrefab = Engine.CreatePrefab("Spikes");
+            spawner.spikesPrefab.AddComponent<Animator>();
+            spawner.spikesPrefab.AddComponent<SpriteRenderer>().sprite = NewSprite();
+            spawner.spikesPrefab.AddComponent<BoxCollider2D>();
+            spawner.spikesPrefab.AddComponent<SpikesBoardObjectAudioBehavior>().AudioSource = spawner.spikesPrefab.AddComponent<AudioSource>();
+            spawner.spikesPrefab.AddComponent<SpikesBoardObjectBehavior>();
             return board.AddComponent<BoardBuilderBehavior>();
         }
 
@@ -313,18 +322,7 @@ namespace Passage.Tests
             summary.RestartButton.AddComponent<RectTransform>();
             summary.NextButton = Child(screen, "Next", false);
             summary.NextButton.AddComponent<RectTransform>();
-            var leaderboard = Engine.CreatePrefab("Leaderboard");
-            leaderboard.AddComponent<Image>();
-            var board = leaderboard.AddComponent<LeaderboardUiBehaviour>();
-            board.placePanel = Child(leaderboard, "Places");
-            board.emptyPanel = Child(leaderboard, "Empty");
-            board.loginPanel = Child(leaderboard, "Login");
-            board.loginRewardPanel = Child(leaderboard, "LoginReward");
-            board.Band = Child(leaderboard, "Band");
-            board.Button1 = Child<RectTransform>(leaderboard, "Button1");
-            board.Button2 = Child<RectTransform>(leaderboard, "Button2");
-            board.Button3 = Child<RectTransform>(leaderboard, "Button3");
-            summary.leaderboardUiPrefab = board;
+            summary.leaderboardUiPrefab = Prefabs.Make<LeaderboardUiBehaviour>("Leaderboard");
             return screen;
         }
 
@@ -360,6 +358,7 @@ namespace Passage.Tests
             { "TabPrefab", typeof(UiPopupTabBehavior) },
             { "TabWithIconPrefab", typeof(UiPopupTabWithIconBehavior) },
             { "LeaderboardItemPrefab", typeof(UiLeaderboardItemBehaviour) },
+            { "ObjectIconPrefab", typeof(UiObjectUpgradeIconBehaviour) },
         };
 
         public static T Make<T>(string name, Func<FieldInfo, object> given = null) where T : Component

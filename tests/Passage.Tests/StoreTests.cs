@@ -32,22 +32,22 @@ namespace Passage.Tests
 
             Game.Store.ExchangeGemsToCoins(25);
 
-            // The server's ratio is 5 gems a coin: 25 coins cost 125 gems, and the popups' coin
-            // price of 125 gems is the same 25 coins.
-            Assert.Equal(75, Game.Store.GetGemsBalance());
+            // The server's ratio is 0.1 gem a coin, rounded up in the player's disfavour: 25 coins
+            // cost 3 gems, and the popups' coin price of 3 gems is 30 coins.
+            Assert.Equal(197, Game.Store.GetGemsBalance());
             Assert.Equal(25, Game.Store.GetCoinsBalance());
-            Assert.Equal(25, Game.Store.GetCoinsFromGems(125));
+            Assert.Equal(30, Game.Store.GetCoinsFromGems(3));
         }
 
         [Fact]
         public void ExchangeWithTooFewGemsIsRefusedAndChangesNeitherBalance()
         {
             Player.StartGame();
-            Game.Store.GiveGems(124, ResourceItemType.Shop, "test");
+            Game.Store.GiveGems(2, ResourceItemType.Shop, "test");
 
             Assert.Throws<InvalidOperationException>(() => Game.Store.ExchangeGemsToCoins(25));
 
-            Assert.Equal(124, Game.Store.GetGemsBalance());
+            Assert.Equal(2, Game.Store.GetGemsBalance());
             Assert.Equal(0, Game.Store.GetCoinsBalance());
         }
 

@@ -69,6 +69,17 @@ namespace Passage.Tests
         }
 
         /// <summary>
+        /// The device's server stand-in starts from the state kept on the device whose data folder
+        /// is given: all devices of a test talk to one server.
+        /// </summary>
+        public static void UseServerOf(string serverFolder)
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.Copy(Path.Combine(serverFolder, BrainCloud.BrainCloudServer.StateFileName),
+                Path.Combine(Application.persistentDataPath, BrainCloud.BrainCloudServer.StateFileName), true);
+        }
+
+        /// <summary>
         /// A new player starts the game on a new device: the start runs the preloader until the
         /// level map's scene is loaded.
         /// </summary>

@@ -23,11 +23,6 @@ namespace Passage.Assets.Scripts.LevelBoard.CameraWork
 
         public static LevelMapCameraBehavior Current { get; private set; }
 
-        public float TargetX
-        {
-            get { return _targetX; }
-        }
-
         private void Awake()
         {
             Current = this;

@@ -18,16 +18,6 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor
         private BoardObjectEditorMode _mode;
         private bool _running;
 
-        public IList<Int32Vector2> Positions
-        {
-            get { return _positions; }
-        }
-
-        public bool IsRunning
-        {
-            get { return _running; }
-        }
-
         public void Generate(List<Int32Vector2> positions, BoardObjectEditorMode mode)
         {
             Stop();

@@ -926,9 +926,9 @@ namespace Passage.Assets.Scripts.UI.Hud
             {
                 Texture2D texture = www.texture;
                 SetProfileImageTexture(texture);
-                // Caching comes after the sprite is set. A URL already in the cache here makes
-                // Dictionary.Add throw.
-                GameManager.ProfileTextures.Add(url, texture);
+                // Two loads may fetch the same URL at once, so the cache entry is overwritten
+                // rather than added.
+                GameManager.ProfileTextures[url] = texture;
             }
         }
         #endregion

@@ -33,13 +33,14 @@ namespace Passage.Assets.Scripts.Ftux.Executor.Level18
 
             this.Story = new Story();
 
-            // Item order matters: intro, throw hint, hide hint, then teach turning.
+            // Item order matters: intro, throw hint, hide hint, teach turning, then hide the turn hint.
             this.Story.StoryItems.Add(item: new YouStuck().WithContext(context: this._storyContext));
 
             this.Story.StoryItems.Add(item: new TeachShurikenThrow().WithContext(context: this._storyContext));
             this.Story.StoryItems.Add(item: new StopTeachShurikenThrow().WithContext(context: this._storyContext));
 
             this.Story.StoryItems.Add(item: new TeachTurn().WithContext(context: this._storyContext));
+            this.Story.StoryItems.Add(item: new StopTeachTurn().WithContext(context: this._storyContext));
 
             BoardStateEventAggregator.Instance.PlayerSteppedOnField += this.BoardStateEventAggregator_PlayerSteppedOnField;
             BoardStateEventAggregator.Instance.PlayerShoot += this.BoardStateEventAggregator_PlayerShoot;
@@ -190,8 +191,7 @@ namespace Passage.Assets.Scripts.Ftux.Executor.Level18
         }
 
         /// <summary>
-        /// Not added to the story in Awake, so it never runs and the turn hint is not hidden by a
-        /// throw.
+        /// Hides the turn hint once the second shuriken is thrown.
         /// </summary>
         private class StopTeachTurn : Level18FtuxStoryItem
         {

@@ -98,8 +98,7 @@ namespace Passage.Assets.Scripts.PassageBoard.LevelManagement.Model
 	}
 
 	/// <summary>
-	/// FieldSurfaceType is not part of equality; two fields differing only in surface compare by
-	/// the base rules alone.
+	/// FieldSurfaceType is part of equality; two fields differing only in surface are not equal.
 	/// </summary>
 	[Serializable]
 	public class FieldLevelObject : LevelObject

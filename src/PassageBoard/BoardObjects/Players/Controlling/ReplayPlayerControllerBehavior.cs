@@ -20,14 +20,6 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Players.Controlling
         private bool _started;
         private bool _ended;
 
-        /// <summary>
-        /// True once every recorded action has been requested and the run's time has passed.
-        /// </summary>
-        public bool IsFinished
-        {
-            get { return _ended; }
-        }
-
         public void Initialize(List<LevelPlayerActionHistoryInfo> playerActionHistory, float time)
         {
             // OrderBy is stable, so actions of one update keep their recorded order.

@@ -213,9 +213,7 @@ namespace Passage.Tests
         {
             var errors = PlayLevel(Level5, Layout(Cell(0, 0), Cell(0, 0), Cell(1, 0)), authorScore: 1500);
             LogInToFacebook("1001", "Ann");
-            WalkOneCell(Vector2.right);
-            BoardStateEventAggregator.Instance.RaisePlayerSucceededToPass();
-            Engine.Step(40);
+            CollectCoinsAndPass(0);
             var annsDevice = Application.persistentDataPath;
 
             Player.NewDevice();
@@ -380,7 +378,7 @@ namespace Passage.Tests
         /// Walks a cell, picks up coins as the player reports them, leaves through the exit and
         /// waits for the summary.
         /// </summary>
-        private static void CollectCoinsAndPass(int coinsCount)
+        internal static void CollectCoinsAndPass(int coinsCount)
         {
             WalkOneCell(Vector2.right);
             for (int i = 0; i < coinsCount; i++)
@@ -396,7 +394,7 @@ namespace Passage.Tests
         /// A short drag on the screen in the direction, the finger lifted at once: the player
         /// walks one cell.
         /// </summary>
-        internal static void WalkOneCell(Vector2 direction)
+        private static void WalkOneCell(Vector2 direction)
         {
             var position = new Vector2(500, 500);
             TouchKit.touchBegan(0, position);

@@ -7,7 +7,6 @@ using Passage.Assets.Scripts.Castle.PlayerCustomization;
 using Passage.Assets.Scripts.Castle.UI;
 using Passage.Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.GameManagment.Enums;
-using Passage.Assets.Scripts.PassageBoard;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects.Players;
 using Passage.Assets.Scripts.PassageBoard.BoardObjects.Players.CustomizationSprites;
 using Passage.Assets.Scripts.PlayerCustomization;
@@ -105,9 +104,7 @@ namespace Passage.Tests
             // A passed level reports the outfit with the level's result; the server keeps it in the
             // summary that other players see.
             LevelPlayTests.Play("World_1_Level_5", LevelPlayTests.Layout(LevelPlayTests.Cell(0, 0), LevelPlayTests.Cell(0, 0), LevelPlayTests.Cell(1, 0)));
-            LevelPlayTests.WalkOneCell(UnityEngine.Vector2.right);
-            BoardStateEventAggregator.Instance.RaisePlayerSucceededToPass();
-            UnityEngine.Engine.Step(40);
+            LevelPlayTests.CollectCoinsAndPass(0);
             var summary = JsonNode.Parse(BrainCloud.BrainCloudServer.Instance.GetProfileJson(_game.Server.Data.ProfileId))["summary"];
             Assert.Contains("{\"type\":\"Cap\",\"name\":\"HeadbandRed\"}", summary["customization"].ToJsonString());
         }

@@ -79,6 +79,7 @@ namespace Assets.Scripts.UI.Base
                     // With a 0.02 s fixed step, a distance of 500 and a time of 1 s, each step is
                     // 10, so about 50 ticks.
                     _coinsPerFrame = (int)Math.Max(Math.Round(Time.fixedDeltaTime * difference / incrementTime, 0), 1);
+                    _actualValue = _actualValue.GetValueOrDefault();
                     InvokeRepeating("Increment", 0.0f, Time.fixedDeltaTime);
                 }
                 else

@@ -37,6 +37,7 @@ namespace Assets.Scripts.UI.Base
         {
             _state = !_state;
             SetSprite();
+            RaiseEvent();
         }
 
         private void SetSprite()

@@ -198,7 +198,7 @@ namespace Passage.Assets.Scripts.Castle.UI
         /// <summary>
         /// Writes every slot into the preview before selecting, so FindWardrobeElementToSelect sees
         /// the full customization and set elements can match. A slot whose group has no matching
-        /// element passes null to SelectWardrobeElement.
+        /// element selects nothing.
         /// </summary>
         private void LoadCustomization(IDictionary<PlayerCustomizationElementType, string> customization)
         {
@@ -208,7 +208,7 @@ namespace Passage.Assets.Scripts.Castle.UI
                 var type = PlayerCustomizationShopInventoryFactory.CustomizationElementTypeToShopInventoryGroupType(item.Key);
                 var elements = _wardrobeGroups[type].WardrobeElements;
                 var element = FindWardrobeElementToSelect(elements, customization);
-                SelectWardrobeElement(element);
+                if (element != null) SelectWardrobeElement(element);
             }
         }
 

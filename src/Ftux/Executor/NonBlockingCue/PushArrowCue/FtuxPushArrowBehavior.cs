@@ -85,10 +85,10 @@ namespace Passage.Assets.Scripts.Ftux.Executor.NonBlockingCue.PushArrowCue
 					float x0 = checkpoint0.x;
 					float x1 = checkpoint1.x;
 					float sign = Mathf.Sign(x1 - x0);
-					// The epsilon test stops before the end point, which is added as the next
+					// The half-field test stops before the end point, which is added as the next
 					// span's start or by the final Add.
 					for (float x = x0 + 1.28f * sign;
-					     (x1 - x) * sign > Mathf.Epsilon;
+					     (x1 - x) * sign > BW.BoardObjectWorldSizeDiv2;
 					     x += 1.28f * sign)
 						result.Add(new Vector2(x, checkpoint0.y));
 				}
@@ -98,7 +98,7 @@ namespace Passage.Assets.Scripts.Ftux.Executor.NonBlockingCue.PushArrowCue
 					float y1 = checkpoint1.y;
 					float sign = Mathf.Sign(y1 - y0);
 					for (float y = y0 + 1.28f * sign;
-					     (y1 - y) * sign > Mathf.Epsilon;
+					     (y1 - y) * sign > BW.BoardObjectWorldSizeDiv2;
 					     y += 1.28f * sign)
 						result.Add(new Vector2(checkpoint0.x, y));
 				}

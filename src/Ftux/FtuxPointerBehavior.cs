@@ -76,6 +76,7 @@ namespace Passage.Assets.Scripts.Ftux
             , float pointerFxScale)
         {
             Pointer.SetActive(true);
+            _pointerFx.SetActive(true);
             _pointingPositionGetter = pointingPositionGetter;
             _pointedPositionGetter = pointedPositionGetter;
             _pointedPositionPointerDistance = pointedPositionPointerDistance;

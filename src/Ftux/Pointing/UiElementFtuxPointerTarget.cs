@@ -134,8 +134,8 @@ namespace Passage.Assets.Scripts.Ftux.Pointing
         }
 
         /// <summary>
-        /// Lifts every registered canvas onto the shared sorting layer and order; all get the same
-        /// order, so their relative stacking comes from their hierarchy.
+        /// Lifts every registered canvas onto the shared sorting layer, starting at the shared
+        /// order and rising by one per canvas, so their stacking follows the array order.
         /// </summary>
         public void PrepareBeforeShow()
         {
@@ -147,7 +147,7 @@ namespace Passage.Assets.Scripts.Ftux.Pointing
 
                     canvas.overrideSorting = true;
                     canvas.sortingLayerName = _overOverlaySortingLayerName;
-                    canvas.sortingOrder = _overOverlaySortingOrder;
+                    canvas.sortingOrder = _overOverlaySortingOrder + j;
                 }
             }
         }

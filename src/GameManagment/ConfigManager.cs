@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Passage.Assets.Scripts.Ftux.MainStory;
 using Passage.Assets.Scripts.GameManagment.Model;
@@ -165,7 +166,7 @@ namespace Passage.Assets.Scripts.GameManagment
                 var builder = new List<string>();
                 foreach (var result in _multipierForDailyReward)
                 {
-                    builder.Add(result.ToString());
+                    builder.Add(result.ToString(CultureInfo.InvariantCulture));
                 }
 
                 // Persisted as comma-joined text in the same shape GetListFloat reads back.
@@ -739,14 +740,14 @@ namespace Passage.Assets.Scripts.GameManagment
                 ForceLoadProducts = forceLoadProducts;
             }
 
-            // decimal.TryParse uses the current culture, so the decimal separator it accepts
-            // depends on the device settings.
-            if (decimal.TryParse(data.StoreExchangeGemsToCoinsRatio.Value, out var storeExchangeGemsToCoinsRatio))
+            // The server's numbers are parsed with the invariant culture, whatever the device's
+            // decimal separator.
+            if (decimal.TryParse(data.StoreExchangeGemsToCoinsRatio.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out var storeExchangeGemsToCoinsRatio))
             {
                 StoreExchangeGemsToCoinsRatio = storeExchangeGemsToCoinsRatio;
             }
 
-            if (float.TryParse(data.ExperienceLevelMultiplier.Value, out var experienceLevelMultiplier))
+            if (float.TryParse(data.ExperienceLevelMultiplier.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var experienceLevelMultiplier))
             {
                 ExperienceLevelMultiplier = experienceLevelMultiplier;
             }
@@ -754,11 +755,11 @@ namespace Passage.Assets.Scripts.GameManagment
             {
                 ExperienceFirstLevelCapacity = experienceFirstLevelCapacity;
             }
-            if (float.TryParse(data.ExperienceOfflineLevelMultiplier.Value, out var experienceOfflineLevelMultiplier))
+            if (float.TryParse(data.ExperienceOfflineLevelMultiplier.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var experienceOfflineLevelMultiplier))
             {
                 ExperienceOfflineLevelMultiplier = experienceOfflineLevelMultiplier;
             }
-            if (float.TryParse(data.ExperienceOnlineLevelMultiplier.Value, out var experienceOnlineLevelMultiplier))
+            if (float.TryParse(data.ExperienceOnlineLevelMultiplier.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var experienceOnlineLevelMultiplier))
             {
                 ExperienceOnlineLevelMultiplier = experienceOnlineLevelMultiplier;
             }
@@ -857,7 +858,7 @@ namespace Passage.Assets.Scripts.GameManagment
             var tokens = input.Split(',');
             foreach (var token in tokens)
             {
-                if (float.TryParse(token, out var result))
+                if (float.TryParse(token, NumberStyles.Float, CultureInfo.InvariantCulture, out var result))
                 {
                     builder.Add(result);
                 }

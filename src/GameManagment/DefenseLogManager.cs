@@ -58,7 +58,10 @@ namespace Passage.Assets.Scripts.GameManagment
                 SetPlaybackStreamStatus(key.PlaybackStreamId, PlaybackStreamState.Watched);
                 // Coins taken in each unwatched attack are removed from the vault once, when that
                 // attack is first seen; later runs find it Watched in storage and skip it.
-                _vaultManager.Steal(key.Summary.CollectedCoinsValue);
+                if (!(MainStoryProvider.PersistentContext.Output.DefenseLogExplanation.ForceToShowFakeDefenseLog && MainStoryProvider.PersistentContext.Output.DefenseLogExplanation.Data.ForceToTapOnRevenge))
+                {
+                    _vaultManager.Steal(key.Summary.CollectedCoinsValue);
+                }
             }
         }
 

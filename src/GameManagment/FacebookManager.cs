@@ -62,6 +62,12 @@ namespace Passage.Assets.Scripts.GameManagment
         public void Logout()
         {
             FB.LogOut(); 
+            IsLoggedIn = false;
+            AccessToken = null;
+            UserId = null;
+            UserName = null;
+            AvatarLink = null;
+            Email = null;
         } 
         public void ShareImage(byte[] image,string title)
         {
@@ -147,7 +153,8 @@ namespace Passage.Assets.Scripts.GameManagment
                 // On error the name and email keep their previous values, but the picture request
                 // still runs.
                 UserName = result.ResultDictionary["name"] as string;
-                Email = result.ResultDictionary["email"] as string;
+                object email;
+                Email = result.ResultDictionary.TryGetValue("email", out email) ? email as string : null;
             } 
             // The picture lookup runs even if the name lookup failed, so OnLoggedIn is always
             // raised.

@@ -28,7 +28,7 @@ namespace Passage.Assets.Scripts.GameManagment
 
 		/// <summary>
 		/// Set after one retry for a format comes back unavailable, so a second unavailable reply
-		/// does not trigger a retry loop; cleared once an ad arrives.
+		/// does not trigger a retry loop; cleared once an ad arrives or the retry also comes back unavailable.
 		/// </summary>
 		private bool errorRequestRewardedVideo;
 
@@ -65,7 +65,7 @@ namespace Passage.Assets.Scripts.GameManagment
 		}
 
 		/// <summary>
-		/// Requests only the formats that have no ad in hand and have not already failed a retry.
+		/// Requests only the formats that have no ad in hand and have no retry in flight.
 		/// </summary>
 		public void Startup()
 		{
@@ -138,11 +138,15 @@ namespace Passage.Assets.Scripts.GameManagment
 					_interstitialAd = null;
 					Debug.Log("Fyber OnAdNotAvailable: INTERSTITIAL");
 					// Retries once per failure streak: the flag is set before the request so a
-					// second unavailable reply stops here.
+					// second unavailable reply stops here and clears the flag for a later Startup.
 					if (!errorRequestInterstitial)
 					{
 						errorRequestInterstitial = true;
 						RequestInterstitial();
+					}
+					else
+					{
+						errorRequestInterstitial = false;
 					}
 					break;
 				case AdFormat.REWARDED_VIDEO:
@@ -152,6 +156,10 @@ namespace Passage.Assets.Scripts.GameManagment
 					{
 						errorRequestRewardedVideo = true;
 						RequestRewardedVideo();
+					}
+					else
+					{
+						errorRequestRewardedVideo = false;
 					}
 					break;
 			}

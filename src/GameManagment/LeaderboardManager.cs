@@ -217,23 +217,26 @@ namespace Passage.Assets.Scripts.GameManagment
                 return defaultValue;
             }
 
-            // The cache is written as Leaderboard[][], but this reads it back as a flat
-            // Leaderboard[]; any null or empty cache yields 0.
-            var leaderboards = _serializer.Deserialize<Leaderboard[]>(data);
+            // The cache is written and read back as Leaderboard[][]; any null or empty cache
+            // yields 0.
+            var leaderboards = _serializer.Deserialize<Leaderboard[][]>(data);
 
             if (leaderboards == null)
             {
                 return defaultValue;
             }
 
-            for (int i = 0; i < leaderboards.Length; i++)
+            for (int typeIndex = 0; typeIndex < leaderboards.Length; typeIndex++)
             {
-                var leaderboard = leaderboards[i];
-                if (leaderboard.Type == LeaderboardType.AttackMonthly)
+                for (int i = 0; i < leaderboards[typeIndex].Length; i++)
                 {
-                    // Returns the first AttackMonthly table found; its You entry is read with no
-                    // null check.
-                    return leaderboard.You.Score;
+                    var leaderboard = leaderboards[typeIndex][i];
+                    if (leaderboard != null && leaderboard.Type == LeaderboardType.AttackMonthly)
+                    {
+                        // Returns the first AttackMonthly table found; its You entry is read with no
+                        // null check.
+                        return leaderboard.You.Score;
+                    }
                 }
             }
 

@@ -194,9 +194,9 @@ namespace Passage.Assets.Scripts.GameManagment
             var selectedItem = currentSettings.Where(x => x.Type == selectedWardrobeItem.Type).SingleOrDefault();
             if (selectedItem != null)
             {
-                // Renames the existing entry object in place. ToList copies only the list, so the
-                // cached object is changed before the setter persists it.
-                selectedItem.Name = selectedWardrobeItem.Name;
+                // Replaces the existing entry with a new object, so shared item objects such as
+                // the static defaults are never renamed.
+                currentSettings[currentSettings.IndexOf(selectedItem)] = new PlayerCustomizationItem { Type = selectedItem.Type, Name = selectedWardrobeItem.Name };
             }
             else
             {
@@ -305,8 +305,8 @@ namespace Passage.Assets.Scripts.GameManagment
 
         public List<PlayerCustomizationItem> DefaultPlayerCustomizationSettings
         {
-            // Returns new items on each read, so wearing something else (ItemChanged renames the
-            // worn item) never changes the static defaults.
+            // Returns new items on each read, so a change to a returned item never changes the
+            // static defaults.
             get { return _defaultPlayerCustomizationSettings.Select(x => new PlayerCustomizationItem { Type = x.Type, Name = x.Name }).ToList(); }
         }
 

@@ -86,7 +86,7 @@ namespace Passage.Assets.Scripts.GameManagment
                     }
                 }
                 
-                possibleRewards.Add(PrincessWakeUpRewardType.MazeElement, inventoryList.ToArray());
+                if (inventoryList.Any()) possibleRewards.Add(PrincessWakeUpRewardType.MazeElement, inventoryList.ToArray());
             }
 
             if (possiblePrincessWardrobeElements.Any())
@@ -103,7 +103,7 @@ namespace Passage.Assets.Scripts.GameManagment
                     }
                 }
 
-                possibleRewards.Add(PrincessWakeUpRewardType.WardrobeElement, shopItemList.ToArray());
+                if (shopItemList.Any()) possibleRewards.Add(PrincessWakeUpRewardType.WardrobeElement, shopItemList.ToArray());
             }
 
             PrincessWakeUpRewardType randomRewardType;

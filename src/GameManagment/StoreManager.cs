@@ -200,10 +200,10 @@ namespace Passage.Assets.Scripts.GameManagment
         public int GiveLives(int numberOfLifes, ResourceItemType itemType, string itemId)
         {
             // Reading the balance first also seeds the starting lives. The amount is then cut so
-            // the balance lands on the capacity.
+            // the balance does not go past the capacity.
             var maxLifeCapacity = this._attributeManager.GetMaxLifeCapacity();
             var currentCapacity = GetLivesBalance();
-            if (currentCapacity + numberOfLifes > maxLifeCapacity) numberOfLifes = maxLifeCapacity - currentCapacity;
+            if (currentCapacity + numberOfLifes > maxLifeCapacity) numberOfLifes = Math.Max(0, maxLifeCapacity - currentCapacity);
 
             return GiveCurrency(StoreManager.LifeCurrency, numberOfLifes, ResourceCurrency.Life, itemType, itemId);
         }

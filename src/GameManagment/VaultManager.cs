@@ -86,9 +86,15 @@ namespace Passage.Assets.Scripts.GameManagment
 
             if (lastCheckTime != null)
             {
-                // coins / 100 is integer division, so thefts under 100 coins do not move the
-                // clock; 250 coins moves it by two full regeneration periods.
-                var newTime = lastCheckTime.Value.AddSeconds(vaultRegenerationTimeInSeconds * (coins / 100));
+                // A full vault counts from one regeneration period ago, and the clock moves by the
+                // stolen share of capacity: 100 of 500 coins moves it by a fifth of a period.
+                var vaultCapacity = GetVaultCapacity();
+                var startTime = lastCheckTime.Value;
+                if (startTime < now.AddSeconds(-vaultRegenerationTimeInSeconds))
+                {
+                    startTime = now.AddSeconds(-vaultRegenerationTimeInSeconds);
+                }
+                var newTime = startTime.AddSeconds(vaultCapacity > 0 ? (double)vaultRegenerationTimeInSeconds * coins / vaultCapacity : 0);
                 // Capped at now so a theft can empty the vault but never push it below zero.
                 if (newTime > now)
                 {

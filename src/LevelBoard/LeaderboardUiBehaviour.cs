@@ -77,6 +77,9 @@ namespace Passage.Assets.Scripts.LevelBoard
         void OnDestroy()
         {
             Game.LevelLeaderboard.OnLevelLeaderboardChanged -= Game_Level_OnLevelLeaderboardChanged;
+            Game.Fb.OnLoggedIn -= OnFbLoggedIn;
+            Game.Server.OnAttachedFacebookSuccess -= Server_OnAttachedFacebookSuccess;
+            Game.Server.OnAttachedFacebookFailed -= Server_OnAttachedFacebookFailed;
         }
 
         private void SetLeaderboard()

@@ -45,12 +45,12 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor.UI
 
         protected virtual void Clear()
         {
-            // Destroyed objects stay in _itemGameObjects, since the list is never emptied here,
-            // and Build appends to it.
+            // The list is emptied here after destroying its objects, and Build appends to it.
             foreach (var itemGameObject in _itemGameObjects)
             {
                 Destroy(itemGameObject);
             }
+            _itemGameObjects.Clear();
         }
 
         protected virtual void Build()
@@ -138,6 +138,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor.UI
                 {
                     // Dimmed portal items skip the sprite refresh at the end of the loop.
                     itemBehavior.Image.color = new Color(1, 1, 1, .5f);
+                    itemGameObject.SetActive(true);
                     continue;
                 }
 

@@ -91,6 +91,9 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor.UI
             // again if this object is the one upgrading.
             UpgradeTimePanel.gameObject.SetActive(false);
             _objectOpgrading = false;
+            if (_upgradeCoroutine != null)
+                StopCoroutine(_upgradeCoroutine);
+            _upgradeCoroutine = null;
             SetUpgradeInfo();
         }
 
@@ -203,7 +206,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor.UI
                 // is not raised twice.
                 _upgradingObject = GameManager.Instance.Inventory.GetUpgradeObjectInfo();
 
-                if (String.IsNullOrEmpty(_upgradingObject.Key))
+                if (String.IsNullOrEmpty(_upgradingObject.Key) || _upgradingObject.Key != UpgradableObject.Guid)
                     return;
 
                 UpgradingInfoEnable(false);
@@ -218,6 +221,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor.UI
         private void SetUpgradeInfo()
         {
             LastUpgradeInfo.SetActive(false);
+            UpgradeButton.SetActive(false);
             var upgradable = BoardObjectInEditMode as IUpgradableObject;
             if (upgradable != null)
             {
@@ -281,15 +285,17 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor.UI
                 {
                     UpgradeButton.SetActive(false);
                     UpgradingInfoEnable(true);
-                    // Finishes by itself after the remaining seconds. Each call starts another
-                    // coroutine, and only the latest one is kept for the speed-up to stop.
+                    // Finishes by itself after the remaining seconds. Any earlier coroutine is
+                    // stopped first, so only one is kept for the speed-up to stop.
+                    if (_upgradeCoroutine != null)
+                        StopCoroutine(_upgradeCoroutine);
                     _upgradeCoroutine = StartCoroutine(EndUpgrade((float) _upgradingObject.Value.TotalSeconds));
                 }
             }
             else
             {
-                // The upgrade button is hidden in both branches and is never shown in this class.
-                UpgradeButton.SetActive(false);
+                // Not upgrading, so the upgrade button is shown; SetUpgradeInfo hides it at max level.
+                UpgradeButton.SetActive(true);
             }
 
             CheckOtherObjectUpgrade();

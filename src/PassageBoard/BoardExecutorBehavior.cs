@@ -237,6 +237,11 @@ namespace Passage.Assets.Scripts.PassageBoard
                 _executorCameraManipulatorInput = CameraInputsFactory.CreateExecutorCameraManipulatorInput();
             }
 
+            if (_cameraManipulator != null)
+            {
+                _cameraManipulator.Release();
+            }
+
             _cameraManipulator = new ExecutorCameraManipulator(_cameraInputs, _executorCameraManipulatorInput);
 
             if (_loadingUiBehavior != null)

@@ -45,7 +45,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
         public static bool ProximityReached(Vector2 selfPosition, Vector2 targetPosition, Vector2 moveDirection, float minDistance)
         {
             Vector2 toTargetDistance = targetPosition - selfPosition;
-            toTargetDistance += moveDirection*minDistance;
+            toTargetDistance -= moveDirection*minDistance;
 
             float cross = BW.Cross(toTargetDistance, moveDirection);
 

@@ -186,7 +186,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
       {
         _direction = -1f;
         ShockwaveEventAggregator.RaiseShockwaveEmitted(
-          Shockwave.ChainArrowHit.At(_position + _facingDirection.Value*_actualMaxLength));
+          Shockwave.ChainArrowHit.At(_position + _facingDirection.Value*_actualMaxLength*BW.BoardObjectWorldSize));
         _audioBehavior.PlayBounceBack(GetArrowHeadPosition());
       }
       else if (_actualLength < 0f)

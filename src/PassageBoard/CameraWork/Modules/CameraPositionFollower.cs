@@ -33,6 +33,7 @@ namespace Passage.Assets.Scripts.PassageBoard.CameraWork.Modules
             IsEnabled = true;
 
             _lastPosition = initialPosition;
+            _lastPositionDefined = true;
             _velocity = Vector2.zero;
         }
 

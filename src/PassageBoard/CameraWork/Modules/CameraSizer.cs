@@ -166,9 +166,9 @@ namespace Passage.Assets.Scripts.PassageBoard.CameraWork.Modules
             _ssVel += _ssAcc * deltaTime;
             target += _ssVel * deltaTime;
 
-            // The returned clamp is not kept here, because target is passed by value and then
-            // written back below.
+            // The size actually requested after the clamp and viewport check becomes the target.
             SetSizeTo(target, BoardExecutorBehavior.CameraViewportMargin);
+            target = _requestedOrtographicCameraSize;
 
             if (_ssChangeDirection > Mathf.Epsilon)
             {

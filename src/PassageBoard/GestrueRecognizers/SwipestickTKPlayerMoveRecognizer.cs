@@ -113,6 +113,7 @@ namespace Passage.Assets.Scripts.PassageBoard.GestrueRecognizers
         {
             if (AnyTrackingTouchExists())
             {
+                RaiseStopRecognized();
                 state = TKGestureRecognizerState.FailedOrEnded;
                 _trackingTouches.Clear();
                 return false;

@@ -48,7 +48,7 @@ namespace Passage.Assets.Scripts.PassageBoard.LevelManagement
         }
 
         /// <summary>
-        /// IsFake is left false here, as in every factory shown.
+        /// IsFake is set true here; the other factories leave it false.
         /// </summary>
         public static LevelLoadedEventArgs From(FakeOnlineLevelInfo fakeOnlineLevelInfo)
         {
@@ -56,6 +56,7 @@ namespace Passage.Assets.Scripts.PassageBoard.LevelManagement
             args.BaseLevelInfo = fakeOnlineLevelInfo;
             args.Rival = new RivalInfo();
             args.Rival.OnlinePlayer = fakeOnlineLevelInfo.Player;
+            args.Rival.IsFake = true;
             return args;
         }
     }

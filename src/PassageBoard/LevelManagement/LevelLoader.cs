@@ -394,9 +394,10 @@ namespace Passage.Assets.Scripts.PassageBoard.LevelManagement
 		{
 			_gameManager.Server.OnRevengeOnlineLevel -= Server_OnRevengeOnlineLevel;
 
-			// Unlike the play-online handler, IsSuccess and Level are not checked here; only a
-			// null Data counts as failure.
-			if (e.Data != null)
+			// As in the play-online handler, IsSuccess, Data and Level must all be present.
+			if (e.IsSuccess &&
+					e.Data != null &&
+					e.Data.Level != null)
 			{
 				if (_gameManager.StoreTaker.TakeCoinsIfPossible(_gameManager.Config.CoinCostForSkipOnlineLevel,
 							 null, ResourceItemType.Challange, "challangeRevenge"))

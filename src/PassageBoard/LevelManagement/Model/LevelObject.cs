@@ -33,9 +33,8 @@ namespace Passage.Assets.Scripts.PassageBoard.LevelManagement.Model
 
         public override int GetHashCode()
         {
-            // The hash includes FacingDirection even though routed enemies may be equal with
-            // different facings. Such equal objects can hash differently and fail to match in
-            // hash-based collections.
+            // The hash includes FacingDirection; RoutedEnemyLevelObject, equal with different
+            // facings, hashes without it.
             return new { BoardObjectType, IsApproved, Position, FacingDirection }.GetHashCode();
         }
     }

@@ -70,11 +70,18 @@ namespace Passage.Assets.Scripts.PassageBoard.LevelManagement.Model
 
         public override int GetHashCode()
         {
-            int baseHashCode = base.GetHashCode();
+            // The route is hashed element by element, so equal routes held in different arrays
+            // hash the same. FacingDirection is left out, as Equals ignores it for routed enemies.
+            int routeHashCode = 0;
+            if (Route != null)
+            {
+                foreach (var point in Route)
+                {
+                    routeHashCode = unchecked(routeHashCode * 31 + point.GetHashCode());
+                }
+            }
 
-            // The route array enters the anonymous object by reference, so equal routes held in
-            // different arrays can hash differently.
-            return new { baseHashCode, Speed, Route }.GetHashCode();
+            return new { BoardObjectType, IsApproved, Position, Speed, routeHashCode }.GetHashCode();
         }
     }
 }

@@ -364,15 +364,15 @@ namespace Passage.Assets.Scripts.UI.LevelCompleted
 
         /// <summary>
         /// With nothing selected, the first press to the right selects door 1. The index is capped
-        /// at 2.
+        /// at the last door.
         /// </summary>
         private void SelectRight()
         {
             if (!_selectedDoor.HasValue)
                 _selectedDoor = 0;
             int newValue = _selectedDoor.Value + 1;
-            if (newValue > 2)
-                newValue = 2;
+            if (newValue > _rewardDoorBehaviors.Length - 1)
+                newValue = _rewardDoorBehaviors.Length - 1;
             _selectedDoor = newValue;
             RefreshSelectedDoor();
         }

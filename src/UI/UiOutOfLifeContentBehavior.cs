@@ -77,6 +77,7 @@ namespace Passage.Assets.Scripts.UI
 			if (Game.Advertisement.IsRewardedVideoAvailable())
 			{
 				Game.Analytics.LifeRewardingVideoClickedEvent();
+				Game.Advertisement.OnRewarderVideoFinished -= Advertisement_OnRewarderVideoFinished;
 				Game.Advertisement.OnRewarderVideoFinished += Advertisement_OnRewarderVideoFinished;
 				Game.Advertisement.ShowRewardedVideo();
 			}

@@ -271,8 +271,9 @@ namespace Passage.Assets.Scripts.Castle.UI
 
             if (WakingUpPrincessInfo != null && WakingUpPrincessInfo.WakeUpTime != null)
             {
-                // The handler unsubscribes itself when the video finishes, so each click adds one
-                // subscription for one video.
+                // The handler unsubscribes itself when the video finishes, and a click before that
+                // replaces the subscription rather than adding a second one.
+                Game.Advertisement.OnRewarderVideoFinished -= OnRewarderVideoFinished;
                 Game.Advertisement.OnRewarderVideoFinished += OnRewarderVideoFinished;
                 Game.Advertisement.ShowRewardedVideo();
             }

@@ -327,6 +327,7 @@ namespace Passage.Assets.Scripts.UI.LevelCompleted
 
 				// The handler removes itself after the first callback, so each button press
 				// listens for exactly one video result.
+				GameManager.Instance.Advertisement.OnRewarderVideoFinished -= Advertisement_OnRewarderVideoFinished;
 				GameManager.Instance.Advertisement.OnRewarderVideoFinished +=Advertisement_OnRewarderVideoFinished;
 
 				GameManager.Instance.Advertisement.ShowRewardedVideo();

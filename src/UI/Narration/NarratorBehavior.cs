@@ -136,6 +136,7 @@ namespace Passage.Assets.Scripts.UI.Narration
 			// This is cleared before the callback so that a Show called inside the callback can
 			// set it again.
 			_showCalledInHideCallback = false;
+			string narratorName = _narratorName;
 
 			CallCurrentHideCallback();
 
@@ -144,12 +145,12 @@ namespace Passage.Assets.Scripts.UI.Narration
 				AnimatorSetTrigger("Hide");
 			}
 
-			if (PlayerBoardObjectBehavior.Current != null)
+			if (!_showCalledInHideCallback && PlayerBoardObjectBehavior.Current != null)
 			{
 				PlayerControllerActivityManager.Instance.Change(true);
 			}
 
-			GameManager.Instance.Analytics.HideNarratorEvent(_narratorName);
+			GameManager.Instance.Analytics.HideNarratorEvent(narratorName);
 		}
 
 		private void CallCurrentHideCallback()

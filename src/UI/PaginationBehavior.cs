@@ -108,12 +108,11 @@ namespace Passage.Assets.Scripts.UI
 			
 			int pageReached = GetPageByPosition();
 			
-			// The reached page is kept within offsetPage and pages.Length+offsetPage. The upper
-			// limit allows one index past the last page.
+			// The reached page is kept within offsetPage and the last page.
 			if(offsetPage <= 0 && pageReached < offsetPage){
 				pageReached = offsetPage;
-			}else if(offsetPage >= 0 && pageReached > pages.Length+offsetPage){
-				pageReached = pages.Length+offsetPage;
+			}else if(pageReached > pages.Length-1){
+				pageReached = pages.Length-1;
 			}
 
 			SelectPage(pageReached);

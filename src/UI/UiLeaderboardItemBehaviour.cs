@@ -78,7 +78,7 @@ namespace Passage.Assets.Scripts.UI
                     attackScore = leaderboardItem.Score;
 
                     // Without per-category scores the other score stays 0, which displays as "0".
-                    if (leaderboardItem.SummaryFriendData.LeaderboardsScores != null)
+                    if (leaderboardItem.SummaryFriendData != null && leaderboardItem.SummaryFriendData.LeaderboardsScores != null)
                     {
                         // Index 1 is the defense row, matching LeaderboardCategory.Defense as used
                         // in the switch below.
@@ -93,7 +93,7 @@ namespace Passage.Assets.Scripts.UI
                     defenseScoreIconAlpha = UnselectedCategoryScoreIconAlpha;
                     break;
                 case LeaderboardCategory.Defense:
-                    if (leaderboardItem.SummaryFriendData.LeaderboardsScores != null)
+                    if (leaderboardItem.SummaryFriendData != null && leaderboardItem.SummaryFriendData.LeaderboardsScores != null)
                     {
                         // Index 0 is the attack row.
                         attackScore = leaderboardItem.SummaryFriendData.LeaderboardsScores[0][(int) leaderboardRotation];

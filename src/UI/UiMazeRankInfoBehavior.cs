@@ -118,8 +118,9 @@ namespace Passage.Assets.Scripts.UI
 
         private float FailedPercent()
         {
-            // With zero total attacks this is float division by zero, which gives NaN or infinity,
-            // not an exception.
+            // With zero total attacks there is nothing to divide, so the share is zero.
+            if (Game.DefenseStatistics.TotalAttacks == 0)
+                return 0f;
             return (float) Game.DefenseStatistics.FailedAttacks / Game.DefenseStatistics.TotalAttacks;
         }
 

@@ -183,6 +183,26 @@ namespace Passage.Tests
         }
 
         [Fact]
+        public void TheUpgradeButtonShowsForAnUpgradableObjectOnly()
+        {
+            var errors = OpenEditor(coins: 1000);
+            TapCatalogueItem("spikes");
+            Deselect();
+            TapCatalogueItem("key");
+            Deselect();
+            var upgradeButton = Editor.boardObjectInEditModePanelBehavior.UpgradeBoardObjectBehavior.UpgradeButton;
+
+            Editor.EnableEditMode(BoardObjects(BoardObjectTypeId.Spikes).Single());
+            var shownForSpikes = upgradeButton.activeSelf;
+            Deselect();
+            Editor.EnableEditMode(BoardObjects(BoardObjectTypeId.Key).Single());
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.True(shownForSpikes);
+            Assert.False(upgradeButton.activeSelf);
+        }
+
+        [Fact]
         public void FloorIsPaintedBesideTheNewMazeUpToTheCastlesBoardSize()
         {
             var errors = OpenEditor();

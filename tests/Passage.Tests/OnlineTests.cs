@@ -278,6 +278,18 @@ namespace Passage.Tests
             Assert.True(row.revengeButton.interactable);
         }
 
+        /// <summary>The coins an attack took leave the defender's full vault.</summary>
+        [Fact]
+        public void ATheftTakesItsCoinsFromTheFullVault()
+        {
+            StartOn(NewFolder());
+            var capacity = Game.Vault.GetVaultCapacity();
+
+            Game.Vault.Steal(100);
+
+            Assert.Equal(capacity - 100, Game.Vault.GetVault().Value);
+        }
+
         [Fact]
         public void RevengeFromTheDefenseLogAttacksTheAttackersMaze()
         {

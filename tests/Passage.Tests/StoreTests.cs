@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Assets.SimpleAndroidNotifications;
 using Passage.Assets.Scripts;
@@ -49,6 +50,36 @@ namespace Passage.Tests
 
             Assert.Equal(2, Game.Store.GetGemsBalance());
             Assert.Equal(0, Game.Store.GetCoinsBalance());
+        }
+
+        [Fact]
+        public void TheServersRatioIsReadAlikeWhereTheDecimalSeparatorIsAComma()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Player.StartGame();
+
+                Assert.Equal(30, Game.Store.GetCoinsFromGems(3));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        /// <summary>A new player starts with more lives than her castle holds; a life given keeps them.</summary>
+        [Fact]
+        public void GivingLivesAboveTheCapacityNeverLowersTheBalance()
+        {
+            Player.StartGame();
+            var lives = Game.Store.GetLivesBalance();
+
+            Game.Store.GiveLives(1, ResourceItemType.Shop, "test");
+
+            Assert.True(lives > Game.Attribute.GetMaxLifeCapacity());
+            Assert.Equal(lives, Game.Store.GetLivesBalance());
         }
 
         [Fact]
@@ -228,6 +259,21 @@ namespace Passage.Tests
             var profile = BrainCloud.BrainCloudServer.Instance.GetProfileJson(Game.Server.Data.ProfileId);
             Assert.Contains("\"Facebook\":\"1001\"", profile);
             Assert.Contains("\"facebookName\":\"Ann\"", profile);
+        }
+
+        [Fact]
+        public void TurningFacebookOffInTheOptionsLogsOut()
+        {
+            Player.StartGame();
+            var options = AddOptionsScreen();
+            Facebook.Unity.FB.SetNextLoginSucceeds("1001", "Ann", "ann@example.com");
+            options.IsConnectedWithFacebook = true;
+
+            options.IsConnectedWithFacebook = false;
+
+            Assert.False(Game.Fb.IsLoggedIn);
+            Assert.Null(Game.Fb.UserId);
+            Assert.False(Game.Options.IsConnectedWithFacebook);
         }
 
         [Fact]

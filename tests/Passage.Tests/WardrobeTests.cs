@@ -109,6 +109,23 @@ namespace Passage.Tests
             Assert.Contains("{\"type\":\"Cap\",\"name\":\"HeadbandRed\"}", summary["customization"].ToJsonString());
         }
 
+        [Fact]
+        public void WearingAnotherCapLeavesTheCatalogueAsItWas()
+        {
+            _game.PlayerCustomizationShop.GiveShopItem(PlayerCustomizationElementType.Cap, "HeadbandRed");
+            _game.PlayerCustomizationShop.GiveShopItem(PlayerCustomizationElementType.Cap, "HeadbandBlue");
+            var wardrobe = Open();
+
+            Pick(wardrobe, PlayerCustomizationShopInventoryGroupType.Cap, "HeadbandRed");
+            wardrobe.Change();
+            Pick(wardrobe, PlayerCustomizationShopInventoryGroupType.Cap, "HeadbandBlue");
+            wardrobe.Change();
+
+            var caps = _game.PlayerCustomizationShop.PlayerCustomizationShopItems.Items
+                .Where(item => item.ItemId.Type == PlayerCustomizationElementType.Cap).Select(item => item.ItemId.Name);
+            Assert.Equal(new[] { "HeadbandBlue", "HeadbandRed", "YodaCapBrown", "YodaCapLightGreen" }, caps.OrderBy(name => name));
+        }
+
         private UiPlayerWardrobeContentBehavior Open()
         {
             _scene.Ui.ShowPlayerWardrobeUi();

@@ -52,7 +52,7 @@ namespace Passage.Assets.Scripts.GameManagment
 
         public float GetMercantileRate()
         {
-            return (float)0.5;
+            return 0.5f;
         }
     }
 }

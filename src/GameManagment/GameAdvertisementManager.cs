@@ -132,8 +132,7 @@ namespace Passage.Assets.Scripts.GameManagment
 
         public bool IsRewardedVideoAvailable()
         {
-            var isRewardedVideoAvailable = _advertisementManager.IsRewardedVideoAvailable() || _rewardedVideoManager.IsRewardedVideoAvailable();
-            return isRewardedVideoAvailable;
+            return _advertisementManager.IsRewardedVideoAvailable() || _rewardedVideoManager.IsRewardedVideoAvailable();
         }
 
         private void AdvertisementManager_OnInterstitialFinished(object sender, System.EventArgs e)

@@ -45,7 +45,6 @@ namespace Passage.Assets.Scripts.GameManagment
 
         int CalculateAndGiveCoins(int? oldCoinsValue, int collectedCoinsValue, int coinsAmmount, int coinsValue, ResourceItemType itemType, string id)
         {
-            var collectedValue = (int)collectedCoinsValue;
             int collectedDelta = 0;
             float coinsGiven = 0;
 
@@ -53,14 +52,14 @@ namespace Passage.Assets.Scripts.GameManagment
             // the stored best, and no increase means a delta of 0.
             if (oldCoinsValue == null)
             {
-                collectedDelta = collectedValue;
+                collectedDelta = collectedCoinsValue;
                 // This flat amount is replaced below whenever coinsValue is positive; it is paid
                 // as is only when coinsValue is 0 or less.
                 coinsGiven = coinsAmmount;
             }
-            else if (collectedValue > oldCoinsValue)
+            else if (collectedCoinsValue > oldCoinsValue)
             {
-                collectedDelta = collectedValue - (int)oldCoinsValue;
+                collectedDelta = collectedCoinsValue - (int)oldCoinsValue;
                 coinsGiven = 0;
             }
 

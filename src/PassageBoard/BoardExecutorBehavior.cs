@@ -629,7 +629,7 @@ namespace Passage.Assets.Scripts.PassageBoard
             // A missing score becomes 0. A null next id is passed when there is no following
             // level.
             var summary = new LevelBoardSummary(title, levelFullResult, reward, offlineLevelInfo.Level.Score ?? 0,
-                offlineLevelInfo.Level.Id, nextLevel != null ? (string)nextLevel.Id : null);
+                offlineLevelInfo.Level.Id, nextLevel != null ? nextLevel.Id : null);
             Game.Analytics.LevelCompletedEvent(offlineLevelInfo.Level.Number,
                 levelFullResult.Stars, levelFullResult.Coins, reward != null && reward.Type == LevelPassRewardType.Princess);
 

@@ -290,8 +290,7 @@ namespace Passage.Assets.Scripts.PassageBoard
 		private Int32Vector2 GetCameraBoardPosition()
 		{
 			var targetCameraPosition = Camera.main.transform.position;
-			var pointedBoardPosition = targetCameraPosition.WorldPositionToBoardPosition();
-			return pointedBoardPosition;
+			return targetCameraPosition.WorldPositionToBoardPosition();
 		}
 
 		private bool TryGetBoardPositionsClosestToCamera(ref Int32Vector2[] positions)

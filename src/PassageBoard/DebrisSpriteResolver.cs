@@ -68,8 +68,7 @@ namespace Passage.Assets.Scripts.PassageBoard
             // Throws for a type not registered in Initialize.
             Sprite[] candidates = _sprites[boardObjectTypeId];
             // The int overload excludes the max, so with 3 candidates the index is 0, 1 or 2.
-            Sprite randomSprite = candidates[UnityEngine.Random.Range(0, candidates.Length)];
-            return randomSprite;
+            return candidates[UnityEngine.Random.Range(0, candidates.Length)];
         }
 
         private void AddSprites(IDictionary<string, Sprite> allSprites, BoardObjectTypeId boardObjectTypeId, int count)

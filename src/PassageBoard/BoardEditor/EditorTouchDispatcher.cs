@@ -647,8 +647,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor
             {
                 // Last() throws if the cell list is empty, so a cell inside the matrix is taken to
                 // always hold at least one object.
-                IBoardObject boardObject = this.BoardEditorBehavior.Matrix[boardPosition].Last();
-                return boardObject;
+                return this.BoardEditorBehavior.Matrix[boardPosition].Last();
             }
 
             return null;

@@ -22,7 +22,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
         /// Interval in seconds for both the sync-updater registration and the trigger handler, so
         /// route stepping and wall checks run at the same rate.
         /// </summary>
-        private float InternalUpdateDeltaTime = (float)0.075;
+        private float InternalUpdateDeltaTime = 0.075f;
         #endregion
         #region dependent behavior or objectg
 

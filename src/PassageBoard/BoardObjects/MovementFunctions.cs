@@ -99,9 +99,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
         public static float MovementFunctionH(float x)
         {
             float asin = 1.2f * Math1D.Asin1;
-            float y = Mathf.Sin(x * asin) / Mathf.Sin(asin);
-
-            return y;
+            return Mathf.Sin(x * asin) / Mathf.Sin(asin);
         }
 
         public static float MovementFunctionI(float x)

@@ -51,8 +51,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
 
             bool isParallel = (-1e-05 < cross && cross < 1e-05);
 
-            bool isNotForward = isParallel && Vector2.Dot(moveDirection, toTargetDistance) <= 0;
-            return isNotForward;
+            return isParallel && Vector2.Dot(moveDirection, toTargetDistance) <= 0;
         }
     }
 }

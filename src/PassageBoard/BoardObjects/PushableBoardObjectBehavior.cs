@@ -326,7 +326,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
 					IGroupingProperties groupingPropertiesOfTriggered = GroupingPropertiesResolver.Instance.Resolve(triggeredGameObject);
 
 					if (NeedsBeBlocked(groupingPropertiesOfTriggered) &&
-					    MovementVerifier.OccupiesNearestField(_movingBoardObjectBehavior.Position, boardObject.Position, (Vector2)_pushDirection))
+					    MovementVerifier.OccupiesNearestField(_movingBoardObjectBehavior.Position, boardObject.Position, _pushDirection))
 					{
 						// The triggered gameobject is a board object.
 						MovingBoardObjectBehavior otherMovingBoardObjectBehavior = boardObject.Behavior.gameObject.GetComponent<MovingBoardObjectBehavior>();

@@ -644,8 +644,7 @@ namespace Passage.Assets.Scripts.UI.Base
 
             UiPopupConfiguration popupConfig = popupConfigCreator.Configuration;
 
-            UiPlayerWardrobeContentBehavior content = GetUiPlayerWardrobeContent(popupConfig);
-            return content;
+            return GetUiPlayerWardrobeContent(popupConfig);
         }
 
         public IUiObject ShowPlayerWardrobeUi()

@@ -203,7 +203,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers {
             var currentStateTimeOffset = Time.time - _internalStateData.CurrentStateBeginTimeStamp;
             // For example, 0.05 s into the turn gives floor(3 * 0.05 / 0.1) = 1.
             var animationStepIndex =
-                Mathf.FloorToInt(((float)RotationAnimationFrameCount) * currentStateTimeOffset / TargetRotationAnimationTime);
+                Mathf.FloorToInt(RotationAnimationFrameCount * currentStateTimeOffset / TargetRotationAnimationTime);
 
             // After the last frame the turn is committed here, and the Idle transition fires on
             // this condition.

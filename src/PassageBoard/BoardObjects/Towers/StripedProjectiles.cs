@@ -55,8 +55,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers {
 
         private TProjectile CreateProjectile() {
             var entireNewGameObject = new GameObject();
-            var newProjectile = entireNewGameObject.AddComponent<TProjectile>();
-            return newProjectile;
+            return entireNewGameObject.AddComponent<TProjectile>();
         }
 
         /// <summary>

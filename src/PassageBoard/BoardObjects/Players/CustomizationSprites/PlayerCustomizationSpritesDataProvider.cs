@@ -86,9 +86,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Players.Customization
 
 			// The rect origin comes per sprite while size and pivot are shared by the whole group,
 			// so every piece in a group is cut at the same size.
-			var sprite = Sprite.Create(texture, new Rect(Convert(spriteInfo.Position), Convert(spritesGroupData.RectSize)), Convert(spritesGroupData.Pivot));
-
-			return sprite;
+			return Sprite.Create(texture, new Rect(Convert(spriteInfo.Position), Convert(spritesGroupData.RectSize)), Convert(spritesGroupData.Pivot));
 		}
 
 		private static void InitializeSpritesDictionary()

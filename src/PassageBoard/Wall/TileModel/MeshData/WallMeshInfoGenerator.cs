@@ -371,9 +371,7 @@ namespace Passage.Assets.Scripts.PassageBoard.Wall.TileModel.MeshData {
         edgeIndex - vertexDirection,
         neighbourConcaveWallGeometryInfo.Edges.Length
       );
-      var relevantNeighbourConcaveEdgeInfo = neighbourConcaveWallGeometryInfo.Edges[edgeIndexOfNeighbour];
-
-      return relevantNeighbourConcaveEdgeInfo;
+      return neighbourConcaveWallGeometryInfo.Edges[edgeIndexOfNeighbour];
     }
   }
 }

@@ -43,8 +43,7 @@ namespace Passage.Assets.Scripts.PassageBoard.Wall.TileModel.MeshData {
       // Insets by the texel size so samples stay inside the slice and do not bleed into
       // neighbouring ones.
       UV.ApplyTexelBorder(ref vx, ref vy, textureSlice, texelSize);
-      var vec2 = new Vector2(vx, vy);
-      return vec2;
+      return new Vector2(vx, vy);
     }
   }
 }

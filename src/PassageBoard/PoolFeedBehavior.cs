@@ -240,22 +240,22 @@ namespace Passage.Assets.Scripts.PassageBoard
         {
             int cannonTowerNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerCannon];
             int chainTower2Num = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerHarmonic];
-            int doorNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerLaser];
+            int laserTowerNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerLaser];
             int watchmanNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Watchman];
             int goblinNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Goblin];
             int wallmanNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Wallman];
             int barrelNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Barrel];
             int crateNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Crate];
-            int emptyFireNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Player];
+            int playerNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Player];
             int sum = cannonTowerNum
                       + chainTower2Num
-                      + doorNum
+                      + laserTowerNum
                       + watchmanNum
                       + goblinNum
                       + wallmanNum
                       + barrelNum
                       + crateNum
-                      + emptyFireNum;
+                      + playerNum;
 
             // Starts with a third of the breakable and enemy objects. Example: 10 give 4 and 10.
             SetupPool(DebrisPrefab, Mathf.CeilToInt(sum / 3f), sum);
@@ -270,7 +270,7 @@ namespace Passage.Assets.Scripts.PassageBoard
         {
             int cannonTowerNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerCannon];
             int chainTower2Num = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerHarmonic];
-            int doorNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerLaser];
+            int laserTowerNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.TowerLaser];
             int watchmanNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Watchman];
             int goblinNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Goblin];
             int wallmanNum = _boardObjectCounterByTypeId[(int)BoardObjectTypeId.Wallman];
@@ -281,7 +281,7 @@ namespace Passage.Assets.Scripts.PassageBoard
 
             int sum = cannonTowerNum
                       + chainTower2Num
-                      + doorNum
+                      + laserTowerNum
                       + watchmanNum
                       + goblinNum
                       + wallmanNum

@@ -395,8 +395,8 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor
             {
                 var firstPosition = Route[currentStep];
                 var defaultRotation = Quaternion.identity;
-                var robot = Instantiate(RouteTrail, firstPosition, defaultRotation);
-                _routeTrailBehavior = robot.GetComponent<RouteTrailBehavior>();
+                var routeTrail = Instantiate(RouteTrail, firstPosition, defaultRotation);
+                _routeTrailBehavior = routeTrail.GetComponent<RouteTrailBehavior>();
                 _routeTrailBehavior.InitiateTrail(GetRouteVector, GetCurrentPositionInRoute());
             }
 

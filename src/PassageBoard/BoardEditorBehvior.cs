@@ -212,7 +212,7 @@ namespace Passage.Assets.Scripts.PassageBoard
             {
                 Vector3 target = boardBuilderBehavior.PlayerBoardObjectBehavior.Position;
                 // The target is shifted 1.28 world units along x from the player's position.
-                target.x += 1.28f;
+                target.x += BW.BoardObjectWorldSize;
                 Vector3 position = Camera.main.transform.position;
                 var direction = target - position;
                 var tmpPosition = position + direction * Time.deltaTime * 3f;

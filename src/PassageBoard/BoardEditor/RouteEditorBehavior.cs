@@ -203,7 +203,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor
             float ly = 0;
             if (direction == Int32Vector2.Right)
             {
-                rx = BW.BoardPositionToWorldPosition(position.X) + 0.64f;
+                rx = BW.BoardPositionToWorldPosition(position.X) + BW.BoardObjectWorldSizeDiv2;
                 ry = BW.BoardPositionToWorldPosition(position.Y) + 0.03f;
                 lx = BW.BoardPositionToWorldPosition(position.X);
                 ly = BW.BoardPositionToWorldPosition(position.Y) - 0.03f;
@@ -211,7 +211,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor
             if (direction == Int32Vector2.Up)
             {
                 rx = BW.BoardPositionToWorldPosition(position.X) + 0.03f;
-                ry = BW.BoardPositionToWorldPosition(position.Y) + 0.64f;
+                ry = BW.BoardPositionToWorldPosition(position.Y) + BW.BoardObjectWorldSizeDiv2;
                 lx = BW.BoardPositionToWorldPosition(position.X) - 0.03f;
                 ly = BW.BoardPositionToWorldPosition(position.Y);
             }
@@ -219,7 +219,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor
             {
                 rx = BW.BoardPositionToWorldPosition(position.X);
                 ry = BW.BoardPositionToWorldPosition(position.Y) + 0.03f;
-                lx = BW.BoardPositionToWorldPosition(position.X) - 0.64f;
+                lx = BW.BoardPositionToWorldPosition(position.X) - BW.BoardObjectWorldSizeDiv2;
                 ly = BW.BoardPositionToWorldPosition(position.Y) - 0.03f;
             }
             if (direction == Int32Vector2.Down)
@@ -227,7 +227,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor
                 rx = BW.BoardPositionToWorldPosition(position.X) + 0.03f;
                 ry = BW.BoardPositionToWorldPosition(position.Y);
                 lx = BW.BoardPositionToWorldPosition(position.X) - 0.03f;
-                ly = BW.BoardPositionToWorldPosition(position.Y) - 0.64f;
+                ly = BW.BoardPositionToWorldPosition(position.Y) - BW.BoardObjectWorldSizeDiv2;
             }
             
             // Corners go lower-left, upper-left, upper-right, lower-right, the same order as the

@@ -270,7 +270,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
                 // the pursuit target so the pursuit turns back from the obstacle. The player
                 // reference is kept from the existing sighting, which is non-null here because
                 // this state is left once LastSpottedPlayerInfo is cleared.
-                var pos = (Vector2)Transform.position - FacingDirection.Value * 1.28f;
+                var pos = (Vector2)Transform.position - FacingDirection.Value * BW.BoardObjectWorldSize;
                 pos = BW.SnapWorldPosition(pos);
                 _internalStateData.LastSpottedPlayerInfo = new SpottedPlayerInfo(pos, _internalStateData.LastSpottedPlayerInfo.Value.PlayerBoardObject);
                 FacingDirection.ChangeTo((pos - (Vector2)Transform.position).normalized);

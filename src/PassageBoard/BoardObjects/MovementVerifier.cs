@@ -20,7 +20,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
         {
             // One board cell is 1.28 world units. The box checked is one cell wide and centred one
             // cell along direction, with inclusive edges.
-            const float Shift = 1.28f;
+            const float Shift = BW.BoardObjectWorldSize;
             const float HalfShift = Shift / 2;
 
             Vector2 visitedPosition = selfPosition + direction * Shift;

@@ -555,7 +555,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
         {
             _audioBehavior.Walk();
             OngoingSelfMovementBegin(WalkingMoveTime, MovementFunctions.MovementFunctionK,
-                1.28f,
+                BW.BoardObjectWorldSize,
                 true);
         }
 
@@ -584,9 +584,9 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
                 x => MovementFunctions.ShrinkRight(x, originalPushingFunction, 0.82f);
 
             OngoingSelfMovementBegin(pushingTime, playerPushingFunction,
-                1.28f, false);
+                BW.BoardObjectWorldSize, false);
             OngoingPushableMovementBegin(pushingTime, pushableItemPushingFunction,
-                1.28f, 1, false);
+                BW.BoardObjectWorldSize, 1, false);
         }
 
         private void PushingStateUpadte()
@@ -603,9 +603,9 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
         private void PushingTryStateBegin()
         {
             OngoingSelfMovementBegin(_pushedBoardObject.PushingTryFunctionTime, MovementFunctions.PushingTryPlayerFunction,
-                1.28f, false);
+                BW.BoardObjectWorldSize, false);
             OngoingPushableMovementBegin(_pushedBoardObject.PushingTryFunctionTime, _pushedBoardObject.PushingTryFunction,
-                1.28f, 1,
+                BW.BoardObjectWorldSize, 1,
                 true);
         }
 
@@ -626,7 +626,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
             _internalStateData.EnterTeleportationEnded = false;
             OngoingSelfMovementBegin(TeleportationTime,
                 x => MovementFunctions.ShrinkLeft(x, MovementFunctions.MovementFunctionD, WalkingMoveTime/TeleportationTime),
-                1.28f, true);
+                BW.BoardObjectWorldSize, true);
             _displayBehavior.SetEnterOrExitTeleportation(TeleportationMode.Enter);
             _audioBehavior.Teleport();
         }
@@ -701,7 +701,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
             BoardStateEventAggregator.Instance.RaiseLevelPassBegin();
             OngoingSelfMovementBegin(ExitTime,
                 x => MovementFunctions.ShrinkLeft(x, MovementFunctions.MovementFunctionD, WalkingMoveTime/ExitTime),
-                1.28f, true);
+                BW.BoardObjectWorldSize, true);
             _audioBehavior.Finish();
             _displayBehavior.SetEnteringExit();
         }
@@ -798,7 +798,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
                     _internalStateData.MovementDirection = direction;
                     OngoingSelfMovementBegin(TeleportationTime,
                         x => MovementFunctions.ShrinkLeft(x, MovementFunctions.MovementFunctionD, WalkingMoveTime/TeleportationTime),
-                        1.28f, true);
+                        BW.BoardObjectWorldSize, true);
                     _displayBehavior.SetEnterOrExitTeleportation(TeleportationMode.Exit);
                     directionToWalkFound = true;
                     break;
@@ -867,7 +867,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
             // The pushable's path starts one step ahead of the player, the same 1.28 distance the
             // player moves.
             _internalStateData.OngoingPushableMovementData.Begin(
-                _movingBoardObject.Position + direction*1.28f, movementTime, movementFunction,
+                _movingBoardObject.Position + direction*BW.BoardObjectWorldSize, movementTime, movementFunction,
                 direction*movementScale);
             _pushedBoardObject.BeginPush(direction, pushTryOnly);
             _displayBehavior.SetPush(animationSpeedLevel);

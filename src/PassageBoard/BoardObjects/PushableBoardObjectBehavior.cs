@@ -304,7 +304,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
 			needStopAt = Vector2.zero;
 
 			// Looks 1.28 units, one cell, ahead in the push direction.
-			Int32Vector2 shouldBeFreeFieldBelow = BW.WorldPositionToBoardPosition(transform.position + (Vector3)_pushDirection * 1.28f);
+			Int32Vector2 shouldBeFreeFieldBelow = BW.WorldPositionToBoardPosition(transform.position + (Vector3)_pushDirection * BW.BoardObjectWorldSize);
 
 			// A wall ahead stops the box only once it is within one cell of it, so sliding
 			// continues until it is adjacent.
@@ -342,7 +342,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
 							if (lessThanOneUnitApart)
 							{
 								// Stops one cell short of the blocking box, on its near side.
-								needStopAt = oppositePosition - (_pushDirection * 1.28f);
+								needStopAt = oppositePosition - (_pushDirection * BW.BoardObjectWorldSize);
 								return false;
 							}
 						}
@@ -388,7 +388,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
 		{
 			// One unit here means one cell of 1.28 world units; the test is strict, so exactly one
 			// cell apart is not less.
-			return (rhs - lhs).sqrMagnitude < Math1D.Sqr(1.28f);
+			return (rhs - lhs).sqrMagnitude < Math1D.Sqr(BW.BoardObjectWorldSize);
 		}
 
 		private bool NeedsDropIntoHole(IGroupingProperties groupingProperties,

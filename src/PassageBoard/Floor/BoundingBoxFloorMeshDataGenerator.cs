@@ -61,10 +61,10 @@ namespace Passage.Assets.Scripts.PassageBoard.Floor
 
                     // Shifting by 0.64 places quad edges on cell borders rather than cell centres,
                     // matching the half-size of a field quad in the naive generator.
-                    float posX1 = BW.BoardPositionToWorldPosition(matrixX1) - 0.64f;
-                    float posY1 = BW.BoardPositionToWorldPosition(matrixY1) - 0.64f;
-                    float posX2 = BW.BoardPositionToWorldPosition(matrixX2) - 0.64f;
-                    float posY2 = BW.BoardPositionToWorldPosition(matrixY2) - 0.64f;
+                    float posX1 = BW.BoardPositionToWorldPosition(matrixX1) - BW.BoardObjectWorldSizeDiv2;
+                    float posY1 = BW.BoardPositionToWorldPosition(matrixY1) - BW.BoardObjectWorldSizeDiv2;
+                    float posX2 = BW.BoardPositionToWorldPosition(matrixX2) - BW.BoardObjectWorldSizeDiv2;
+                    float posY2 = BW.BoardPositionToWorldPosition(matrixY2) - BW.BoardObjectWorldSizeDiv2;
 
                     Vector2 xyPosition = new Vector2(posX1, posY1);
                     Vector2 xYPosition = new Vector2(posX1, posY2);

@@ -103,10 +103,10 @@ namespace Passage.Assets.Scripts.PassageBoard.Floor
             // up-left, up-right, down-right.
             Vector3[] vertices = new Vector3[]
             {
-                fieldInfo.Position + Vector2.one * -0.64f,
-                fieldInfo.Position + new Vector2(-0.64f, 0.64f),
-                fieldInfo.Position + Vector2.one * 0.64f,
-                fieldInfo.Position + new Vector2(0.64f, -0.64f)
+                fieldInfo.Position + Vector2.one * -BW.BoardObjectWorldSizeDiv2,
+                fieldInfo.Position + new Vector2(-BW.BoardObjectWorldSizeDiv2, BW.BoardObjectWorldSizeDiv2),
+                fieldInfo.Position + Vector2.one * BW.BoardObjectWorldSizeDiv2,
+                fieldInfo.Position + new Vector2(BW.BoardObjectWorldSizeDiv2, -BW.BoardObjectWorldSizeDiv2)
             };
 
             return vertices;

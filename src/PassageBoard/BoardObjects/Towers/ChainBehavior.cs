@@ -218,7 +218,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
         killingPositionActualLength = 0f;
       }
 
-      const float wpp = 1.28f;
+      const float wpp = BW.BoardObjectWorldSize;
       _bActualKillingPosition = BW.WorldPositionToBoardPosition(
         _position + _facingDirection.Value*killingPositionActualLength*wpp);
 
@@ -316,7 +316,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
     private void InitializeEdgeCollider()
     {
       int initialLength = _projectileLengthDetector.GetInitialLength();
-      const float wpp = 1.28f;
+      const float wpp = BW.BoardObjectWorldSize;
 
       var edgeCollider = gameObject.AddComponent<EdgeCollider2D>();
       // Points are in local space along +x and are turned by the object rotation set in Start.
@@ -435,7 +435,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
       // Tiny or negative interpolated lengths are drawn as zero length.
       if (length <= Mathf.Epsilon) length = 0f;
 
-      const float wpp = 1.28f;
+      const float wpp = BW.BoardObjectWorldSize;
 
       if (_chainBuilder != null)
       {
@@ -455,7 +455,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
 
     private Vector2 GetArrowHeadPosition()
     {
-      return (Vector2) _transform.position + _facingDirection.Value*_actualLength*1.28f;
+      return (Vector2) _transform.position + _facingDirection.Value*_actualLength*BW.BoardObjectWorldSize;
     }
   }
 }

@@ -102,8 +102,8 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
             // the last cell. Example: length 5 ends at 4.5 * 1.28 = 5.76.
             edgeCollider.points = new[]
             {
-                Vector2.right * 0.64f, 
-                Vector2.right * (length - 0.5f) * 1.28f,
+                Vector2.right * BW.BoardObjectWorldSizeDiv2, 
+                Vector2.right * (length - 0.5f) * BW.BoardObjectWorldSize,
             }; // Начинаем с правого угла первый блок
             
             edgeCollider.isTrigger = true;
@@ -209,7 +209,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
         {
             var spCalculationPosition = _bPosition;
             // The end is at the centre of the last cell, (length - 1) cells from the start.
-            var epCalculationPosition = ((Vector3)(_position + _facingDirection.Value * (_actualLength - 1) * 1.28f))
+            var epCalculationPosition = ((Vector3)(_position + _facingDirection.Value * (_actualLength - 1) * BW.BoardObjectWorldSize))
                 .WorldPositionToBoardPosition();
             var killingLineStartX = spCalculationPosition.X;
             var killingLineEndX = epCalculationPosition.X;
@@ -279,7 +279,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers
         {
             // Unlike the killing line, this uses the full actual length, one cell past the last
             // cell centre.
-            return (Vector2)_transform.position + _facingDirection.Value * _actualLength * 1.28f;
+            return (Vector2)_transform.position + _facingDirection.Value * _actualLength * BW.BoardObjectWorldSize;
         }
     }
 }

@@ -87,9 +87,9 @@ namespace Passage.Assets.Scripts.Ftux.Executor.NonBlockingCue.PushArrowCue
 					float sign = Mathf.Sign(x1 - x0);
 					// The half-field test stops before the end point, which is added as the next
 					// span's start or by the final Add.
-					for (float x = x0 + 1.28f * sign;
+					for (float x = x0 + BW.BoardObjectWorldSize * sign;
 					     (x1 - x) * sign > BW.BoardObjectWorldSizeDiv2;
-					     x += 1.28f * sign)
+					     x += BW.BoardObjectWorldSize * sign)
 						result.Add(new Vector2(x, checkpoint0.y));
 				}
 				else
@@ -97,9 +97,9 @@ namespace Passage.Assets.Scripts.Ftux.Executor.NonBlockingCue.PushArrowCue
 					float y0 = checkpoint0.y;
 					float y1 = checkpoint1.y;
 					float sign = Mathf.Sign(y1 - y0);
-					for (float y = y0 + 1.28f * sign;
+					for (float y = y0 + BW.BoardObjectWorldSize * sign;
 					     (y1 - y) * sign > BW.BoardObjectWorldSizeDiv2;
-					     y += 1.28f * sign)
+					     y += BW.BoardObjectWorldSize * sign)
 						result.Add(new Vector2(checkpoint0.x, y));
 				}
 			}
@@ -172,7 +172,7 @@ namespace Passage.Assets.Scripts.Ftux.Executor.NonBlockingCue.PushArrowCue
 		/// </summary>
 		Vector2 SegmentPosition(Vector2 checkpoint0, Vector2 checkpoint1, int checkpointIndex, bool horizontal)
 		{
-			var spacing = 0.64f;
+			var spacing = BW.BoardObjectWorldSizeDiv2;
 			var x = spacing/2 + checkpointIndex*spacing;
 			var y = 0f;
 			var delta = checkpoint1 - checkpoint0;

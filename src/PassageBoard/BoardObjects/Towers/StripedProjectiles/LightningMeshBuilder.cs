@@ -63,10 +63,10 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers.StripedProject
             {
                 // Each quad is 1.28 wide and centred on the origin for pIx 0, so pIx 2 spans
                 // 1.92..3.20.
-                var x1 = -0.64f + pIx * 1.28f;
-                var y1 = -0.64f;
-                var x2 = x1 + 1.28f;
-                var y2 = 0.64f;
+                var x1 = -BW.BoardObjectWorldSizeDiv2 + pIx * BW.BoardObjectWorldSize;
+                var y1 = -BW.BoardObjectWorldSizeDiv2;
+                var x2 = x1 + BW.BoardObjectWorldSize;
+                var y2 = BW.BoardObjectWorldSizeDiv2;
 
                 vertices.Add(_drawPositionOffset + new Vector3(x1, y1));
                 vertices.Add(_drawPositionOffset + new Vector3(x1, y2));

@@ -253,7 +253,7 @@ namespace Passage.Assets.Scripts.PassageBoard.Wall.TileModel.GeometryData
 		protected void CalculateStraightEdgeXValues(out float innerX, out float outerX)
 		{
 			// Example: offset 0.05 and thickness 0.1 give outer 0.59 and inner 0.49.
-			outerX = 0.64f - UnityEngine.Random.Range(EdgeOffsetMin, EdgeOffsetMax);
+			outerX = BW.BoardObjectWorldSizeDiv2 - UnityEngine.Random.Range(EdgeOffsetMin, EdgeOffsetMax);
 			innerX = outerX - UnityEngine.Random.Range(EdgeThicknessMin, EdgeThicknessMax);
 		}
 
@@ -265,8 +265,8 @@ namespace Passage.Assets.Scripts.PassageBoard.Wall.TileModel.GeometryData
 				{
 					// With no corner the edge runs to the tile border so it can meet the next
 					// wall's edge.
-					outerY = 0.64f;
-					innerY = 0.64f;
+					outerY = BW.BoardObjectWorldSizeDiv2;
+					innerY = BW.BoardObjectWorldSizeDiv2;
 				}
 				break;
 

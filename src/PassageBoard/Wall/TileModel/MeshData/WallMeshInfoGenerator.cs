@@ -118,7 +118,7 @@ namespace Passage.Assets.Scripts.PassageBoard.Wall.TileModel.MeshData {
                    Math1D.At(wallGeometryInfo.Edges, i + 1) == null) {
           // Scaled by 0.64 from the wall position, which is half of the 1.28 tile size used in the
           // UV math.
-          var v = Int32Vector2.ToVector2(Int32Vector2.DirectionAt(i)) * 0.64f + wallGeometryInfo.Position;
+          var v = Int32Vector2.ToVector2(Int32Vector2.DirectionAt(i)) * BW.BoardObjectWorldSizeDiv2 + wallGeometryInfo.Position;
           meshData.AddToVertices(v);
           meshData.AddToUv(_wallMeshUvMath.WallTopUvFromVertex(v, wallGeometryInfo.BoardPosition));
           meshData.AddToColors(_topColor);

@@ -32,8 +32,8 @@ namespace Passage.Assets.Scripts.PassageBoard.Wall.TileModel.MeshData {
       var vy = vertex.y;
       // 1.28 world units make one tile. The +0.5 centres the tile so its local coordinate runs 0
       // to 1.
-      vx /= 1.28f;
-      vy /= 1.28f;
+      vx /= BW.BoardObjectWorldSize;
+      vy /= BW.BoardObjectWorldSize;
       vx += 0.5f - bTilePosition.X;
       vy += 0.5f - bTilePosition.Y;
       // For example, tile X = 5 with dimension 4 takes cell 1, so u = (local + 1) / 4.

@@ -31,7 +31,7 @@ namespace Passage.Assets.Scripts.GameManagment
             }
             // Level numbers that are multiples of 15 count as world ends, such as 15, 30 and 45.
             // WorldNumber must be 1 to 6 or AchieveWorldCompleted throws.
-            if ((e.Data.Number % 15) == 0 && e.Data.IsCompleted)
+            if ((e.Data.Number % LevelManager.NumberOfLevelsInWorld) == 0 && e.Data.IsCompleted)
             {
                 _achievementManager.AchieveWorldCompleted(e.Data.WorldNumber);
             }

@@ -168,7 +168,7 @@ namespace Passage.Assets.Scripts.LevelBoard
             for (var i = 0; i < definition.Castles.Length; i++)
             {
                 // Fifteen castles per world: index 29 is world 2, level 30.
-                var worldIndex = i / 15;
+                var worldIndex = i / LevelManager.NumberOfLevelsInWorld;
 
                 var levelId = LevelManager.GetLevelId(worldIndex + 1, i + 1);
                 var castle = definition.Castles[i];
@@ -180,7 +180,7 @@ namespace Passage.Assets.Scripts.LevelBoard
                 {
                     prefab = veryLastLevelItemPrefab;
                 }
-                else if(i%15 == 14)
+                else if(i%LevelManager.NumberOfLevelsInWorld == 14)
                 {
                     prefab = lastLevelItemPrefab;
                 }
@@ -237,7 +237,7 @@ namespace Passage.Assets.Scripts.LevelBoard
         void RefreshLevelsAfterWorldUnlock(int worldNumber, ref LevelBoardItemBehaviour selectedLevel, ref LevelBoardItemBehaviour currentLevel)
         {
             // First level of the world: world 3 gives level 31, index 30.
-            var currentLevelNumber = ((worldNumber - 1) * 15) + 1;
+            var currentLevelNumber = ((worldNumber - 1) * LevelManager.NumberOfLevelsInWorld) + 1;
             var currentLevelToPlayIndex = currentLevelNumber - 1;
             selectedLevel = LevelBoardItemsList[currentLevelToPlayIndex];
             currentLevel = selectedLevel;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Passage.Assets.Scripts.GameManagment;
 using UnityEngine;
 
 namespace Passage.Assets.Scripts.LevelBoard
@@ -107,7 +108,7 @@ namespace Passage.Assets.Scripts.LevelBoard
             }
 
             // Every fifteenth level ends a world and gets the boss effect.
-            if (completed.Level.Number % 15 == 0)
+            if (completed.Level.Number % LevelManager.NumberOfLevelsInWorld == 0)
             {
                 _completedFxPs = _bossCompletedFxPs;
                 _completedFxTr = _bossCompletedFxTr;

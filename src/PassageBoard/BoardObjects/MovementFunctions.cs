@@ -74,13 +74,13 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects
         public static float MovementFunctionE(float t)
         {
             float d = 0.3f;
-            return Mathf.Pow(2, -10 * t) * Mathf.Sin((t - d / 4) * (2 * Mathf.PI) / d) + 1;
+            return Mathf.Pow(2, -10 * t) * Mathf.Sin((t - d / 4) * Math1D.PImul2 / d) + 1;
         }
 
         public static float MovementFunctionF(float t)
         {
             float d = 0.45000002f;
-            return Mathf.Pow(2, -10 * t) * Mathf.Sin((t - d / 4) * (2 * Mathf.PI) / d) * 0.5f + 1;
+            return Mathf.Pow(2, -10 * t) * Mathf.Sin((t - d / 4) * Math1D.PImul2 / d) * 0.5f + 1;
         }
 
         public static float MovementFunctionG(float x)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Passage.Assets.Scripts.Mathematics;
 using UnityEngine;
 
 namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers.StripedProjectiles {
@@ -83,7 +84,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardObjects.Towers.StripedProject
                                            VibrationFrequencyMin,
                                            VibrationFrequencyMax)
                              : VibrationFrequencyMax;
-            _theta += Mathf.PI * 2f * Time.deltaTime * _frequency;
+            _theta += Math1D.PImul2 * Time.deltaTime * _frequency;
 
             UpdateMeshData(length);
             UpdateMesh();

@@ -91,9 +91,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor.UI
             // again if this object is the one upgrading.
             UpgradeTimePanel.gameObject.SetActive(false);
             _objectOpgrading = false;
-            if (_upgradeCoroutine != null)
-                StopCoroutine(_upgradeCoroutine);
-            _upgradeCoroutine = null;
+            StopUpgradeTimer();
             SetUpgradeInfo();
         }
 
@@ -287,8 +285,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor.UI
                     UpgradingInfoEnable(true);
                     // Finishes by itself after the remaining seconds. Any earlier coroutine is
                     // stopped first, so only one is kept for the speed-up to stop.
-                    if (_upgradeCoroutine != null)
-                        StopCoroutine(_upgradeCoroutine);
+                    StopUpgradeTimer();
                     _upgradeCoroutine = StartCoroutine(EndUpgrade((float) _upgradingObject.Value.TotalSeconds));
                 }
             }
@@ -310,12 +307,18 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor.UI
             }
         }
 
+        private void StopUpgradeTimer()
+        {
+            if (_upgradeCoroutine != null)
+                StopCoroutine(_upgradeCoroutine);
+            _upgradeCoroutine = null;
+        }
+
         private void OnUpgradeSpeedUp(object sender, EventArgs<int> e)
         {
             // Stops the pending timer so the level is not raised a second time, then ends the
             // upgrade at once.
-            if (_upgradeCoroutine != null)
-                StopCoroutine(_upgradeCoroutine);
+            StopUpgradeTimer();
             EndUpgradeInternal();
         }
     }

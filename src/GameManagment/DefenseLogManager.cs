@@ -39,6 +39,14 @@ namespace Passage.Assets.Scripts.GameManagment
 
         public bool HasAnyDefenseLog { get; private set; }
 
+        /// <summary>
+        /// True while the tutorial shows its fake defense log and forces a tap on revenge.
+        /// </summary>
+        private static bool IsFakeRevengeForced
+        {
+            get { return MainStoryProvider.PersistentContext.Output.DefenseLogExplanation.ForceToShowFakeDefenseLog && MainStoryProvider.PersistentContext.Output.DefenseLogExplanation.Data.ForceToTapOnRevenge; }
+        }
+
         public void Initialize(PlaybackStreamItem[] streams)
         {
             // On null or empty input, _streams and _streamsForShow stay null, so GetStreamsForShow
@@ -58,7 +66,7 @@ namespace Passage.Assets.Scripts.GameManagment
                 SetPlaybackStreamStatus(key.PlaybackStreamId, PlaybackStreamState.Watched);
                 // Coins taken in each unwatched attack are removed from the vault once, when that
                 // attack is first seen; later runs find it Watched in storage and skip it.
-                if (!(MainStoryProvider.PersistentContext.Output.DefenseLogExplanation.ForceToShowFakeDefenseLog && MainStoryProvider.PersistentContext.Output.DefenseLogExplanation.Data.ForceToTapOnRevenge))
+                if (!IsFakeRevengeForced)
                 {
                     _vaultManager.Steal(key.Summary.CollectedCoinsValue);
                 }
@@ -109,7 +117,7 @@ namespace Passage.Assets.Scripts.GameManagment
         {
             // While the tutorial forces a tap on revenge with a fake log, revenge changes no
             // state.
-            if (MainStoryProvider.PersistentContext.Output.DefenseLogExplanation.ForceToShowFakeDefenseLog && MainStoryProvider.PersistentContext.Output.DefenseLogExplanation.Data.ForceToTapOnRevenge)
+            if (IsFakeRevengeForced)
             {
                 return;
             }
@@ -127,7 +135,7 @@ namespace Passage.Assets.Scripts.GameManagment
 
         private void SetPlaybackStreamStatus(string playbackStreamId, PlaybackStreamState state)
         {
-            if (MainStoryProvider.PersistentContext.Output.DefenseLogExplanation.ForceToShowFakeDefenseLog && MainStoryProvider.PersistentContext.Output.DefenseLogExplanation.Data.ForceToTapOnRevenge)
+            if (IsFakeRevengeForced)
             {
                 return;
             }

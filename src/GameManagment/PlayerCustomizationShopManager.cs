@@ -194,8 +194,8 @@ namespace Passage.Assets.Scripts.GameManagment
             var selectedItem = currentSettings.Where(x => x.Type == selectedWardrobeItem.Type).SingleOrDefault();
             if (selectedItem != null)
             {
-                // Replaces the existing entry with a new object, so shared item objects such as
-                // the static defaults are never renamed.
+                // Replaces the existing entry with a new object, so an item object shared with the
+                // catalogue or the defaults is never renamed.
                 currentSettings[currentSettings.IndexOf(selectedItem)] = new PlayerCustomizationItem { Type = selectedItem.Type, Name = selectedWardrobeItem.Name };
             }
             else

@@ -89,11 +89,8 @@ namespace Passage.Assets.Scripts.GameManagment
                 // A full vault counts from one regeneration period ago, and the clock moves by the
                 // stolen share of capacity: 100 of 500 coins moves it by a fifth of a period.
                 var vaultCapacity = GetVaultCapacity();
-                var startTime = lastCheckTime.Value;
-                if (startTime < now.AddSeconds(-vaultRegenerationTimeInSeconds))
-                {
-                    startTime = now.AddSeconds(-vaultRegenerationTimeInSeconds);
-                }
+                var fullSince = now.AddSeconds(-vaultRegenerationTimeInSeconds);
+                var startTime = lastCheckTime.Value < fullSince ? fullSince : lastCheckTime.Value;
                 var newTime = startTime.AddSeconds(vaultCapacity > 0 ? (double)vaultRegenerationTimeInSeconds * coins / vaultCapacity : 0);
                 // Capped at now so a theft can empty the vault but never push it below zero.
                 if (newTime > now)

@@ -56,13 +56,13 @@ namespace Passage.Assets.Scripts.UI
 
         public void SetTabActive()
         {
-            Image.sprite = UnactiveTabSprite;
+            Image.sprite = ActiveTabSprite;
             Text.color = new Color(0.196f, 0.196f, 0.196f);
         }
 
         public void SetTabUnactive()
         {
-            Image.sprite = ActiveTabSprite;
+            Image.sprite = UnactiveTabSprite;
             Text.color = new Color(0.882f, 0.776f, 0.518f);
         }
 

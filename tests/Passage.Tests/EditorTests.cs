@@ -203,6 +203,28 @@ namespace Passage.Tests
         }
 
         [Fact]
+        public void ATapOnAnObjectInThePreviewDoesNotSelectItBackInTheEditor()
+        {
+            var errors = OpenEditor(coins: 1000);
+            TapCatalogueItem("key");
+            Deselect();
+            var keyPosition = BoardObjects(BoardObjectTypeId.Key).Single().Position;
+
+            UiManager.Instance.EditorMenuUi.SwitchToTestView();
+            Engine.Step();
+            Vector2 onTheKey = Camera.main.ViewportToScreenPoint(Camera.main.WorldToViewportPoint(keyPosition));
+            TouchKit.touchBegan(0, onTheKey);
+            Engine.Step();
+            TouchKit.touchEnded(0, onTheKey);
+            Engine.Step(2);
+            new GoBackToEditorAction().Execute(null);
+            Engine.Step(2);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.False(Editor.BoardObjectInEditModeExists());
+        }
+
+        [Fact]
         public void FloorIsPaintedBesideTheNewMazeUpToTheCastlesBoardSize()
         {
             var errors = OpenEditor();

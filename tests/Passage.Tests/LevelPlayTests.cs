@@ -149,6 +149,19 @@ namespace Passage.Tests
         }
 
         [Fact]
+        public void AWaitThatTheReadinessCallbackStartsFiresInItsTurn()
+        {
+            Player.StartGame();
+            var guard = ReadinessGuardProvider.ReadinessGuardBehavior;
+            bool chained = false;
+
+            guard.WaitForReadiness(() => guard.WaitForReadiness(() => chained = true));
+            Engine.Step(3);
+
+            Assert.True(chained);
+        }
+
+        [Fact]
         public void DoubleTapTurnsThePlayerAroundAndTheTurnIsRecorded()
         {
             var errors = PlayLevel(Level5, Layout(Cell(0, 0), Cell(0, 0), Cell(1, 0)));

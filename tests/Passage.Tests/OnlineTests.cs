@@ -423,5 +423,14 @@ namespace Passage.Tests
             Assert.Equal(1, Statistic(attackerId, "ATTACK_WIN"));
             Assert.Equal(Statistic(attackerId, "AttackScore"), Game.PlayerStatistics.AttackScore);
         }
+
+        [Fact]
+        public void AMatchmakingPayloadKeepsItsShieldExpiryRatingAndMatchCount()
+        {
+            var data = new JsonSerializer().Deserialize<MatchmakingReadData>(
+                "{\"matchEnabled\":true,\"shieldExpiry\":1800,\"playerRating\":20,\"matchesPlayed\":3}");
+
+            Assert.Equal("1800 20 3", $"{data.ShieldExpiry} {data.PlayerRating} {data.MatchesPlayed}");
+        }
     }
 }

@@ -1,8 +1,10 @@
+using System.Linq;
 using Passage.Assets.Scripts.GameManagment;
 using Passage.Assets.Scripts.GameManagment.Enums;
 using Passage.Assets.Scripts.Localization;
 using Passage.Assets.Scripts.UI;
 using Passage.Assets.Scripts.UI.Base;
+using Passage.Assets.Scripts.UI.Options;
 using Passage.Assets.Scripts.UI.Question;
 using UnityEngine;
 using UnityEngine.UI;
@@ -150,6 +152,42 @@ namespace Passage.Tests
 
             Assert.Equal((1, 1), (confirmed, exited));
             Assert.Equal(0, game.Store.GetGemsBalance());
+        }
+
+        [Fact]
+        public void TheTappedTabShowsTheActiveSpriteAndTheOtherTabTheInactiveOne()
+        {
+            Player.StartGame();
+            var ui = SceneUi.Build();
+            ui.UiOptionsContentPrefab = Prefabs.Make<UiOptionsContentBehaviour>("Options").gameObject;
+
+            ui.ShowOptionsUi(null);
+            var tabs = ui.GetOpenedPopup().TabList.Cast<UiPopupTabBehavior>().ToList();
+            foreach (var tab in tabs)
+            {
+                tab.ActiveTabSprite = Sprite.Create(null, new Rect(), Vector2.zero);
+                tab.UnactiveTabSprite = Sprite.Create(null, new Rect(), Vector2.zero);
+            }
+            tabs[1].Button.onClick.Invoke();
+
+            Assert.Same(tabs[1].ActiveTabSprite, tabs[1].Image.sprite);
+            Assert.Same(tabs[0].UnactiveTabSprite, tabs[0].Image.sprite);
+        }
+
+        [Fact]
+        public void AScreenShownOverAModalParentLeavesItOpenWhenAskedNotToHideIt()
+        {
+            Player.StartGame();
+            var ui = SceneUi.Build();
+            SceneUi.AddTapToContinue();
+            ui.ShowFreeSpaceNotEnoughPopup(null);
+            var infoPopup = ui.GetOpenedPopup();
+
+            ui.ShowUiObjectWithParentOfType(ui.TapToContinueUi, UiObjectType.Modal, false);
+
+            Assert.True(infoPopup.gameObject.activeSelf);
+            Assert.True(ui.IsActive(infoPopup.Content));
+            Assert.Same(infoPopup.Content, ui.TapToContinueUi.Parent);
         }
 
         /// <summary>

@@ -23,16 +23,13 @@ namespace Passage.Assets.Scripts.GameManagment.Server
         [FullSerializer.fsProperty("sharedAPIToken")]
         public string SharedAPIToken { get; set; }
 
-        /// <summary>
-        /// These three are typed bool; a numeric value in the payload will not map onto them.
-        /// </summary>
         [FullSerializer.fsProperty("shieldExpiry")]
-        public bool ShieldExpiry { get; set; }
+        public int ShieldExpiry { get; set; }
 
         [FullSerializer.fsProperty("playerRating")]
-        public bool PlayerRating { get; set; }
+        public int PlayerRating { get; set; }
 
         [FullSerializer.fsProperty("matchesPlayed")]
-        public bool MatchesPlayed { get; set; }
+        public int MatchesPlayed { get; set; }
     }
 }

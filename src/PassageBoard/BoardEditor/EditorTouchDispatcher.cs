@@ -287,7 +287,7 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor
             builder.AddTransition(detectingState, creatingWallsState, this.CanSwitchFromDetectingToCreatingWalls);
             
             // Any state falls back to Waiting once the touch is released while a record still
-            // exists; WaitingStateBegin then treats it as a tap and clears the record.
+            // exists; WaitingStateBegin then treats it as a tap in Edit mode and clears the record.
             builder.AddAnyStateTransition(waitingState, this.CanSwitchFromAnyToWaiting);
 
             this._touchPadStateMachine = builder.GetStateMachine();
@@ -336,9 +336,8 @@ namespace Passage.Assets.Scripts.PassageBoard.BoardEditor
                 }
                 else if (!this._touchPadTouch.Moved && this._routeEditorBehavior.InEditState)
                     this._routeEditorBehavior.RouteUpdate(this.TouchBoardPosition());
-
-                this.DestroyTouchPadTouch();
             }
+            this.DestroyTouchPadTouch();
             this._canUnselectBoardObject = true;
         }
 

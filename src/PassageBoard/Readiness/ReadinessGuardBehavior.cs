@@ -56,10 +56,11 @@ namespace Passage.Assets.Scripts.PassageBoard.Readiness
 
             if (isReady)
             {
-                // Fires once, then stops waiting. A new wait keeps the observed list until Reset.
-                _callback();
-
+                // Stops waiting, then fires once, so a wait that the callback starts stays. A new
+                // wait keeps the observed list until Reset.
                 _isWaiting = false;
+
+                _callback();
             }
         }
 

@@ -1027,9 +1027,9 @@ namespace Passage.Assets.Scripts.UI.Base
             bool hideParentIfTypesDiffer)
         {
             _open.TryGetValue(parentUiObjectType, out IUiObject parent);
-            // The parent is only hidden here when its type differs; a parent of the same type is
-            // hidden by ShowUiObject anyway.
-            if (parent != null && uiObject.ObjectType != parent.ObjectType)
+            // The parent is only hidden here when asked and its type differs; a parent of the same
+            // type is hidden by ShowUiObject anyway.
+            if (hideParentIfTypesDiffer && parent != null && uiObject.ObjectType != parent.ObjectType)
             {
                 parent.HideImmediate();
             }

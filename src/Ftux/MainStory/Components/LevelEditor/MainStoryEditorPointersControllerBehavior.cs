@@ -140,7 +140,7 @@ namespace Passage.Assets.Scripts.Ftux.MainStory.Components.LevelEditor
 
 		public void CheckForAllowToFinishMazeAndSaveIt()
 		{
-			if (OutputContext.EditorExplanation.ExplainDoubleApprovalOnSave)
+			if (OutputContext.EditorExplanation.LevelApprovalEnabled)
 			{
 				Narrator.Show(
 					"FtuxEditorFinishAndSaveMaze",
